@@ -1,0 +1,71 @@
+using UnityEngine;
+
+using System;
+using System.Linq;
+using System.Collections.Generic;
+
+[Serializable]
+public class DistributionDescription {
+	public string identifier = string.Empty;
+	public List<GameObject> forwardTo = new List<GameObject>();
+
+	public DistributionDescription(string identifier, IEnumerable<GameObject> forwardTo) {
+		this.identifier = string.Intern(identifier);
+		this.forwardTo = new List<GameObject>(forwardTo);
+	}
+}
+
+[AddComponentMenu("Animation/Player Animation Events")]
+public class AnimationEventsDistributor : MonoBehaviour {
+	public RMCComputer rmc;
+	public SendMessageOptions mode = SendMessageOptions.DontRequireReceiver;
+	public List<DistributionDescription> entries = new List<DistributionDescription>();
+
+	Dictionary<string, List<GameObject>> indexed = new Dictionary<string, List<GameObject>>();
+
+	void Start() {
+		foreach (var item in entries) {
+			indexed.Add(item.identifier, item.forwardTo);
+		}
+	}
+
+	public bool Add(string identifier, params GameObject[] forwardTo) {
+		var dd = new DistributionDescription(identifier, forwardTo);
+		return Add(dd);
+	}
+
+	public bool Add(DistributionDescription desc) {
+		if (!indexed.ContainsKey(desc.identifier)) {
+			entries.Add(desc);
+			indexed.Add(desc.identifier, desc.forwardTo);
+			return true;
+		}
+		var go = indexed[desc.identifier];
+		var added = false;
+		foreach (var item in desc.forwardTo) {
+			if (!go.Contains(item)) {
+				added = true;
+				go.Add(item);
+			}
+		}
+		return added;
+	}
+
+	public void OnAnimationEvent(AnimationEvent evt) {
+		if (evt.animationState.weight <= evt.floatParameter) return;
+		string target = evt.stringParameter; string param = null;
+
+		if (target.Contains(">>")) {
+			var split = target.Split(new string[] { ">>" }, StringSplitOptions.RemoveEmptyEntries);
+			target = split.First();
+			param = split.Skip(1).First();
+		}
+
+		var list = indexed[target];
+
+		foreach (var go in list) {
+			if (param == null) go.SendMessage(target, mode);
+			else go.SendMessage(target, param, mode);
+		}
+	}
+}

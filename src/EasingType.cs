@@ -1,0 +1,8 @@
+public enum EasingType
+{
+    none,
+    easeIn,
+    easeOut,
+    easeInOut,
+    easeInOutMild
+}

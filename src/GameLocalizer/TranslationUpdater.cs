@@ -1,0 +1,9 @@
+namespace GameLocalizer
+{
+	using UnityEngine;
+
+	public abstract class TranslationUpdater : MonoBehaviour
+	{
+		public abstract Coroutine Load( TranslatorHandle translators );
+	}
+}

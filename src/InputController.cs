@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class InputController : MonoBehaviour
+{
+	public abstract float[] input { get; }
+}

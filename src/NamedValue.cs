@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public struct NamedValue {
+	public string name;
+	public object value;
+
+	public NamedValue(string name, object value) {
+		this.name = name;
+		this.value = value;
+	}
+}

@@ -6,7 +6,6 @@
  * only during Repaint. Convenience overloads forward to the full Button, Toggle and
  * LabelWithShadow versions, and shadowed text stacks several faint black copies behind the label.
  */
-using SpaghettiMachine.Scoped;
 using UnityEngine;
 
 public static class TextUtils

@@ -1,0 +1,58 @@
+// The start: plays the host's part. It registers the scene builders, builds the first scene, runs frames
+// and takes typed commands from standard input, printing what changed on screen after each one.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace Player
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			Options options = Options.Parse(args);
+			if (options == null) return 2;
+			Start(options);
+			var shell = new Shell(Console.Out);
+			shell.Print(GUI.lastRepaint, true);
+			string line;
+			while (!EngineHost.quitRequested && (line = Console.ReadLine()) != null)
+				if (!shell.Run(line)) break;
+			return 0;
+		}
+
+		/// Builds the first scene and loads the localisation, as the game's first frames do.
+		public static void Start(Options options)
+		{
+			EngineHost.Reset();
+			Scenes.Register();
+			EngineHost.LoadScene(options.scene);
+			LocalizationStart.Run(options.indexLocation);
+			EngineHost.Run(0.5f);
+		}
+	}
+
+	public class Options
+	{
+		public string scene = "MainMenu";
+		public string indexLocation = "Localization/index";
+
+		public static Options Parse(string[] args)
+		{
+			var o = new Options();
+			for (int i = 0; i < args.Length; i++)
+			{
+				string value = i + 1 < args.Length ? args[i + 1] : null;
+				switch (args[i])
+				{
+					case "--scene": o.scene = value; i++; break;
+					default:
+						Console.Error.WriteLine("unknown option " + args[i] + "\nusage: player [--scene NAME]");
+						return null;
+				}
+			}
+			return o;
+		}
+	}
+}

@@ -1,0 +1,16 @@
+// The scene table: each scene the game loads by name has a builder that creates what its scene file would.
+using UnityEngine;
+
+namespace Player
+{
+	public static partial class Scenes
+	{
+		public static readonly string[] order = { "MainMenu", "SinglePlayerRescueMission", "SinglePlayerRepairISS", "SinglePlayerSoyuzMission", "MultiplayerLobby" };
+
+		public static void Register()
+		{
+			EngineHost.SetSceneOrder(order);
+			EngineHost.RegisterScene("MainMenu", MainMenu);
+		}
+	}
+}

@@ -1,0 +1,32 @@
+namespace GameLocalizer
+{
+	public enum Country
+	{
+		HongKong,
+		Greece,
+		Netherlands,
+		Belgium,
+		USA,
+		Germany,
+		Brazil,
+		Russia,
+		Spain,
+		LatinAmerica,
+		Thailand,
+		Hungary,
+		Japan,
+		Finland,
+		Italy,
+		Korea,
+		Romania,
+		Norway,
+		Denmark,
+		CzechRepublic,
+		Sweden,
+		Poland,
+		Turkey,
+		Australia,
+		Taiwan,
+		Unkown
+	}
+}

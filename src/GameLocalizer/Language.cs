@@ -1,0 +1,30 @@
+namespace GameLocalizer
+{
+	public enum Language
+	{
+		Chinese,
+		Greek,
+		Dutch,
+		English,
+		French,
+		German,
+		Portuguese,
+		Russian,
+		Spanish,
+		Thai,
+		Hungarian,
+		Japanese,
+		Finnish,
+		Italian,
+		Danish,
+		Czech,
+		Korean,
+		Romanian,
+		Norwegian,
+		Swedish,
+		Polish,
+		Turkish,
+		Base,
+		Unkown
+	}
+}

@@ -1,0 +1,57 @@
+namespace GameLocalizer
+{
+	using UnityEngine;
+	using System.Collections;
+	using System.Collections.Generic;
+
+	using H = System.Collections.Hashtable;
+	using SheetData = GameLocalizer.SheetHandle.Sheet;
+
+	public class SheetResourcesLoader : SheetLoader
+	{
+		public override Coroutine Load( LocaleSelection selector, out SheetHandle handle )
+		{
+			handle = new SheetHandle();
+			return StartCoroutine( LoadImpl( selector, handle ) );
+		}
+
+		IEnumerator LoadImpl( LocaleSelection selector, SheetHandle handle )
+		{
+			while( !selector.isValid && !selector.hasError ) yield return null;
+
+			if( selector.hasError )
+			{
+				handle.SetError( selector.error );
+				yield break;
+			}
+
+			var data = new List<SheetData>();
+			foreach( var location in selector.index.GetLocations( selector.selectedLocale ) )
+			{
+				TextAsset rawData = Resources.Load( location.location ) as TextAsset;
+				if( rawData == null )
+				{
+					handle.SetError( "Sheet not found: " + location.location );
+					yield break;
+				}
+
+				H sheet = JSON.JsonDecode( rawData.text ) as H;
+				if( sheet == null )
+				{
+					handle.SetError( "JSON error: " + JSON.GetLastErrorSnippet() );
+					yield break;
+				}
+				data.Add( new SheetData( location.sheetName, sheet ) );
+			}
+
+			handle.BuildFrom( selector.index, data, selector.selectedLocale );
+		}
+
+		public static SheetLoader Create()
+		{
+			var go = new GameObject("SheetResourcesLoader");
+			var rt = go.AddComponent<SheetResourcesLoader>();
+			return rt;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+using System.Collections.Generic;
+
+public interface ISpaghettiStateManager {
+	void UpdateState(List<InterfaceScreen> activeScreens);
+}

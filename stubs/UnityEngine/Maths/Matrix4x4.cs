@@ -1,0 +1,90 @@
+// Stand-in for UnityEngine's Matrix4x4 (engine maths, computed for real).
+using System;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine {
+	public struct Matrix4x4 {
+		// Column-major, as in Unity.
+		public float m00, m10, m20, m30, m01, m11, m21, m31, m02, m12, m22, m32, m03, m13, m23, m33;
+
+		public float this[int row, int column] {
+			get { return Unsafe.Add(ref m00, Index(row, column)); }
+			set { Unsafe.Add(ref m00, Index(row, column)) = value; }
+		}
+
+		static int Index(int row, int column) {
+			if ((uint)row > 3 || (uint)column > 3) throw new IndexOutOfRangeException("Invalid matrix index!");
+			return row + column * 4;
+		}
+
+		public static Matrix4x4 identity {
+			get { Matrix4x4 m = new Matrix4x4(); m.m00 = m.m11 = m.m22 = m.m33 = 1f; return m; }
+		}
+
+		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) {
+			float xx = q.x * q.x, yy = q.y * q.y, zz = q.z * q.z, xy = q.x * q.y, xz = q.x * q.z, yz = q.y * q.z;
+			float wx = q.w * q.x, wy = q.w * q.y, wz = q.w * q.z;
+			Matrix4x4 m = new Matrix4x4();
+			m.m00 = (1f - 2f * (yy + zz)) * s.x; m.m01 = 2f * (xy - wz) * s.y; m.m02 = 2f * (xz + wy) * s.z; m.m03 = pos.x;
+			m.m10 = 2f * (xy + wz) * s.x; m.m11 = (1f - 2f * (xx + zz)) * s.y; m.m12 = 2f * (yz - wx) * s.z; m.m13 = pos.y;
+			m.m20 = 2f * (xz - wy) * s.x; m.m21 = 2f * (yz + wx) * s.y; m.m22 = (1f - 2f * (xx + yy)) * s.z; m.m23 = pos.z;
+			m.m33 = 1f;
+			return m;
+		}
+
+		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b) {
+			Matrix4x4 m = new Matrix4x4();
+			for (int r = 0; r < 4; r++)
+				for (int c = 0; c < 4; c++)
+					m[r, c] = a[r, 0] * b[0, c] + a[r, 1] * b[1, c] + a[r, 2] * b[2, c] + a[r, 3] * b[3, c];
+			return m;
+		}
+
+		public Vector3 MultiplyPoint(Vector3 p) {
+			float w = 1f / (m30 * p.x + m31 * p.y + m32 * p.z + m33);
+			return MultiplyPoint3x4(p) * w;
+		}
+
+		public Vector3 MultiplyPoint3x4(Vector3 p) {
+			return new Vector3(
+				m00 * p.x + m01 * p.y + m02 * p.z + m03,
+				m10 * p.x + m11 * p.y + m12 * p.z + m13,
+				m20 * p.x + m21 * p.y + m22 * p.z + m23);
+		}
+
+		public Vector3 MultiplyVector(Vector3 v) {
+			return new Vector3(
+				m00 * v.x + m01 * v.y + m02 * v.z,
+				m10 * v.x + m11 * v.y + m12 * v.z,
+				m20 * v.x + m21 * v.y + m22 * v.z);
+		}
+
+		// Gauss-Jordan with partial pivoting; a singular matrix gives all zeros, as in Unity.
+		public Matrix4x4 inverse {
+			get {
+				double[,] a = new double[4, 8];
+				for (int r = 0; r < 4; r++) {
+					for (int c = 0; c < 4; c++) a[r, c] = this[r, c];
+					a[r, r + 4] = 1.0;
+				}
+				for (int c = 0; c < 4; c++) {
+					int p = c;
+					for (int r = c + 1; r < 4; r++) if (Math.Abs(a[r, c]) > Math.Abs(a[p, c])) p = r;
+					if (Math.Abs(a[p, c]) < 1e-12) return new Matrix4x4();
+					for (int k = 0; k < 8; k++) { double t = a[c, k]; a[c, k] = a[p, k]; a[p, k] = t; }
+					double d = a[c, c];
+					for (int k = 0; k < 8; k++) a[c, k] /= d;
+					for (int r = 0; r < 4; r++) {
+						if (r == c || a[r, c] == 0.0) continue;
+						double f = a[r, c];
+						for (int k = 0; k < 8; k++) a[r, k] -= f * a[c, k];
+					}
+				}
+				Matrix4x4 m = new Matrix4x4();
+				for (int r = 0; r < 4; r++)
+					for (int c = 0; c < 4; c++) m[r, c] = (float)a[r, c + 4];
+				return m;
+			}
+		}
+	}
+}

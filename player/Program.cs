@@ -26,9 +26,12 @@ namespace Player
 		public static void Start(Options options)
 		{
 			EngineHost.Reset();
+			WebPage.parameters = options.page;
 			Scenes.Register();
 			EngineHost.LoadScene(options.scene);
 			LocalizationStart.Run(options.indexLocation);
+			// The web build asks its page for the parameters at start.
+			ParameterGetter.WaitForParameters();
 			EngineHost.Run(0.5f);
 		}
 	}
@@ -37,6 +40,7 @@ namespace Player
 	{
 		public string scene = "MainMenu";
 		public string indexLocation = "Localization/index";
+		public string page = "";
 
 		public static Options Parse(string[] args)
 		{
@@ -47,6 +51,7 @@ namespace Player
 				switch (args[i])
 				{
 					case "--scene": o.scene = value; i++; break;
+					case "--page": o.page = value; i++; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i] + "\nusage: player [--scene NAME]");
 						return null;

@@ -26,6 +26,7 @@ namespace Player
 			SceneKit.Canvas(typeof(GUILink_splashscreen));
 			SceneKit.Canvas(typeof(GUILink_mainmenu));
 			SceneKit.Add<SettingsManager>("SettingsManager", "OptionsManager").enabled = false;
+			SceneKit.Add<JSConsole>("JSConsole");
 		}
 	}
 }

@@ -13,9 +13,13 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool runInBackground { get; set; }
 		public static string persistentDataPath { get { return PlayerPrefs.folder; } }
+		public static string dataPath { get { return System.AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 
 		public static void LoadLevel(string name) { EngineHost.RequestLevel(name); }
 		public static void LoadLevel(int index) { EngineHost.RequestLevel(index); }
+
+		public static void ExternalEval(string script) { WebPage.Eval(script); }
+		public static void ExternalCall(string functionName, params object[] args) { WebPage.Call(functionName, args); }
 
 		public static void Quit()
 		{

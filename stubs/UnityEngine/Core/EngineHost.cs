@@ -49,6 +49,7 @@ namespace UnityEngine
 			Input.Reset();
 			GUI.Reset();
 			Resources.Reset();
+			WebPage.Reset();
 			Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
 		}
@@ -250,6 +251,7 @@ namespace UnityEngine
 		{
 			FlushAwake();
 			Time.BeginFrame();
+			WebPage.Deliver();
 			foreach (MonoBehaviour mb in Behaviours().ToArray())
 				if (mb.enabled && !mb.started && !mb.destroyed)
 				{

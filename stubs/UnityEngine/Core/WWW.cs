@@ -55,6 +55,7 @@ namespace UnityEngine
 				return;
 			}
 			string path = url.StartsWith("file://") ? Uri.UnescapeDataString(url.Substring(7)) : url;
+			if (!url.StartsWith("file://") && !Path.IsPathRooted(path)) path = Path.Combine(AppContext.BaseDirectory, path);
 			if (File.Exists(path)) data = File.ReadAllBytes(path);
 			else _error = "Couldn't open file " + path;
 		}

@@ -29,6 +29,7 @@ namespace Player
 			Scenes.Register();
 			EngineHost.LoadScene(options.scene);
 			LocalizationStart.Run(options.indexLocation);
+			SignIn.Run(options);
 			EngineHost.Run(0.5f);
 		}
 	}
@@ -37,6 +38,9 @@ namespace Player
 	{
 		public string scene = "MainMenu";
 		public string indexLocation = "Localization/index";
+		public string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+		public string user;
+		public bool guest;
 
 		public static Options Parse(string[] args)
 		{
@@ -47,6 +51,9 @@ namespace Player
 				switch (args[i])
 				{
 					case "--scene": o.scene = value; i++; break;
+					case "--server": o.server = value; i++; break;
+					case "--user": o.user = value; i++; break;
+					case "--guest": o.guest = true; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i] + "\nusage: player [--scene NAME]");
 						return null;

@@ -13,6 +13,7 @@ public static class Web {
 
 	public static Encryption.Type encryptionType = Encryption.Type.SHA256;
 	public static string baseUrl = string.Empty;
+	public static string ROOT { get { return string.IsNullOrEmpty(baseUrl) ? API_BASE_URL : baseUrl; } }
 	#region Signature
 
 	private const string HASH_KEY = "HASH_KEY_PLACEHOLDER";

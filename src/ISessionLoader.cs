@@ -1,0 +1,7 @@
+using System;
+
+public interface ISessionLoader {
+	event Action<Session> onSessionLoaded;
+	SessionLoaderStatus status { get; }
+	Session session { get; }
+}

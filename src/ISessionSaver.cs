@@ -1,0 +1,6 @@
+using System;
+
+public interface ISessionSaver {
+	event Action onSessionSaved;
+	SessionLoaderStatus status { get; }
+}

@@ -1,0 +1,5 @@
+public enum SessionLoaderStatus {
+	Loading,
+	Done,
+	Error
+}

@@ -32,6 +32,7 @@ namespace Player
 			LocalizationStart.Run(options.indexLocation);
 			// The web build asks its page for the parameters at start.
 			ParameterGetter.WaitForParameters();
+			SignIn.Run(options);
 			EngineHost.Run(0.5f);
 		}
 	}
@@ -41,6 +42,9 @@ namespace Player
 		public string scene = "MainMenu";
 		public string indexLocation = "Localization/index";
 		public string page = "";
+		public string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+		public string user;
+		public bool guest;
 
 		public static Options Parse(string[] args)
 		{
@@ -52,6 +56,9 @@ namespace Player
 				{
 					case "--scene": o.scene = value; i++; break;
 					case "--page": o.page = value; i++; break;
+					case "--server": o.server = value; i++; break;
+					case "--user": o.user = value; i++; break;
+					case "--guest": o.guest = true; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i] + "\nusage: player [--scene NAME]");
 						return null;

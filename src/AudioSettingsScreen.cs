@@ -149,10 +149,10 @@ public class AudioSettingsScreen : SettingsScreen
 		sfx.volume = EncryptedPrefs.GetFloat("sfx_volume", sfx.volume);
 		music.volume = EncryptedPrefs.GetFloat("music_volume", music.volume);
 
-		// These go through the setters, which copy the loaded values into the sliders; if a value
-		// differs, the setter starts a preview, which the Stop below silences.
-		SliderMusicValue = music.volume;
-		SliderAudioValue = sfx.volume;
+		// The loaded values go straight into the sliders, so opening the screen starts no preview
+		// and sends no change event.
+		sliderMusicValue = music.volume;
+		sliderAudioValue = sfx.volume;
 
 		audio.Stop();
 	}

@@ -1,4 +1,4 @@
-// Scene "MainMenu": the screen flow (start, splash, main menu, mission select), its GUI layouts and the options manager.
+// Scene "MainMenu": the screen flow (start, splash, main menu, mission select), its GUI layouts, the options manager and the menu sound.
 using UnityEngine;
 
 namespace Player
@@ -25,7 +25,8 @@ namespace Player
 			select.labelStyle = SceneKit.Style("mission_label", 16);
 			SceneKit.Canvas(typeof(GUILink_splashscreen));
 			SceneKit.Canvas(typeof(GUILink_mainmenu));
-			SceneKit.Add<SettingsManager>("SettingsManager", "OptionsManager").enabled = false;
+			Options();
+			MenuSound();
 		}
 	}
 }

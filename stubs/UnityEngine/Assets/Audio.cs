@@ -1,5 +1,6 @@
 // Stand-in for the engine's audio: clips are silent placeholders with a length; an AudioSource keeps its
-// clip, volume and playing state (it stops by itself at the clip's end unless looping) and plays nothing.
+// clip, volume and playing state (it stops by itself at the clip's end unless looping) and plays nothing;
+// starting a clip logs "AudioSource plays <clip>" with the object and volume.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -43,6 +44,7 @@ namespace UnityEngine
 			playing = true;
 			pausedTime = -1f;
 			startedAt = Time.time;
+			Debug.Log("AudioSource plays " + (clip != null ? clip.name : "no clip") + " on " + gameObject.name + " at volume " + volume.ToString("0.##"));
 		}
 
 		public void Stop() { playing = false; pausedTime = -1f; }

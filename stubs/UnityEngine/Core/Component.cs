@@ -10,6 +10,7 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public bool CompareTag(string t) { return gameObject.tag == t; }
 

@@ -108,5 +108,32 @@ namespace Game.Tests
 			Channel.GetChannel( Channel.Identifier.MUSIC ).volume = 0.4f;
 			Assert.Equal( 0.4f, source.volume, 3 );
 		}
+
+		[Fact]
+		public void CameraChoiceWorksAsRadioButtons()
+		{
+			NewProcess();
+			LoadMainMenu();
+			VideoSettingsScreen.isFirstCameraOn = false;
+			var changes = new System.Collections.Generic.List<bool>();
+			Action<bool> listener = changes.Add;
+			VideoSettingsScreen.CameraViewChanged += listener;
+			try
+			{
+				Hierarchy.GetComponentWithTag<SettingsManager>( "OptionsManager" ).enabled = true;
+				EngineHost.Step();
+				Click( "THIRD_PERSON" );
+				Click( "FIRST_PERSON" );
+				Click( "FIRST_PERSON" );
+				Assert.True( VideoSettingsScreen.isFirstCameraOn );
+				Assert.Equal( new[] { true }, changes );
+				Assert.Contains( GUI.lastRepaint, c => c.text == "FIRST_PERSON" && c.value == "on" );
+			}
+			finally
+			{
+				VideoSettingsScreen.CameraViewChanged -= listener;
+				VideoSettingsScreen.isFirstCameraOn = false;
+			}
+		}
 	}
 }

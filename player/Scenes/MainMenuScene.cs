@@ -1,4 +1,4 @@
-// Scene "MainMenu": the screen flow (start, splash, main menu, mission select), its GUI layouts, the options manager and the menu sound.
+// Scene "MainMenu": the screen flow (start, splash, main menu, mission select), its GUI layouts and the options manager.
 using UnityEngine;
 
 namespace Player

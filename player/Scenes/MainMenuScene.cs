@@ -25,8 +25,9 @@ namespace Player
 			select.labelStyle = SceneKit.Style("mission_label", 16);
 			SceneKit.Canvas(typeof(GUILink_splashscreen));
 			SceneKit.Canvas(typeof(GUILink_mainmenu));
-			SceneKit.Add<SettingsManager>("SettingsManager", "OptionsManager").enabled = false;
 			SceneKit.Add<JSConsole>("JSConsole");
+			Options();
+			MenuSound();
 		}
 	}
 }

@@ -1,19 +1,24 @@
 using GameLocalizer;
 
-// Joins the localisation pipeline; its coroutines finish as frames run.
+// Joins the localisation pipeline; its coroutines finish as frames run. A web index (indexUrl) has its
+// sheets loaded through WWW; a language picks the closest locale to it instead of the OS locale.
 public static class LocalizationStart
 {
-	public static void Run( string indexLocation )
+	public static TranslatorHandle Run( string indexLocation, string language = null, string indexUrl = null )
 	{
 		GameLocalizer.Index index;
 		LocaleSelection selection;
 		SheetHandle sheets;
 		TranslatorHandle translators;
 
-		IndexResourcesLoader.Create().Load( indexLocation, out index );
-		LocaleClosestMatchToOS.Create().Load( index, out selection );
-		SheetResourcesLoader.Create().Load( selection, out sheets );
-		TranslatorResourcesLoader.Create().Load( sheets, out translators );
+		if( indexUrl != null ) IndexWebLoader.Create().Load( indexUrl, out index );
+		else IndexResourcesLoader.Create().Load( indexLocation, out index );
+		if( language != null ) LocaleClosestMatchToCustom.Create( Locale.LocaleFromIso( language ) ).Load( index, out selection );
+		else LocaleClosestMatchToOS.Create().Load( index, out selection );
+		bool web = index.type == GameLocalizer.Index.IndexType.web;
+		( web ? SheetWebLoader.Create() : SheetResourcesLoader.Create() ).Load( selection, out sheets );
+		( web ? TranslatorWebLoader.Create() : TranslatorResourcesLoader.Create() ).Load( sheets, out translators );
 		UpdateTranslators.Create().Load( translators );
+		return translators;
 	}
 }

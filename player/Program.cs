@@ -28,7 +28,7 @@ namespace Player
 			EngineHost.Reset();
 			Scenes.Register();
 			EngineHost.LoadScene(options.scene);
-			LocalizationStart.Run(options.indexLocation);
+			LocalizationStart.Run(options.indexLocation, options.language, options.indexUrl);
 			EngineHost.Run(0.5f);
 		}
 	}
@@ -37,6 +37,8 @@ namespace Player
 	{
 		public string scene = "MainMenu";
 		public string indexLocation = "Localization/index";
+		public string language;
+		public string indexUrl;
 
 		public static Options Parse(string[] args)
 		{
@@ -47,6 +49,8 @@ namespace Player
 				switch (args[i])
 				{
 					case "--scene": o.scene = value; i++; break;
+					case "--language": o.language = value; i++; break;
+					case "--index-url": o.indexUrl = value; i++; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i] + "\nusage: player [--scene NAME]");
 						return null;

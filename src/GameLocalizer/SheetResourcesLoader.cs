@@ -28,10 +28,11 @@ namespace GameLocalizer
 			var data = new List<SheetData>();
 			foreach( var location in selector.index.GetLocations( selector.selectedLocale ) )
 			{
-				TextAsset rawData = Resources.Load( location.location ) as TextAsset;
+				string path = System.IO.Path.ChangeExtension( location.location, null );
+				TextAsset rawData = Resources.Load( path ) as TextAsset;
 				if( rawData == null )
 				{
-					handle.SetError( "Sheet not found: " + location.location );
+					handle.SetError( "Sheet not found: " + path );
 					yield break;
 				}
 

@@ -29,7 +29,7 @@ namespace Player
 			WebPage.parameters = options.page;
 			Scenes.Register();
 			EngineHost.LoadScene(options.scene);
-			LocalizationStart.Run(options.indexLocation);
+			LocalizationStart.Run(options.indexLocation, options.language, options.indexUrl);
 			// The web build asks its page for the parameters at start.
 			ParameterGetter.WaitForParameters();
 			SignIn.Run(options);
@@ -45,6 +45,8 @@ namespace Player
 		public string server = Environment.GetEnvironmentVariable("GAME_SERVER");
 		public string user;
 		public bool guest;
+		public string language;
+		public string indexUrl;
 
 		public static Options Parse(string[] args)
 		{
@@ -59,6 +61,8 @@ namespace Player
 					case "--server": o.server = value; i++; break;
 					case "--user": o.user = value; i++; break;
 					case "--guest": o.guest = true; break;
+					case "--language": o.language = value; i++; break;
+					case "--index-url": o.indexUrl = value; i++; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i] + "\nusage: player [--scene NAME]");
 						return null;

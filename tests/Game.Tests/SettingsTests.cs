@@ -31,6 +31,7 @@ namespace Game.Tests
 			EngineHost.Reset();
 			Player.Scenes.Register();
 			EngineHost.LoadScene( "MainMenu" );
+			LocalizationStart.Run( "Localization/index", null, null );
 			EngineHost.Step();
 		}
 
@@ -122,12 +123,12 @@ namespace Game.Tests
 			{
 				Hierarchy.GetComponentWithTag<SettingsManager>( "OptionsManager" ).enabled = true;
 				EngineHost.Step();
-				Click( "THIRD_PERSON" );
-				Click( "FIRST_PERSON" );
-				Click( "FIRST_PERSON" );
+				Click( "THIRD PERSON" );
+				Click( "FIRST PERSON" );
+				Click( "FIRST PERSON" );
 				Assert.True( VideoSettingsScreen.isFirstCameraOn );
 				Assert.Equal( new[] { true }, changes );
-				Assert.Contains( GUI.lastRepaint, c => c.text == "FIRST_PERSON" && c.value == "on" );
+				Assert.Contains( GUI.lastRepaint, c => c.text == "FIRST PERSON" && c.value == "on" );
 			}
 			finally
 			{

@@ -62,7 +62,7 @@ public class FlyToTarget : BaseMissionInterfaceScreen
 			r.enabled = true;
 		});
 		oxygenDepletedCallback += OnOutOfOxygen;
-		oxygen.RequestFlow(this, oxygenDepletedCallback);
+		oxygen.RequestFlow(this, oxygenDepletedCallback, 1f);
 		if (useDebrisTimer)
 		{
 			debrisTimer.StartTimer(OnOutOfTime);

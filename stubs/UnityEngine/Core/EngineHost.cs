@@ -49,6 +49,7 @@ namespace UnityEngine
 			Input.Reset();
 			GUI.Reset();
 			Resources.Reset();
+			Physics.Reset();
 			Application.loadedLevelName = "";
 			Application.loadedLevel = -1;
 		}
@@ -103,6 +104,30 @@ namespace UnityEngine
 			try { build(); }
 			finally { building--; }
 			if (building == 0) FlushAwake();
+		}
+
+		/// Builds a scene into the current one, as a sub-scene; returns the root objects it made.
+		public static GameObject[] LoadSceneAdditive(string name)
+		{
+			Action build;
+			if (!scenes.TryGetValue(name, out build))
+			{
+				Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
+				return new GameObject[0];
+			}
+			var before = new HashSet<GameObject>(objects);
+			Build(build);
+			return objects.Where(g => !before.Contains(g) && !g.destroyed && g.transform.parent == null).ToArray();
+		}
+
+		/// Takes a built hierarchy out of the scene: it becomes an asset that Instantiate copies, and never runs.
+		public static void MakePrefab(GameObject go)
+		{
+			foreach (Transform t in go.transform.SelfAndDescendants())
+			{
+				objects.Remove(t.gameObject);
+				pendingAwake.RemoveAll(b => b.gameObject == t.gameObject);
+			}
 		}
 
 		internal static void RequestLevel(object level) { pendingLevel = level; }
@@ -260,6 +285,7 @@ namespace UnityEngine
 			{
 				fixedTime += Time.fixedDeltaTime;
 				CallAll("FixedUpdate");
+				Physics.Step(Time.fixedDeltaTime);
 			}
 			CallAll("Update");
 			foreach ((MonoBehaviour mb, string method, float at, float repeat) inv in invokes.ToArray())
@@ -271,6 +297,7 @@ namespace UnityEngine
 				Messages.SendSafe(inv.mb, inv.method);
 			}
 			RunCoroutines(false);
+			Animation.StepAll(Time.deltaTime);
 			CallAll("LateUpdate");
 			Time.inGUI = true;
 			GUI.RunFrame(() => Behaviours().Where(mb => mb.enabled && Messages.Has(mb, "OnGUI")).ToArray());

@@ -14,6 +14,8 @@ namespace UnityEngine
 		public static Vector3 mousePosition { get; internal set; }
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static int touchCount { get { return 0; } }
+		/// A desktop has no accelerometer: no readings arrive.
+		public static AccelerationEvent[] accelerationEvents { get { return new AccelerationEvent[0]; } }
 
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
@@ -63,6 +65,12 @@ namespace UnityEngine
 		public Vector2 position;
 		public Vector2 deltaPosition;
 		public TouchPhase phase;
+	}
+
+	public struct AccelerationEvent
+	{
+		public Vector3 acceleration;
+		public float deltaTime;
 	}
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

@@ -20,10 +20,10 @@ public class ScreenManager : SpaghettiMachine {
 		LoadFromString(interfaceDefinition.text);
 
 		Slot start = FindPanelByType("Start").GetSlot(0);
-		start.ActivateConnected();
 		allpanels = new List<Panel>(GetPanels());
 
 		Activate(start.GetConnectedSlot().GetPanel().GetMaster().GetComponent<InterfaceScreen>());
+		start.ActivateConnected();
 		yield break;
 	}
 

@@ -11,6 +11,10 @@ namespace Player
 		{
 			EngineHost.SetSceneOrder(order);
 			EngineHost.RegisterScene("MainMenu", MainMenu);
+			EngineHost.RegisterScene("SinglePlayerRepairISS", RepairISS);
+			EngineHost.RegisterScene("RepairISS_Intro", RepairISSIntro);
+			EngineHost.RegisterScene("RepairISS_Normal", RepairISSNormal);
+			EngineHost.RegisterScene("OutroCutscene", OutroCutscene);
 		}
 	}
 }

@@ -73,7 +73,7 @@ namespace UnityEngine
 
 		public Material(string contents) { shader = new Shader { name = contents }; }
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; values = new Dictionary<string, object>(source.values); }
+		public Material(Material source) { name = source.name; shader = source.shader; values = new Dictionary<string, object>(source.values); }
 
 		public Shader shader { get; set; }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
@@ -86,22 +86,8 @@ namespace UnityEngine
 		public float GetFloat(string name) { return values.TryGetValue(name, out object v) ? (float)v : 0f; }
 		public void SetTexture(string name, Texture t) { values[name] = t; }
 		public Texture GetTexture(string name) { return values.TryGetValue(name, out object v) ? (Texture)v : null; }
-		public bool SetPass(int pass) { return true; }
+		public bool SetPass(int pass) { GL.material = this; return true; }
 	}
 
 	public class Font : Object {}
-
-	/// The renderer's immediate drawing calls; nothing is drawn here.
-	public static class GL
-	{
-		public const int LINES = 1, TRIANGLES = 4, QUADS = 7;
-		public static void Begin(int mode) {}
-		public static void End() {}
-		public static void Color(Color c) {}
-		public static void Vertex3(float x, float y, float z) {}
-		public static void TexCoord3(float x, float y, float z) {}
-		public static void PushMatrix() {}
-		public static void PopMatrix() {}
-		public static void LoadPixelMatrix() {}
-	}
 }

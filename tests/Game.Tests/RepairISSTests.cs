@@ -1,0 +1,130 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class RepairISSTests
+	{
+		static ScreenManager manager;
+
+		/// Loads the mission as the mission select does, skips the intro and closes the first hint.
+		static void StartMission()
+		{
+			EngineHost.Reset();
+			Player.Scenes.Register();
+			EngineHost.LoadScene( "SinglePlayerRepairISS" );
+			LocalizationStart.Run( "Localization/index" );
+			EngineHost.Run( 0.5f );
+			manager = GameObject.FindGameObjectWithTag( "SpaghettiRoot" ).GetComponent<ScreenManager>();
+			Assert.True( Screen<CutsceneMissionIntro>( "CutsceneMissionIntro" ).isActive );
+			Click( Control( "SKIP" ).rect.center );
+			EngineHost.Run( 1.5f );
+			Assert.True( Screen<ShowHint>( "HintFlyToSpot" ).isActive );
+			Click( new Vector2( 640, 360 ) );
+			EngineHost.Step();
+			Assert.True( Screen<FixTarget>( "FixSpot1" ).isActive );
+		}
+
+		static T Screen<T>( string name ) where T : Component
+		{
+			return GameObject.Find( name ).GetComponent<T>();
+		}
+
+		static GUIControl Control( string text )
+		{
+			return GUI.lastRepaint.LastOrDefault( c => c.text.Contains( text ) );
+		}
+
+		static void Click( Vector2 guiPoint, float seconds = 0f )
+		{
+			EngineHost.SetMouse( guiPoint );
+			EngineHost.PressKey( KeyCode.Mouse0 );
+			EngineHost.Step();
+			EngineHost.Run( seconds );
+			EngineHost.ReleaseKey( KeyCode.Mouse0 );
+			EngineHost.Step();
+		}
+
+		static void Fly( float forward, float seconds )
+		{
+			EngineHost.SetAxis( "Vertical_2", forward );
+			EngineHost.Run( seconds );
+			EngineHost.SetAxis( "Vertical_2", 0f );
+		}
+
+		[Fact]
+		public void FlyingIntoTheSpotAndHoldingTheFixButtonFixesIt()
+		{
+			StartMission();
+			Assert.Null( Control( "fix_button" ) );
+
+			Fly( 1f, 4f );
+			Fly( -1f, 2f );
+
+			GUIControl button = Control( "fix_button" );
+			Assert.NotNull( button );
+			Vector3 spot = Camera.main.WorldToScreenPoint( new Vector3( 0, 0, 12 ) );
+			Assert.Equal( spot.x, button.rect.center.x, 0 );
+			Assert.Equal( UnityEngine.Screen.height - spot.y, button.rect.center.y, 0 );
+			Assert.NotNull( Control( "0 OF 3" ) );
+
+			Click( button.rect.center, 2.2f );
+
+			Assert.NotNull( Control( "1 OF 3" ) );
+			EngineHost.Run( 1f );
+			Assert.False( Screen<FixTarget>( "FixSpot1" ).isActive );
+			Assert.True( Screen<CutsceneFixTarget>( "CutsceneFixSpot1" ).isActive );
+		}
+
+		[Fact]
+		public void FlyingThroughTheSpotHidesTheFixButtonAgain()
+		{
+			StartMission();
+
+			Fly( 1f, 5f );
+			Assert.NotNull( Control( "fix_button" ) );
+			Fly( 1f, 2f );
+
+			Assert.Null( Control( "fix_button" ) );
+			Assert.True( Screen<FixTarget>( "FixSpot1" ).isActive );
+		}
+
+		[Fact]
+		public void OxygenRunningOutAsksToRetryAndRetryStartsOver()
+		{
+			StartMission();
+			Oxygen oxygen = GameObject.FindGameObjectWithTag( "Oxygen" ).GetComponent<Oxygen>();
+
+			EngineHost.Run( 63f );
+
+			Assert.Equal( 0f, oxygen.remaining );
+			Assert.NotNull( Control( "MAIN MENU" ) );
+			Click( Control( "TRY AGAIN" ).rect.center );
+			EngineHost.Run( 1f );
+			Assert.True( Screen<ShowHint>( "HintFlyToSpot" ).isActive );
+			Click( new Vector2( 640, 360 ) );
+			EngineHost.Step();
+			Assert.True( Screen<FixTarget>( "FixSpot1" ).isActive );
+			Assert.Equal( 1f, oxygen.remaining, 1 );
+			Assert.True( GameObject.FindGameObjectWithTag( "Player" ).GetComponent<AstronautInputController>().enabled );
+		}
+
+		[Fact]
+		public void DebrisTimerRunningOutSendsOutOfTime()
+		{
+			StartMission();
+			FixTarget timed = Screen<FixTarget>( "FixSpot3" );
+			manager.JumpToScreen( timed );
+			DebrisTimer timer = GameObject.FindGameObjectWithTag( "DebrisTimer" ).GetComponent<DebrisTimer>();
+			Assert.True( timer.running );
+
+			timer.timeLeft = 0.5f;
+			EngineHost.Run( 1f );
+
+			Assert.False( timed.isActive );
+			Assert.True( Screen<DebrisOutOfTimePopup>( "DebrisOutOfTimePopup" ).isActive );
+			Assert.NotNull( Control( "OUT OF TIME" ) );
+		}
+	}
+}

@@ -7,6 +7,8 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return true; } }
 
+		/// Lines are drawn in the editor's scene view only; a player build draws none.
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) {}
 		public static void Log(object message) { EngineHost.WriteLog("[Log] " + message); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { EngineHost.WriteLog("[Warning] " + message); }

@@ -7,6 +7,7 @@ namespace UnityEngine {
 		public const float Deg2Rad = MathF.PI / 180f;
 
 		public static float Sin(float f) { return MathF.Sin(f); }
+		public static float Cos(float f) { return MathF.Cos(f); }
 		public static float Sqrt(float f) { return MathF.Sqrt(f); }
 		public static float Pow(float f, float p) { return MathF.Pow(f, p); }
 		public static float Log(float f, float p) { return MathF.Log(f, p); }

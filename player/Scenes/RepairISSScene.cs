@@ -210,6 +210,8 @@ namespace Player
 			SceneKit.Set(refill, "cams", new[] { Cut(refill.transform, name + "Cam", new Vector3(4f, 1f, -14f), new Vector3(0f, 0f, -10f), 3f) });
 			SceneKit.Set(refill, "thrusters", new[] { Child<ParticleSystem>(refill.transform, name + "Thruster", Vector3.zero) });
 			refill.startPos = Child(refill.transform, name + "Start", new Vector3(0f, 0f, -10f)).transform;
+			SceneKit.Set(refill, "overridePlayerEnd", true);
+			SceneKit.Set(refill, "endPosition", new Vector3(0f, 0f, -5f));
 			GameObject door = Model(refill.transform, name + "Door", new Vector3(0f, 0f, -11f)).gameObject;
 			refill.cutsceneAnimations = new[] { Animate(door, Clip("door_open", 2f, WrapMode.ClampForever)) };
 			refill.cutsceneAnimations[0].clip = refill.cutsceneAnimations[0]["door_open"].clip;

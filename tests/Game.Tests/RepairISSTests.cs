@@ -111,6 +111,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ReachingTheStationRefillsTheOxygenAndReturnsToTheSpot()
+		{
+			StartMission();
+			Oxygen oxygen = GameObject.FindGameObjectWithTag( "Oxygen" ).GetComponent<Oxygen>();
+			EngineHost.Run( 20f );
+			Assert.True( oxygen.remaining < 0.7f );
+
+			GameObject.FindGameObjectWithTag( "Player" ).transform.position = new Vector3( 0, 0, -9 );
+			EngineHost.Run( 1.5f );
+			Assert.NotNull( Control( "OXYGEN STATION" ) );
+			Click( new Vector2( 640, 360 ) );
+			EngineHost.Run( 1f );
+			Assert.True( Screen<CutsceneOxygenRefill>( "RefillAtSpot1" ).isActive );
+			EngineHost.Run( 8f );
+
+			Assert.True( Screen<FixTarget>( "FixSpot1" ).isActive );
+			Assert.True( oxygen.remaining > 0.9f );
+		}
+
+		[Fact]
 		public void DebrisTimerRunningOutSendsOutOfTime()
 		{
 			StartMission();

@@ -21,7 +21,7 @@ public class CameraControl : MonoBehaviour
 	private Vector3 fadeFromPosition;
 	private Quaternion fadeFromRotation;
 
-	public CameraScript current
+	private CameraScript current
 	{
 		get
 		{

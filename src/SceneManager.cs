@@ -8,7 +8,7 @@ public class SceneManager : MonoBehaviour
 {
 	private GameObject[] loadedObjects = new GameObject[0];
 
-	public string loadedScene { get; private set; }
+	private string loadedScene;
 
 	public void Load(string sceneName)
 	{

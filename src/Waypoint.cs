@@ -20,16 +20,12 @@ public class Waypoint : MonoBehaviour
 
 	public float ColliderSize
 	{
-		get { return trigger.radius; }
 		set { trigger.radius = value; }
 	}
-
-	public bool isShown { get; private set; }
 
 	private void Awake()
 	{
 		trigger.isTrigger = true;
-		isShown = true;
 	}
 
 	public void Show()
@@ -58,7 +54,6 @@ public class Waypoint : MonoBehaviour
 
 	private void SetMarker(bool shown)
 	{
-		isShown = shown;
 		foreach (Renderer r in GetComponentsInChildren<Renderer>())
 			r.enabled = shown;
 	}

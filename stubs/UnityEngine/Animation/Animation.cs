@@ -107,7 +107,6 @@ namespace UnityEngine
 		{
 			states.RemoveAll(s => s.name == newName);
 			states.Add(new AnimationState(this, clip, newName));
-			if (this.clip == null) this.clip = clip;
 		}
 
 		AnimationState Find(string name)
@@ -123,7 +122,12 @@ namespace UnityEngine
 			s.enabled = true;
 		}
 
-		public bool Play() { return clip != null && Play(clip.name); }
+		public bool Play()
+		{
+			if (clip == null) return false;
+			if (this[clip.name] == null) AddClip(clip, clip.name);
+			return Play(clip.name);
+		}
 		public bool Play(PlayMode mode) { return Play(); }
 		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
 

@@ -3,20 +3,25 @@ namespace UnityEngine
 {
 	public class Renderer : Component
 	{
-		Material instance;
+		Material shared, instance;
 
 		public bool enabled { get; set; } = true;
-		public Material sharedMaterial { get; set; }
+
+		public Material sharedMaterial { get { return shared; } set { shared = value; instance = null; } }
 
 		/// The renderer's own copy of its material, made on first use as the engine does.
 		public Material material
 		{
 			get
 			{
-				if (instance == null && sharedMaterial != null) instance = sharedMaterial = new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
-				return instance ?? (instance = sharedMaterial = new Material("Default-Diffuse"));
+				if (instance == null)
+				{
+					instance = shared != null ? new Material(shared) { name = shared.name + " (Instance)" } : new Material("Default-Diffuse");
+					shared = instance;
+				}
+				return instance;
 			}
-			set { instance = sharedMaterial = value; }
+			set { shared = instance = value; }
 		}
 	}
 

@@ -54,6 +54,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RepairButtonOfTheMissionSelectLoadsTheMission()
+		{
+			EngineHost.Reset();
+			Player.Scenes.Register();
+			EngineHost.LoadScene( "MainMenu" );
+			LocalizationStart.Run( "Localization/index" );
+			EngineHost.Run( 0.5f );
+			GameObject.FindGameObjectWithTag( "SpaghettiRoot" ).GetComponent<ScreenManager>().JumpToScreen( "StoryModeMissionSelect" );
+			EngineHost.Step();
+
+			Click( Control( "REPAIR THE ISS" ).rect.center );
+			EngineHost.Run( 2f );
+
+			Assert.Equal( "SinglePlayerRepairISS", Application.loadedLevelName );
+			Assert.True( Screen<CutsceneMissionIntro>( "CutsceneMissionIntro" ).isActive );
+			Assert.NotNull( GameObject.FindGameObjectWithTag( "Player" ) );
+		}
+
+		[Fact]
 		public void FlyingIntoTheSpotAndHoldingTheFixButtonFixesIt()
 		{
 			StartMission();

@@ -99,6 +99,7 @@ public class CutsceneOxygenRefill : BaseMissionCutscene {
         yield return new WaitForSeconds(2);
         var handle = FadeManager.RequestFade(Color.black, 1f);
         yield return handle.WaitforFadeIn();
+        handle.Release(1f);
     }
 
 	private IEnumerator DoCutscene() {

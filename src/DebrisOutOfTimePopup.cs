@@ -21,6 +21,7 @@ public class DebrisOutOfTimePopup : BaseMissionInterfaceScreen {
 		yield return Hierarchy.GetComponentWithTag<Notifiers>("Notifiers").RetryQuery(Localization.Translate("out_of_time"), out result);
 		fadeHandle.Release(0f);
 		yield return null;
+		Hierarchy.GetComponentWithTag<DebrisTimer>().Reset();
 		if(result.retry) Skip();
 		else Application.LoadLevel("MainMenu");
 	}

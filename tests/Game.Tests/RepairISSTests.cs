@@ -147,6 +147,7 @@ namespace Game.Tests
 
 			Assert.True( Screen<FixTarget>( "FixSpot1" ).isActive );
 			Assert.True( oxygen.remaining > 0.9f );
+			Assert.DoesNotContain( GUI.lastRepaint, c => c.value == "rgba(0,0,0,1)" );
 		}
 
 		[Fact]
@@ -164,6 +165,12 @@ namespace Game.Tests
 			Assert.False( timed.isActive );
 			Assert.True( Screen<DebrisOutOfTimePopup>( "DebrisOutOfTimePopup" ).isActive );
 			Assert.NotNull( Control( "OUT OF TIME" ) );
+
+			EngineHost.Run( 1f );
+			Click( Control( "TRY AGAIN" ).rect.center );
+			EngineHost.Run( 0.5f );
+			Assert.True( Screen<PickupDebris>( "PickupDebris" ).isActive );
+			Assert.Equal( timer.totalTime, timer.timeLeft );
 		}
 	}
 }

@@ -7,11 +7,11 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+		internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
 		static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-		internal static void Reset() { touching.Clear(); gravity = new Vector3(0f, -9.81f, 0f); }
+		internal static void Reset() { touching.Clear(); }
 
 		static bool Live(Component c) { return c != null && !c.destroyed && c.gameObject.activeInHierarchy; }
 
@@ -44,10 +44,8 @@ namespace UnityEngine
 
 		static void SendTo(Collider self, Collider other, bool trigger, string phase)
 		{
-			Rigidbody body = self.attachedRigidbody, otherBody = other.attachedRigidbody;
-			object arg = other;
-			if (!trigger)
-				arg = new Collision { collider = other, rigidbody = otherBody, relativeVelocity = (otherBody != null ? otherBody.velocity : Vector3.zero) - (body != null ? body.velocity : Vector3.zero) };
+			Rigidbody body = self.attachedRigidbody;
+			object arg = trigger ? (object)other : new Collision { collider = other };
 			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
 			var targets = new List<GameObject> { self.gameObject };
 			if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);

@@ -1,8 +1,6 @@
 // Stand-in for UnityEngine.Rigidbody: forces, torque, drag and velocities integrated each fixed step by Physics.
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
-
 	public class Rigidbody : Component
 	{
 		Vector3 force, torque;
@@ -13,34 +11,17 @@ namespace UnityEngine
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
 		public float maxAngularVelocity { get; set; } = 7f;
 
 		public void SetMaxAngularVelocity(float a) { maxAngularVelocity = a; }
 
-		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
+		public void AddForce(Vector3 f) { force += f; }
 
-		public void AddForce(Vector3 f, ForceMode mode)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: force += f; break;
-				case ForceMode.Acceleration: force += f * mass; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				case ForceMode.VelocityChange: velocity += f; break;
-			}
-		}
-
-		public void AddRelativeForce(Vector3 f) { AddForce(transform.TransformDirection(f)); }
-
-		public void AddTorque(Vector3 t) { torque += t; }
-
-		public void AddRelativeTorque(Vector3 t) { AddTorque(transform.TransformDirection(t)); }
+		public void AddRelativeTorque(Vector3 t) { torque += transform.TransformDirection(t); }
 
 		/// One step of semi-implicit Euler: forces to velocity, drag, then velocity to the transform.
 		internal void Integrate(float dt)
 		{
-			if (isKinematic) { force = torque = Vector3.zero; return; }
 			Vector3 v = velocity + (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
 			velocity = v * Mathf.Clamp01(1f - drag * dt);
 			Vector3 w = (angularVelocity + torque / mass * dt) * Mathf.Clamp01(1f - angularDrag * dt);

@@ -6,9 +6,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
 		public float aspect { get { return (float)Screen.width / Screen.height; } }
 
 		/// The first enabled camera tagged MainCamera.

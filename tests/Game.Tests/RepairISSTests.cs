@@ -110,6 +110,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void BumpingIntoTheStationPlaysTheBumpAndThePushedAnimation()
+		{
+			StartMission();
+			GameObject astronaut = GameObject.FindGameObjectWithTag( "Player" );
+			astronaut.transform.position = new Vector3( 0, 0, 12 );
+			astronaut.GetComponent<Rigidbody>().velocity = new Vector3( 4, 0, 0 );
+
+			EngineHost.Run( 0.7f );
+
+			Assert.Contains( Object.FindObjectsOfType<GameObject>(), go => go.name.StartsWith( "Audio Blast: bump_" ) );
+			Assert.True( astronaut.GetComponentInChildren<Animation>().IsPlaying( "Player_Pushed" ) );
+		}
+
+		[Fact]
 		public void OxygenRunningOutAsksToRetryAndRetryStartsOver()
 		{
 			StartMission();

@@ -144,6 +144,19 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OxygenRunningOutAndMainMenuReturnsToTheMenu()
+		{
+			StartMission();
+			EngineHost.Run( 63f );
+
+			Click( Control( "MAIN MENU" ).rect.center );
+			EngineHost.Run( 2f );
+
+			Assert.Equal( "MainMenu", Application.loadedLevelName );
+			Assert.Null( GameObject.FindGameObjectWithTag( "Player" ) );
+		}
+
+		[Fact]
 		public void ReachingTheStationRefillsTheOxygenAndReturnsToTheSpot()
 		{
 			StartMission();

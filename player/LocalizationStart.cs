@@ -1,7 +1,7 @@
 using GameLocalizer;
 
 // Joins the localisation pipeline; its coroutines finish as frames run. A web index (indexUrl) has its
-// sheets loaded through WWW; a language picks the closest locale to it instead of the OS locale.
+// sheets loaded through WWW, the resources index through Resources; a language picks the closest locale to it instead of the OS locale.
 public static class LocalizationStart
 {
 	public static TranslatorHandle Run( string indexLocation, string language = null, string indexUrl = null )
@@ -15,9 +15,8 @@ public static class LocalizationStart
 		else IndexResourcesLoader.Create().Load( indexLocation, out index );
 		if( language != null ) LocaleClosestMatchToCustom.Create( Locale.LocaleFromIso( language ) ).Load( index, out selection );
 		else LocaleClosestMatchToOS.Create().Load( index, out selection );
-		bool web = index.type == GameLocalizer.Index.IndexType.web;
-		( web ? SheetWebLoader.Create() : SheetResourcesLoader.Create() ).Load( selection, out sheets );
-		( web ? TranslatorWebLoader.Create() : TranslatorResourcesLoader.Create() ).Load( sheets, out translators );
+		IndexSheetLoader.Create().Load( selection, out sheets );
+		IndexTranslatorLoader.Create().Load( sheets, out translators );
 		UpdateTranslators.Create().Load( translators );
 		return translators;
 	}

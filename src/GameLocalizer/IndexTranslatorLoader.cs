@@ -4,7 +4,7 @@ namespace GameLocalizer
 	using System.Collections;
 	using System.Collections.Generic;
 
-	public class TranslatorWebLoader : TranslatorLoader
+	public class IndexTranslatorLoader : TranslatorLoader
 	{
 		public override Coroutine Load( SheetHandle sheet, out TranslatorHandle handle )
 		{
@@ -29,7 +29,7 @@ namespace GameLocalizer
 				foreach( var entry in s.dictionary )
 				{
 					Texture2D image = null;
-					if( IsImage( entry.Value ) )
+					if( IsImage( entry.Value ) && sheet.index.type == Index.IndexType.web )
 					{
 						WWW www = new WWW( sheet.index.baseLocation + entry.Value );
 						yield return www;
@@ -39,6 +39,16 @@ namespace GameLocalizer
 							yield break;
 						}
 						image = www.texture;
+					}
+					else if( IsImage( entry.Value ) )
+					{
+						string path = sheet.index.baseLocation + entry.Value.Substring( 0, entry.Value.Length - GetImageExtension( entry.Value ).Length );
+						image = Resources.Load( path ) as Texture2D;
+						if( image == null )
+						{
+							handle.SetError( "Image not found: " + path );
+							yield break;
+						}
 					}
 					translator.entries.Add( entry.Key, new TranslatorData( entry.Value, image ) );
 				}
@@ -50,8 +60,8 @@ namespace GameLocalizer
 
 		public static TranslatorLoader Create()
 		{
-			var go = new GameObject("TranslatorWebLoader");
-			var rt = go.AddComponent<TranslatorWebLoader>();
+			var go = new GameObject("IndexTranslatorLoader");
+			var rt = go.AddComponent<IndexTranslatorLoader>();
 			return rt;
 		}
 	}

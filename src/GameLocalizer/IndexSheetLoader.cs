@@ -7,7 +7,7 @@ namespace GameLocalizer
 	using H = System.Collections.Hashtable;
 	using SheetData = GameLocalizer.SheetHandle.Sheet;
 
-	public class SheetWebLoader : SheetLoader
+	public class IndexSheetLoader : SheetLoader
 	{
 		public override Coroutine Load( LocaleSelection selector, out SheetHandle handle )
 		{
@@ -28,15 +28,31 @@ namespace GameLocalizer
 			var data = new List<SheetData>();
 			foreach( var location in selector.index.GetLocations( selector.selectedLocale ) )
 			{
-				WWW www = new WWW( location.location );
-				yield return www;
-				if( !string.IsNullOrEmpty( www.error ) )
+				string text;
+				if( selector.index.type == Index.IndexType.web )
 				{
-					handle.SetError( www.error );
-					yield break;
+					WWW www = new WWW( location.location );
+					yield return www;
+					if( !string.IsNullOrEmpty( www.error ) )
+					{
+						handle.SetError( www.error );
+						yield break;
+					}
+					text = www.text;
+				}
+				else
+				{
+					string path = System.IO.Path.ChangeExtension( location.location, null );
+					TextAsset rawData = Resources.Load( path ) as TextAsset;
+					if( rawData == null )
+					{
+						handle.SetError( "Sheet not found: " + path );
+						yield break;
+					}
+					text = rawData.text;
 				}
 
-				H sheet = JSON.JsonDecode( www.text ) as H;
+				H sheet = JSON.JsonDecode( text ) as H;
 				if( sheet == null )
 				{
 					handle.SetError( "JSON error: " + JSON.GetLastErrorSnippet() );
@@ -50,8 +66,8 @@ namespace GameLocalizer
 
 		public static SheetLoader Create()
 		{
-			var go = new GameObject("SheetWebLoader");
-			var rt = go.AddComponent<SheetWebLoader>();
+			var go = new GameObject("IndexSheetLoader");
+			var rt = go.AddComponent<IndexSheetLoader>();
 			return rt;
 		}
 	}

@@ -23,8 +23,11 @@ namespace Player
 		}
 
 		/// Builds the first scene and loads the localisation, as the game's first frames do.
+		public static Options options;
+
 		public static void Start(Options options)
 		{
+			Program.options = options;
 			EngineHost.Reset();
 			WebPage.parameters = options.page;
 			Scenes.Register();
@@ -32,6 +35,7 @@ namespace Player
 			LocalizationStart.Run(options.indexLocation, options.language, options.indexUrl);
 			// The web build asks its page for the parameters at start.
 			ParameterGetter.WaitForParameters();
+			if (options.relay != null) { string[] relay = options.relay.Split(':'); PhotonNetwork.ServerAddress = relay[0]; if (relay.Length > 1) PhotonNetwork.ServerPort = int.Parse(relay[1]); }
 			SignIn.Run(options);
 			EngineHost.Run(0.5f);
 		}
@@ -47,6 +51,7 @@ namespace Player
 		public bool guest;
 		public string language;
 		public string indexUrl;
+		public string relay;
 
 		public static Options Parse(string[] args)
 		{
@@ -63,6 +68,7 @@ namespace Player
 					case "--guest": o.guest = true; break;
 					case "--language": o.language = value; i++; break;
 					case "--index-url": o.indexUrl = value; i++; break;
+					case "--relay": o.relay = value; i++; break;
 					default:
 						Console.Error.WriteLine("unknown option " + args[i] + "\nusage: player [--scene NAME]");
 						return null;

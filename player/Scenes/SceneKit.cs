@@ -40,20 +40,23 @@ namespace Player
 
 		/// A GUICanvas for a GUILink_* enum, with one GUIRectangle per member laid out in a grid of
 		/// non-overlapping placeholder rects (four columns across the screen).
-		public static GUICanvas Canvas(Type linkEnum)
+		public static GUICanvas Canvas(Type linkEnum) { return Canvas(linkEnum, new Rect(0, 0, Screen.width, Screen.height)); }
+
+		/// The same, laid out inside area, for screens that draw several canvases at once.
+		public static GUICanvas Canvas(Type linkEnum, Rect area)
 		{
 			string canvasName = linkEnum.Name.Substring("GUILink_".Length);
 			var canvas = Add<GUICanvas>(canvasName);
 			canvas.SetBasis(new Rect(0, 0, Screen.width, Screen.height));
 			string[] members = Enum.GetNames(linkEnum);
 			int rows = (members.Length + 3) / 4;
-			float w = Screen.width / 4f, h = Screen.height / Mathf.Max(rows, 1);
+			float w = area.width / 4f, h = area.height / Mathf.Max(rows, 1);
 			for (int i = 0; i < members.Length; i++)
 			{
 				var rect = new GameObject(members[i]).AddComponent<GUIRectangle>();
 				canvas.Add(rect);
 				rect.Init(canvas);
-				rect.basisRect = new Rect((i % 4) * w + 2, (i / 4) * h + 2, w - 4, h - 4);
+				rect.basisRect = new Rect(area.x + (i % 4) * w + 2, area.y + (i / 4) * h + 2, w - 4, h - 4);
 			}
 			return canvas;
 		}

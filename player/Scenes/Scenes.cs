@@ -11,6 +11,7 @@ namespace Player
 		{
 			EngineHost.SetSceneOrder(order);
 			EngineHost.RegisterScene("MainMenu", MainMenu);
+			EngineHost.RegisterScene("MultiplayerLobby", MultiplayerLobby);
 		}
 	}
 }

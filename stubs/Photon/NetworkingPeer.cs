@@ -124,6 +124,7 @@ public class NetworkingPeer : PhotonPeer
 				break;
 			case "enter":
 				PhotonPlayer entered = ReadPlayer(msg["player"]);
+				Debug.Log("Photon: " + entered.name + " entered the room");
 				room.playerCountField = players.Count;
 				Raise("OnPhotonPlayerConnected", entered);
 				break;

@@ -21,6 +21,7 @@ namespace ExitGames.Client.Photon
 		StreamWriter writer;
 		long offset, sentAt;
 		bool closing;
+		int awaiting;
 
 		public bool isOpen { get; private set; }
 
@@ -34,6 +35,7 @@ namespace ExitGames.Client.Photon
 			tcp = client;
 			closing = false;
 			isOpen = true;
+			Interlocked.Exchange(ref awaiting, 1);
 			new Thread(() => Receive(client, host, port, hello)) { IsBackground = true, Name = "Photon" }.Start();
 		}
 
@@ -56,6 +58,7 @@ namespace ExitGames.Client.Photon
 						long now = clock.ElapsedMilliseconds;
 						Interlocked.Exchange(ref offset, (long)msg["time"] + (now - Interlocked.Read(ref sentAt)) / 2 - now);
 					}
+					if (msg["op"] != null && ((string)msg["op"] is "welcome" or "rooms" or "joined" or "failed" or "left")) Replied();
 					incoming.Enqueue(msg);
 				}
 			}
@@ -64,7 +67,14 @@ namespace ExitGames.Client.Photon
 			catch (ObjectDisposedException) {}
 			catch (JsonException) {}
 			client.Close();
+			Interlocked.Exchange(ref awaiting, 0);
 			incoming.Enqueue(new JsonObject { ["op"] = connected ? "closed" : "connectFailed", ["byUs"] = closing });
+		}
+
+		void Replied()
+		{
+			int n;
+			do n = Volatile.Read(ref awaiting); while (n > 0 && Interlocked.CompareExchange(ref awaiting, n - 1, n) != n);
 		}
 
 		protected void Close()
@@ -80,14 +90,26 @@ namespace ExitGames.Client.Photon
 			{
 				try
 				{
-					writer?.WriteLine(msg.ToJsonString());
+					if (writer == null) return;
+					if ((string)msg["op"] is "lobby" or "create" or "join" or "random" or "leave") Interlocked.Increment(ref awaiting);
+					writer.WriteLine(msg.ToJsonString());
 				}
 				catch (IOException) {}
 				catch (ObjectDisposedException) {}
 			}
 		}
 
-		protected bool TryTake(out JsonObject msg) { return incoming.TryDequeue(out msg); }
+		/// While a request's reply is due, waits briefly for it (as WWW does), so frames run without real time see it.
+		protected bool TryTake(out JsonObject msg)
+		{
+			Stopwatch waited = Stopwatch.StartNew();
+			while (!incoming.TryDequeue(out msg))
+			{
+				if (Volatile.Read(ref awaiting) <= 0 || waited.ElapsedMilliseconds > 2000) return false;
+				Thread.Sleep(1);
+			}
+			return true;
+		}
 
 		protected void Closed() { isOpen = false; }
 	}

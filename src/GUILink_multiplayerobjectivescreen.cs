@@ -1,0 +1,41 @@
+/*
+ * Ids of the multiplayer objective and results screens' layout elements.
+ */
+public enum GUILink_multiplayerobjectivescreen
+{
+	objective_title = 1,
+	objective_desc = 2,
+	ranking_block = 3,
+	ranking_block_top = 4,
+	ranking_block_bottom = 5,
+	selection_2 = 6,
+	rank_title = 7,
+	player_title = 8,
+	win_points_title = 9,
+	ranking_number_title = 10,
+	ranking_title = 11,
+	separator_1 = 12,
+	separator_2 = 13,
+	starting_in = 14,
+	reward_1 = 15,
+	player_1_photoframe = 16,
+	player_1_photo = 17,
+	player_1_name = 18,
+	player_1_winpoints = 19,
+	player_1_check = 20,
+	rank_1_bar = 21,
+	reward_2 = 22,
+	player_2_photoframe = 23,
+	player_2_photo = 24,
+	player_2_name = 25,
+	player_2_winpoints = 26,
+	player_2_check = 27,
+	rank_2_bar = 28,
+	reward_3 = 29,
+	player_3_photoframe = 30,
+	player_3_photo = 31,
+	player_3_name = 32,
+	player_3_winpoints = 33,
+	player_3_check = 34,
+	rank_3_bar = 35
+}

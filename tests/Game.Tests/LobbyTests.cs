@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Backend;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class LobbyTests : IDisposable
+	{
+		readonly PhotonRelay.Relay relay = new PhotonRelay.Relay();
+		readonly BackendServer server = new BackendServer( BackendServer.FreePort(), Path.Combine( Path.GetTempPath(), Guid.NewGuid() + ".json" ), BackendServer.HASH_KEY );
+		readonly List<NetworkingPeer> clients = new List<NetworkingPeer>();
+		readonly Player.Shell shell = new Player.Shell( TextWriter.Null );
+
+		public LobbyTests()
+		{
+			EngineHost.Reset();
+			SessionManager.DestroySession();
+			relay.Start( 0 );
+			PhotonNetwork.ServerPort = relay.port;
+			server.Start();
+			Web.baseUrl = server.url;
+			LocalizationStart.Run( "Localization/index", null, null );
+		}
+
+		public void Dispose()
+		{
+			foreach( NetworkingPeer c in clients ) c.Disconnect();
+			relay.Stop();
+			server.Dispose();
+			File.Delete( server.file );
+			Web.baseUrl = string.Empty;
+			PhotonNetwork.networkingPeer = null;
+		}
+
+		static void Until( Func<bool> done )
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while( !done() )
+			{
+				Assert.True( watch.ElapsedMilliseconds < 5000, "timed out" );
+				EngineHost.Step();
+				Thread.Sleep( 1 );
+			}
+		}
+
+		NetworkingPeer Client( string name )
+		{
+			var client = new NetworkingPeer();
+			clients.Add( client );
+			PhotonNetwork.networkingPeer = client;
+			PhotonNetwork.playerName = name;
+			return client;
+		}
+
+		/// Another player's client creates a room through MultiplayerUtils, before this one opens the lobby.
+		void RoomOf( string player, string room, string password )
+		{
+			NetworkingPeer other = Client( player );
+			PhotonNetwork.ConnectUsingSettings( PhotonConnection.MULTIPLAYER_VERSION );
+			Until( () => other.insideLobby );
+			MultiplayerUtils.CreateRoom( room, 8, password );
+			Until( () => other.room != null );
+		}
+
+		/// This player's client opens the lobby scene (signed in as name) and waits for the room list.
+		NetworkingPeer OpenLobby( string name, int rooms )
+		{
+			ISessionLoader loader = SessionManager.GetSession( new SocialUser( name, name, "" ), SocialPlatform.Facebook );
+			Until( () => SessionManager.hasSession && SessionManager.session.person.name == name && SessionManager.profanityFilter.status == ProfanityFilter.Status.Ready );
+			NetworkingPeer me = Client( "" );
+			Player.Scenes.Register();
+			EngineHost.LoadScene( "MultiplayerLobby" );
+			Until( () => PhotonNetwork.connected && me.roomList.Length == rooms && Screen<MultiplayerJoinCreateRoom>().isActive );
+			EngineHost.Step();
+			Assert.Equal( name, PhotonNetwork.player.name );
+			return me;
+		}
+
+		static T Screen<T>() where T : InterfaceScreen { return GameObject.Find( typeof( T ).Name ).GetComponent<T>(); }
+
+		void Run( params string[] lines ) { foreach( string line in lines ) shell.Run( line ); }
+
+		void ClickAt( Enum link ) { Vector2 c = GUIMaster.Get( link ).center; Run( "clickat " + c.x + " " + c.y ); }
+
+		static string[] Shown() { return GUI.lastRepaint.Select( c => c.text ).ToArray(); }
+
+		[Fact]
+		public void JoinScreenSearchFindsTheRoomAnotherClientCreated()
+		{
+			RoomOf( "PILOT1", "ALPHA", "" );
+			RoomOf( "ZULU", "BRAVO", "" );
+			NetworkingPeer me = OpenLobby( "PILOT2", 2 );
+			Assert.Equal( new[] { "ALPHA", "BRAVO" }, PhotonNetwork.GetRoomList().Select( r => r.name ).OrderBy( n => n ) );
+
+			Run( "click join room" );
+			Assert.True( Screen<MultiplayerJoinRoom>().isActive );
+			Assert.Contains( "BRAVO", Shown() );
+			ClickAt( GUILink_multiplayerjoinaroom.search_box );
+			Run( "type pilot1" );
+			Assert.Contains( "ALPHA", Shown() );
+			Assert.DoesNotContain( "BRAVO", Shown() );
+
+			ClickAt( GUILink_multiplayerjoinaroom.selection_1 );
+			Run( "click join room" );
+			Until( () => Screen<EnterRoom>().isActive );
+			Assert.Equal( "ALPHA", me.room.name );
+			Assert.Equal( new[] { "PILOT1", "PILOT2" }, me.playerList.Select( p => p.name ) );
+		}
+
+		[Fact]
+		public void PrivateRoomAsksForItsPasswordAndRefusesAWrongOne()
+		{
+			RoomOf( "PILOT1", "ALPHA", "pw" );
+			NetworkingPeer me = OpenLobby( "PILOT2", 1 );
+			Run( "click join room" );
+			Assert.DoesNotContain( "ALPHA", Shown() );
+			ClickAt( GUILink_multiplayerjoinaroom.private_check );
+			ClickAt( GUILink_multiplayerjoinaroom.selection_1 );
+			Run( "click join room" );
+			Assert.Contains( "ENTER THE ROOM'S PASSWORD", Shown() );
+
+			ClickAt( GUILink_passwordpopup.password_textfield );
+			Run( "type wrong", "click join", "wait 1" );
+			Assert.Contains( "WRONG PASSWORD", Shown() );
+			Assert.Null( me.room );
+
+			ClickAt( GUILink_passwordpopup.password_textfield );
+			for( int i = 0; i < 5; i++ ) Run( "key Backspace" );
+			Run( "type pw", "click join" );
+			Until( () => Screen<EnterRoom>().isActive );
+			Assert.Equal( "ALPHA", me.room.name );
+		}
+
+		[Fact]
+		public void CreateScreenMasksABadWordBeforeTheRoomIsCreated()
+		{
+			NetworkingPeer me = OpenLobby( "PILOT1", 0 );
+			Run( "click create room" );
+			ClickAt( GUILink_createroom.room_name_textfield );
+			Run( "type damn ship", "click create room" );
+			Until( () => GameObject.Find( "Room" ).GetComponent<Player.FlowExit>().isActive );
+			Assert.Equal( "**** SHIP", me.room.name );
+			Assert.True( PhotonNetwork.isMasterClient );
+		}
+
+		[Fact]
+		public void HubLeadsToTheLeaderboardBackAndPreviousToTheMainMenu()
+		{
+			SessionManager.GetSession( new SocialUser( "ACE", "ACE", "" ), SocialPlatform.Facebook );
+			Until( () => SessionManager.hasSession );
+			ISessionSaver saver = SessionManager.SaveSession( new SessionSaveData( 120, 3, 1 ) );
+			Until( () => saver.status != SessionLoaderStatus.Loading );
+			OpenLobby( "PILOT1", 0 );
+
+			Run( "click leaderboards" );
+			Until( () => Shown().Contains( "1 / 1" ) );
+			Assert.Equal( new[] { "ACE", "1", "120", "PILOT1", "2", "0" }, Shown().SkipWhile( t => t != "ACE" ).Where( t => t.Length > 0 && t[0] != '[' ).Take( 6 ) );
+			Run( "click main menu" );
+			Assert.True( Screen<MultiplayerJoinCreateRoom>().isActive );
+			Run( "click back" );
+			Assert.Equal( "MainMenu", Application.loadedLevelName );
+		}
+	}
+}

@@ -126,6 +126,7 @@ public class MultiplayerCreateRoom : InterfaceScreen {
     }
 
     IEnumerator MoveToNextScene() {
+        if (!isActive) yield break;
         Debug.Log("MoveToGameScene");
         while (PhotonNetwork.room == null)
             yield return 0;

@@ -464,6 +464,7 @@ public class MultiplayerJoinRoom : InterfaceScreen
 
 	IEnumerator MoveToNext()
 	{
+		if (!isActive) yield break;
 		PhotonNetwork.isMessageQueueRunning = false;
 		while (PhotonNetwork.room == null)
 		{

@@ -138,7 +138,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void CreateScreenMasksABadWordBeforeTheRoomIsCreated()
+		public void CreateScreenMasksABadWordThenItsRoomTakesAnotherPlayer()
 		{
 			NetworkingPeer me = OpenLobby( "PILOT1", 0 );
 			Run( "click create room" );
@@ -147,6 +147,12 @@ namespace Game.Tests
 			Until( () => GameObject.Find( "Room" ).GetComponent<Player.FlowExit>().isActive );
 			Assert.Equal( "**** SHIP", me.room.name );
 			Assert.True( PhotonNetwork.isMasterClient );
+
+			NetworkingPeer other = Client( "PILOT2" );
+			PhotonNetwork.ConnectUsingSettings( PhotonConnection.MULTIPLAYER_VERSION );
+			Until( () => other.roomList.Length == 1 );
+			PhotonNetwork.JoinRoom( other.roomList[0] );
+			Until( () => me.playerList.Length == 2 );
 		}
 
 		[Fact]

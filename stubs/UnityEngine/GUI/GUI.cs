@@ -59,6 +59,12 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in behaviours().OrderByDescending(b => depths.TryGetValue(b.id, out float d) ? d : 0f))
 				{
 					if (mb.destroyed || !mb.enabled || !mb.gameObject.activeInHierarchy) continue;
+					if (!mb.started)
+					{
+						// Start runs before a behaviour's first frame function, OnGUI too.
+						mb.started = true;
+						Messages.SendSafe(mb, "Start");
+					}
 					foreach (EventType type in new[] { EventType.Layout, e.type })
 					{
 						Event.current = type == EventType.Layout ? new Event(EventType.Layout) { rawMousePosition = e.rawMousePosition } : e;

@@ -15,6 +15,7 @@ namespace Player
 			EngineHost.RegisterScene("RepairISS_Intro", RepairISSIntro);
 			EngineHost.RegisterScene("RepairISS_Normal", RepairISSNormal);
 			EngineHost.RegisterScene("OutroCutscene", OutroCutscene);
+			EngineHost.RegisterScene("SinglePlayerSoyuzMission", Soyuz);
 		}
 	}
 }

@@ -86,6 +86,8 @@ namespace UnityEngine
 		public float GetFloat(string name) { return values.TryGetValue(name, out object v) ? (float)v : 0f; }
 		public void SetTexture(string name, Texture t) { values[name] = t; }
 		public Texture GetTexture(string name) { return values.TryGetValue(name, out object v) ? (Texture)v : null; }
+		public void SetTextureOffset(string name, Vector2 offset) { values[name + "_Offset"] = offset; }
+		public Vector2 GetTextureOffset(string name) { return values.TryGetValue(name + "_Offset", out object v) ? (Vector2)v : Vector2.zero; }
 		public bool SetPass(int pass) { GL.material = this; return true; }
 	}
 

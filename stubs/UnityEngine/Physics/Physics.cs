@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public static class Physics
+	public static partial class Physics
 	{
 		internal static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
@@ -45,7 +45,7 @@ namespace UnityEngine
 		static void SendTo(Collider self, Collider other, bool trigger, string phase)
 		{
 			Rigidbody body = self.attachedRigidbody;
-			object arg = trigger ? (object)other : new Collision { collider = other };
+			object arg = trigger ? (object)other : new Collision { collider = other, self = self };
 			string message = (trigger ? "OnTrigger" : "OnCollision") + phase;
 			var targets = new List<GameObject> { self.gameObject };
 			if (body != null && body.gameObject != self.gameObject) targets.Add(body.gameObject);

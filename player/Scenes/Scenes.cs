@@ -16,6 +16,7 @@ namespace Player
 			EngineHost.RegisterScene("RepairISS_Normal", RepairISSNormal);
 			EngineHost.RegisterScene("OutroCutscene", OutroCutscene);
 			EngineHost.RegisterScene("MultiplayerLobby", MultiplayerLobby);
+			EngineHost.RegisterScene("SinglePlayerSoyuzMission", Soyuz);
 		}
 	}
 }

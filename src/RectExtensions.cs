@@ -12,4 +12,17 @@ public static class RectExtensions
 		r.y = container.y + (container.height - r.height) * row * 0.5f;
 		return r;
 	}
+
+	public static Vector2 Center(this Rect r)
+	{
+		return new Vector2(r.x + r.width * 0.5f, r.y + r.height * 0.5f);
+	}
+
+	/// <summary>
+	/// The corner with the smallest x and y.
+	/// </summary>
+	public static Vector2 Min(this Rect r)
+	{
+		return new Vector2(r.xMin, r.yMin);
+	}
 }

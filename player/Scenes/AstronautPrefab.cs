@@ -9,7 +9,7 @@ namespace Player
 		static readonly string[] moves = { "Gass", "Brake", "Rotate_Left", "Rotate_Right", "Rotate_Up", "Rotate_Down", "Roll_Left", "Roll_Right" };
 
 		/// Builds the astronaut (tag Player) as a prefab: it is not in the scene; Instantiate makes copies.
-		public static GameObject Build(SoundEffectsManager sounds)
+		public static GameObject Build(SoundEffectsManager sounds, System.Action<GameObject> addParts = null)
 		{
 			var root = new GameObject("Astronaut") { tag = "Player" };
 			var body = root.AddComponent<Rigidbody>();
@@ -73,6 +73,7 @@ namespace Player
 			switcher.ThirdPersonCameraScript = thirdPerson;
 			switcher.FirstPersonCameraModels = new[] { Model(head, "HelmetInterior", Vector3.zero).gameObject };
 			switcher.ThirdPersonCameraModels = new[] { Model(root.transform, "Backpack", new Vector3(0f, 0.3f, -0.3f)).gameObject };
+			if (addParts != null) addParts(root);
 
 			EngineHost.MakePrefab(root);
 			return root;

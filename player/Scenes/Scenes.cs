@@ -15,6 +15,9 @@ namespace Player
 			EngineHost.RegisterScene("RepairISS_Intro", RepairISSIntro);
 			EngineHost.RegisterScene("RepairISS_Normal", RepairISSNormal);
 			EngineHost.RegisterScene("OutroCutscene", OutroCutscene);
+			EngineHost.RegisterScene("SinglePlayerRescueMission", Rescue);
+			EngineHost.RegisterScene("No Props", NoProps);
+			EngineHost.RegisterScene("Phase 5", Phase5Props);
 		}
 	}
 }

@@ -5,6 +5,7 @@ namespace UnityEngine
 	{
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
 	}
 
 	public sealed partial class GameObject

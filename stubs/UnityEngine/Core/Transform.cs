@@ -139,6 +139,7 @@ namespace UnityEngine
 		}
 
 		/// The old overload: turns about the axis through the object's own position, the angle in radians.
+		public void RotateAroundLocal(Vector3 axis, float angle) { rotation = rotation * Quaternion.AngleAxis(angle * (180f / System.MathF.PI), axis); }
 		public void RotateAround(Vector3 axis, float angle) { rotation = Quaternion.AngleAxis(angle * (180f / System.MathF.PI), axis) * rotation; }
 
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)

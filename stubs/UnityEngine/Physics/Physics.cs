@@ -18,6 +18,7 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			var all = EngineHost.LiveObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToArray();
+			foreach (SpringJoint joint in all.OfType<SpringJoint>()) if (!joint.destroyed) joint.Apply();
 			foreach (Rigidbody rb in all.OfType<Rigidbody>()) if (!rb.destroyed) rb.Integrate(dt);
 			Collider[] colliders = all.OfType<Collider>().Where(c => !c.destroyed && c.enabled).ToArray();
 			var now = new HashSet<(Collider, Collider)>();

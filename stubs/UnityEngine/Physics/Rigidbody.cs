@@ -11,6 +11,7 @@ namespace UnityEngine
 		public float drag { get; set; }
 		public float angularDrag { get; set; } = 0.05f;
 		public bool useGravity { get; set; } = true;
+		public bool isKinematic { get; set; }
 		public float maxAngularVelocity { get; set; } = 7f;
 
 		public void SetMaxAngularVelocity(float a) { maxAngularVelocity = a; }
@@ -22,6 +23,7 @@ namespace UnityEngine
 		/// One step of semi-implicit Euler: forces to velocity, drag, then velocity to the transform.
 		internal void Integrate(float dt)
 		{
+			if (isKinematic) { force = torque = Vector3.zero; return; }
 			Vector3 v = velocity + (force / mass + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
 			velocity = v * Mathf.Clamp01(1f - drag * dt);
 			Vector3 w = (angularVelocity + torque / mass * dt) * Mathf.Clamp01(1f - angularDrag * dt);

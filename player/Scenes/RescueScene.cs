@@ -10,8 +10,8 @@ namespace Player
 	public static partial class Scenes
 	{
 		static readonly Vector3 buddySpot = new Vector3(0f, 0f, 15f);
-		static readonly Vector3 towTarget = new Vector3(0f, 0f, 20f);
-		static readonly Vector3 airlockSpot = new Vector3(0f, 0f, 35f);
+		static readonly Vector3 towTarget = new Vector3(0f, 0f, 30f);
+		static readonly Vector3 airlockSpot = new Vector3(0f, 0f, 45f);
 
 		static void Rescue()
 		{
@@ -282,7 +282,7 @@ namespace Player
 			config.startColor = Color.white;
 			config.endColor = Color.white;
 			config.startForce = new Vector3(0f, 0f, 0.5f);
-			config.player2StartOffset = new Vector3(0f, 0f, -3f);
+			config.player2StartOffset = new Vector3(0f, 0f, -6f);
 			config.deathAnimation = "Astronaut_Death";
 		}
 

@@ -1,8 +1,8 @@
 /*
  * A rope between the bodies of two spring joints: a chain of small rigidbody nodes spaced evenly
- * from the first joint's body to the second's, each held to the one before by a spring joint that lets it go no farther than
- * its share of the rope's length. A link pulled harder than BreakForce breaks; Broken then gets the
- * nodes before the break and the nodes after it (either may be empty), once.
+ * from the first joint's body to the second's, each held to the one before by a spring joint that
+ * lets it go no farther than its share of the rope's length. A link pulled harder than BreakForce
+ * breaks; Broken then gets, once, the nodes before the break and the nodes after it.
  */
 using System;
 using System.Collections.Generic;
@@ -10,20 +10,14 @@ using UnityEngine;
 
 public class Rope
 {
-	public const float LinkSpring = 30f;
-	public const float LinkDamper = 0.2f;
+	private const float LinkSpring = 30f;
+	private const float LinkDamper = 0.2f;
+	private const float BreakForce = 25f;
 
 	public event Action<List<Transform>, List<Transform>> Broken = (a, b) => {};
 
 	public List<Transform> Nodes { get; private set; }
-	public bool isBroken { get; private set; }
-
-	private float breakForce = 25f;
-	public float BreakForce
-	{
-		get { return breakForce; }
-		set { breakForce = value; foreach(SpringJoint j in Links()) j.breakForce = value; }
-	}
+	private bool isBroken;
 
 	public bool UseGravity { set { foreach(Rigidbody b in Bodies()) b.useGravity = value; } }
 	public float Drag { set { foreach(Rigidbody b in Bodies()) b.drag = value; } }
@@ -47,7 +41,7 @@ public class Rope
 				link.spring = LinkSpring;
 				link.damper = LinkDamper;
 				link.maxDistance = linkLength;
-				link.breakForce = breakForce;
+				link.breakForce = BreakForce;
 			}
 			node.AddComponent<RopeNode>().Attach(this, i);
 			Nodes.Add(node.transform);
@@ -68,11 +62,5 @@ public class Rope
 	{
 		foreach(Transform node in Nodes)
 			if(node != null) yield return node.rigidbody;
-	}
-
-	private IEnumerable<SpringJoint> Links()
-	{
-		foreach(Transform node in Nodes)
-			if(node != null && node.GetComponent<SpringJoint>() != null) yield return node.GetComponent<SpringJoint>();
 	}
 }

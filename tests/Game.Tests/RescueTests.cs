@@ -153,6 +153,39 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void FlyingIntoTheAirlockPlaysTheOutroAndReturnsToTheMenu()
+		{
+			StartMission();
+			manager.JumpToScreen( "Phase6" );
+			EngineHost.Step();
+
+			GameObject.FindGameObjectWithTag( "Player" ).transform.position = new Vector3( 0, 0, 44 );
+			EngineHost.Step();
+
+			Assert.True( Screen<Cutscene7>( "Cutscene7" ).isActive );
+			EngineHost.Run( 8f );
+			Assert.Equal( "MainMenu", Application.loadedLevelName );
+		}
+
+		[Fact]
+		public void OxygenRunningOutBeforeTheAirlockShowsTheDeathAndRetryStartsTheAirlockAgain()
+		{
+			StartMission();
+			manager.JumpToScreen( "Phase6" );
+			GameObject.FindGameObjectWithTag( "Oxygen" ).GetComponent<Oxygen>().SetValue( 0.02f );
+
+			EngineHost.Run( 2f );
+			Assert.True( Screen<CutscenePhase6Death>( "CutscenePhase6Death" ).isActive );
+			EngineHost.Run( 7f );
+
+			Assert.NotNull( Control( "YOU RAN OUT OF OXYGEN" ) );
+			Click( Control( "TRY AGAIN" ).rect.center );
+			EngineHost.Step();
+			Assert.True( Screen<Phase6>( "Phase6" ).isActive );
+			Assert.Equal( Vector3.zero, GameObject.FindGameObjectWithTag( "Player" ).transform.position );
+		}
+
+		[Fact]
 		public void RopePulledPastItsBreakForceBreaksInTwoHalves()
 		{
 			EngineHost.Reset();

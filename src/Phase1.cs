@@ -1,6 +1,7 @@
 /*
- * The buckle-release phase screen: it cuts the camera to cameraScript and, once the character is there it plays the Phase1_Game minigame
- * below it and sends "Next" when the buckle came off, "Fail" when the time ran out.
+ * The buckle-release phase screen: it cuts the camera to cameraScript and, once the character is
+ * there, plays the Phase1_Game minigame below it, then sends "Next" when the buckle came off or
+ * "Fail" when the time ran out.
  */
 using System.Collections;
 using UnityEngine;

@@ -1,7 +1,7 @@
 /*
- * The airlock phase's play, while enabled: the oxygen drains (refilled to oxygenIfEmpty if it was empty), and the Phase6 screen
- * above it gets "Next" once the player comes within reachDistance of the airlock, or
- * "OutOfOxygen" when the tank runs dry.
+ * The airlock phase's play, while enabled: the oxygen drains (from oxygenIfEmpty if the tank was
+ * empty), and the Phase6 screen above it gets "Next" once the player comes within reachDistance of
+ * the airlock, or "OutOfOxygen" when the tank runs dry.
  */
 using UnityEngine;
 

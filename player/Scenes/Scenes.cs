@@ -17,6 +17,9 @@ namespace Player
 			EngineHost.RegisterScene("OutroCutscene", OutroCutscene);
 			EngineHost.RegisterScene("MultiplayerLobby", MultiplayerLobby);
 			EngineHost.RegisterScene("SinglePlayerSoyuzMission", Soyuz);
+			EngineHost.RegisterScene("SinglePlayerRescueMission", Rescue);
+			EngineHost.RegisterScene("No Props", NoProps);
+			EngineHost.RegisterScene("Phase 5", Phase5Props);
 		}
 	}
 }

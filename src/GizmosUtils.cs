@@ -47,4 +47,12 @@ public static class GizmosUtils
 		Gizmos.DrawLine(end, back + side);
 		Gizmos.DrawLine(end, back - side);
 	}
+
+	/// <summary>
+	/// An arrow of the given length from pos along dir, flattened onto the horizontal plane.
+	/// </summary>
+	public static void DrawArrowXZ(Vector3 pos, Vector3 dir, float size)
+	{
+		DrawArrow(pos, Math.FlattenY(dir).normalized * size, size * 0.25f, size * 0.25f, Vector3.up);
+	}
 }

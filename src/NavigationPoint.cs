@@ -96,7 +96,7 @@ public class NavigationPoint : MonoBehaviour, IAStarTraveller, INavigationEntity
 		}
 	}
 
-	public void OnNavMeshUpdated(NavigationPolygon polygon) {
+	void INavigationEntity.OnNavMeshUpdated(NavigationPolygon polygon) {
 		gameObject.BroadcastMessage("OnNavMeshUpdated", polygon, SendMessageOptions.DontRequireReceiver);
 	}
 

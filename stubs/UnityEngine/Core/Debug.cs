@@ -9,6 +9,8 @@ namespace UnityEngine
 
 		/// Lines are drawn in the editor's scene view only; a player build draws none.
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) {}
+		public static void DrawLine(Vector3 start, Vector3 end) {}
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) {}
 		public static void Log(object message) { EngineHost.WriteLog("[Log] " + message); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { EngineHost.WriteLog("[Warning] " + message); }

@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class AnchorSettings
 {
-    public PivotType anchorType = PivotType.fixedAlign;
+    public AspectDefinition.PivotType anchorType = AspectDefinition.PivotType.fixedAlign;
     public Vector2 anchorPoint = new Vector2(0.5f,0.5f);
 
 }

@@ -7,6 +7,7 @@ public class PhotonView : MonoBehaviour
 	[SerializeField] int viewIdField;
 	public int ownerId;
 	public int instantiationId;
+	public int prefix;
 	NetworkingPeer peer;
 
 	NetworkingPeer Peer { get { return peer ?? PhotonNetwork.networkingPeer; } }

@@ -29,6 +29,8 @@ namespace UnityEngine
 		public float floatParameter;
 		public int intParameter;
 		public Object objectReferenceParameter;
+		public SendMessageOptions messageOptions;
+		public AnimationState animationState { get; internal set; }
 	}
 
 	[Serializable]
@@ -48,7 +50,12 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		public float weight { get; set; }
 		public WrapMode wrapMode { get; set; }
+		public int layer { get; set; }
+		internal readonly List<Transform> mixingTransforms = new List<Transform>();
 		public float length { get { return clip != null ? clip.length : 0f; } }
+
+		/// The state animates only these transforms (and their children when recursive); nothing is posed here.
+		public void AddMixingTransform(Transform mix, bool recursive) { mixingTransforms.Add(mix); }
 		public float normalizedTime { get { return length > 0f ? time / length : 1f; } set { time = value * length; } }
 
 		WrapMode mode { get { return wrapMode != WrapMode.Default ? wrapMode : clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : owner.wrapMode; } }
@@ -85,7 +92,7 @@ namespace UnityEngine
 		{
 			if (clip == null) return;
 			foreach (AnimationEvent e in clip.events)
-				if ((e.time > from || includeFrom && e.time == from) && e.time <= to) owner.Fire(e);
+				if ((e.time > from || includeFrom && e.time == from) && e.time <= to) { e.animationState = this; owner.Fire(e); }
 		}
 	}
 
@@ -102,6 +109,14 @@ namespace UnityEngine
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
+		public int GetClipCount() { return states.Count; }
+
+		/// Lines up the playing states of a layer at the normalized time of the heaviest one.
+		public void SyncLayer(int layer)
+		{
+			AnimationState lead = states.Where(s => s.enabled && s.layer == layer).OrderByDescending(s => s.weight).FirstOrDefault();
+			if (lead != null) foreach (AnimationState s in states) if (s.enabled && s.layer == layer) s.normalizedTime = lead.normalizedTime;
+		}
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
@@ -135,7 +150,7 @@ namespace UnityEngine
 		{
 			AnimationState s = Find(name);
 			if (s == null) return false;
-			foreach (AnimationState other in states) if (other != s) { other.enabled = false; other.time = 0f; }
+			foreach (AnimationState other in states) if (other != s && (mode == PlayMode.StopAll || other.layer == s.layer)) { other.enabled = false; other.time = 0f; }
 			Start(s);
 			s.weight = s.targetWeight = 1f;
 			s.fadeSpeed = 0f;
@@ -171,7 +186,7 @@ namespace UnityEngine
 		{
 			AnimationState s = Find(name);
 			if (s == null) return;
-			foreach (AnimationState other in states) if (other != s && other.enabled) Fade(other, 0f, fadeLength, true);
+			foreach (AnimationState other in states) if (other != s && other.enabled && (mode == PlayMode.StopAll || other.layer == s.layer)) Fade(other, 0f, fadeLength, true);
 			Start(s);
 			Fade(s, 1f, fadeLength, false);
 		}

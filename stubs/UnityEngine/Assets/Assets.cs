@@ -43,6 +43,9 @@ namespace UnityEngine
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public Color GetPixelBilinear(float u, float v) { return GetPixel(Mathf.FloorToInt(u * width), Mathf.FloorToInt(v * height)); }
 		public void Apply() {}
+		public void SetPixels(Color[] colors) { System.Array.Copy(colors, pixels, System.Math.Min(colors.Length, pixels.Length)); }
+		public Color32[] GetPixels32() { return System.Array.ConvertAll(pixels, c => (Color32)c); }
+		public void SetPixels32(Color32[] colors) { SetPixels(System.Array.ConvertAll(colors, c => (Color)c)); }
 
 		/// Image data is art: the texture becomes a blank placeholder the size of the image when it can be read.
 		public bool LoadImage(byte[] data)
@@ -65,6 +68,10 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		public static Shader Find(string name) { return new Shader { name = name }; }
+		internal static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
+		public bool isSupported { get { return true; } }
+		public static void SetGlobalTexture(string name, Texture t) { globals[name] = t; }
+		public static void SetGlobalVector(string name, Vector4 v) { globals[name] = v; }
 	}
 
 	public class Material : Object

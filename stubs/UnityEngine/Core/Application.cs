@@ -19,6 +19,8 @@ namespace UnityEngine
 		public static void LoadLevel(int index) { EngineHost.RequestLevel(index); }
 
 		public static void ExternalEval(string script) { WebPage.Eval(script); }
+		/// There is no browser: the address is logged.
+		public static void OpenURL(string url) { Debug.Log("Open URL " + url); }
 		public static void ExternalCall(string functionName, params object[] args) { WebPage.Call(functionName, args); }
 
 		public static void Quit()

@@ -6,5 +6,10 @@ namespace UnityEngine
 		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 
 		public static int NameToLayer(string layerName) { return System.Array.IndexOf(names, layerName); }
+		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] ?? "" : ""; }
+
+		public int value { get; set; }
+		public static implicit operator int(LayerMask mask) { return mask.value; }
+		public static implicit operator LayerMask(int mask) { return new LayerMask { value = mask }; }
 	}
 }

@@ -145,6 +145,7 @@ namespace UnityEngine
 
 		public static void Box(Rect position, string text) { Box(position, new GUIContent(text), skin.box); }
 		public static void Box(Rect position, string text, GUIStyle style) { Box(position, new GUIContent(text), style); }
+		public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
 		public static void Box(Rect position, GUIContent content, GUIStyle style) { Record("Box", position, content, null); }
 
 		public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
@@ -233,6 +234,7 @@ namespace UnityEngine
 			return scrollPosition;
 		}
 
+		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return BeginScrollView(position, scrollPosition, viewRect); }
 		public static void EndScrollView() { if (groups.Count > 0) groups.Pop(); }
 
 		public static void BeginGroup(Rect position) { groups.Push(Offset + new Vector2(position.x, position.y)); }

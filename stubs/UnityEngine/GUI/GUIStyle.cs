@@ -76,6 +76,9 @@ namespace UnityEngine
 			textArea = new GUIStyle("textarea"), toggle = new GUIStyle("toggle"), window = new GUIStyle("window"),
 			horizontalSlider = new GUIStyle("horizontalslider"), horizontalSliderThumb = new GUIStyle("horizontalsliderthumb"),
 			verticalScrollbar = new GUIStyle("verticalscrollbar"), horizontalScrollbar = new GUIStyle("horizontalscrollbar");
+		public GUIStyle verticalScrollbarThumb = new GUIStyle("verticalscrollbarthumb"), verticalScrollbarUpButton = new GUIStyle("verticalscrollbarupbutton"),
+			verticalScrollbarDownButton = new GUIStyle("verticalscrollbardownbutton");
+		public GUIStyle[] customStyles = new GUIStyle[0];
 	}
 
 	public sealed class GUILayoutOption

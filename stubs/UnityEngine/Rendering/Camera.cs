@@ -25,6 +25,11 @@ namespace UnityEngine
 			return new Vector3((local.x / (h * aspect) + 1f) * 0.5f * Screen.width, (local.y / h + 1f) * 0.5f * Screen.height, local.z);
 		}
 
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			return new Ray(transform.position, ScreenToWorldPoint(new Vector3(position.x, position.y, 1f)) - transform.position);
+		}
+
 		public Vector3 ScreenToWorldPoint(Vector3 position)
 		{
 			float h = HalfHeight(position.z);

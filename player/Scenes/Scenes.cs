@@ -20,6 +20,7 @@ namespace Player
 			EngineHost.RegisterScene("SinglePlayerRescueMission", Rescue);
 			EngineHost.RegisterScene("No Props", NoProps);
 			EngineHost.RegisterScene("Phase 5", Phase5Props);
+			EngineHost.RegisterScene("OverlaysExample", Overlays);
 		}
 	}
 }

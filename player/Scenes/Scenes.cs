@@ -21,6 +21,7 @@ namespace Player
 			EngineHost.RegisterScene("No Props", NoProps);
 			EngineHost.RegisterScene("Phase 5", Phase5Props);
 			EngineHost.RegisterScene("NavigationExample", NavigationExample);
+			EngineHost.RegisterScene("OverlaysExample", Overlays);
 		}
 	}
 }

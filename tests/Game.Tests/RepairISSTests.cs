@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
@@ -11,11 +12,7 @@ namespace Game.Tests
 		/// Loads the mission as the mission select does, skips the intro and closes the first hint.
 		static void StartMission()
 		{
-			EngineHost.Reset();
-			Player.Scenes.Register();
-			EngineHost.LoadScene( "SinglePlayerRepairISS" );
-			LocalizationStart.Run( "Localization/index" );
-			EngineHost.Run( 0.5f );
+			Load( "SinglePlayerRepairISS" );
 			manager = GameObject.FindGameObjectWithTag( "SpaghettiRoot" ).GetComponent<ScreenManager>();
 			Assert.True( Screen<CutsceneMissionIntro>( "CutsceneMissionIntro" ).isActive );
 			Click( Control( "SKIP" ).rect.center );
@@ -24,26 +21,6 @@ namespace Game.Tests
 			Click( new Vector2( 640, 360 ) );
 			EngineHost.Step();
 			Assert.True( Screen<FixTarget>( "FixSpot1" ).isActive );
-		}
-
-		static T Screen<T>( string name ) where T : Component
-		{
-			return GameObject.Find( name ).GetComponent<T>();
-		}
-
-		static GUIControl Control( string text )
-		{
-			return GUI.lastRepaint.LastOrDefault( c => c.text.Contains( text ) );
-		}
-
-		static void Click( Vector2 guiPoint, float seconds = 0f )
-		{
-			EngineHost.SetMouse( guiPoint );
-			EngineHost.PressKey( KeyCode.Mouse0 );
-			EngineHost.Step();
-			EngineHost.Run( seconds );
-			EngineHost.ReleaseKey( KeyCode.Mouse0 );
-			EngineHost.Step();
 		}
 
 		static void Fly( float forward, float seconds )
@@ -56,11 +33,7 @@ namespace Game.Tests
 		[Fact]
 		public void RepairButtonOfTheMissionSelectLoadsTheMission()
 		{
-			EngineHost.Reset();
-			Player.Scenes.Register();
-			EngineHost.LoadScene( "MainMenu" );
-			LocalizationStart.Run( "Localization/index" );
-			EngineHost.Run( 0.5f );
+			Load( "MainMenu" );
 			GameObject.FindGameObjectWithTag( "SpaghettiRoot" ).GetComponent<ScreenManager>().JumpToScreen( "StoryModeMissionSelect" );
 			EngineHost.Step();
 

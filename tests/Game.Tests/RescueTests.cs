@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
@@ -12,11 +13,7 @@ namespace Game.Tests
 		/// Loads the mission as the mission select does and skips the intro: the buckle minigame runs.
 		static void StartMission()
 		{
-			EngineHost.Reset();
-			Player.Scenes.Register();
-			EngineHost.LoadScene( "MainMenu" );
-			LocalizationStart.Run( "Localization/index" );
-			EngineHost.Run( 0.5f );
+			Load( "MainMenu" );
 			GameObject.FindGameObjectWithTag( "SpaghettiRoot" ).GetComponent<ScreenManager>().JumpToScreen( "StoryModeMissionSelect" );
 			EngineHost.Step();
 			Click( Control( "RESCUE MISSION" ).rect.center );
@@ -26,25 +23,6 @@ namespace Game.Tests
 			Click( Control( "SKIP" ).rect.center );
 			EngineHost.Run( 1f );
 			Assert.True( Screen<Phase1>( "Phase1" ).isActive );
-		}
-
-		static T Screen<T>( string name ) where T : Component
-		{
-			return GameObject.Find( name ).GetComponent<T>();
-		}
-
-		static GUIControl Control( string text )
-		{
-			return GUI.lastRepaint.LastOrDefault( c => c.text.Contains( text ) );
-		}
-
-		static void Click( Vector2 guiPoint )
-		{
-			EngineHost.SetMouse( guiPoint );
-			EngineHost.PressKey( KeyCode.Mouse0 );
-			EngineHost.Step();
-			EngineHost.ReleaseKey( KeyCode.Mouse0 );
-			EngineHost.Step();
 		}
 
 		/// Presses on the minigame's slider, moves to the right end of its box and lets go.

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
@@ -33,20 +34,6 @@ namespace Game.Tests
 			EngineHost.LoadScene( "MainMenu" );
 			LocalizationStart.Run( "Localization/index", null, null );
 			EngineHost.Step();
-		}
-
-		static void Click( Vector2 guiPoint )
-		{
-			EngineHost.SetMouse( guiPoint );
-			EngineHost.PressKey( KeyCode.Mouse0 );
-			EngineHost.Step();
-			EngineHost.ReleaseKey( KeyCode.Mouse0 );
-			EngineHost.Step();
-		}
-
-		static void Click( string text )
-		{
-			Click( GUI.lastRepaint.Last( c => c.text.Contains( text ) ).rect.center );
 		}
 
 		[Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
@@ -12,11 +13,7 @@ namespace Game.Tests
 		/// Loads the mission, skips the intro, closes the goal and parks the astronaut away from the debris field.
 		static void StartMission()
 		{
-			EngineHost.Reset();
-			Player.Scenes.Register();
-			EngineHost.LoadScene( "SinglePlayerSoyuzMission" );
-			LocalizationStart.Run( "Localization/index" );
-			EngineHost.Run( 0.5f );
+			Load( "SinglePlayerSoyuzMission" );
 			Click( Control( "SKIP" ).rect.center );
 			EngineHost.Run( 1f );
 			Click( new Vector2( 640, 360 ) );
@@ -30,25 +27,6 @@ namespace Game.Tests
 		{
 			astronaut.transform.position = position;
 			astronaut.GetComponent<Rigidbody>().velocity = Vector3.zero;
-		}
-
-		static T Screen<T>( string name ) where T : Component
-		{
-			return GameObject.Find( name ).GetComponent<T>();
-		}
-
-		static GUIControl Control( string text )
-		{
-			return GUI.lastRepaint.LastOrDefault( c => c.text.Contains( text ) );
-		}
-
-		static void Click( Vector2 guiPoint )
-		{
-			EngineHost.SetMouse( guiPoint );
-			EngineHost.PressKey( KeyCode.Mouse0 );
-			EngineHost.Step();
-			EngineHost.ReleaseKey( KeyCode.Mouse0 );
-			EngineHost.Step();
 		}
 
 		static Phase9DebrisLOD[] Debris()
@@ -72,11 +50,7 @@ namespace Game.Tests
 		[Fact]
 		public void SoyuzButtonOfTheMissionSelectLoadsTheMission()
 		{
-			EngineHost.Reset();
-			Player.Scenes.Register();
-			EngineHost.LoadScene( "MainMenu" );
-			LocalizationStart.Run( "Localization/index" );
-			EngineHost.Run( 0.5f );
+			Load( "MainMenu" );
 			GameObject.FindGameObjectWithTag( "SpaghettiRoot" ).GetComponent<ScreenManager>().JumpToScreen( "StoryModeMissionSelect" );
 			EngineHost.Step();
 

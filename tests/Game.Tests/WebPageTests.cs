@@ -5,19 +5,12 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.TestKit;
 
 namespace Game.Tests
 {
 	public class WebPageTests
 	{
-		static void Click( float x, float y )
-		{
-			EngineHost.SetMouse( new Vector2( x, y ) );
-			EngineHost.PressKey( KeyCode.Mouse0 );
-			EngineHost.Step();
-			EngineHost.ReleaseKey( KeyCode.Mouse0 );
-			EngineHost.Step();
-		}
 
 		static void Tap( KeyCode key )
 		{
@@ -44,7 +37,7 @@ namespace Game.Tests
 			Tap( KeyCode.BackQuote );
 			Assert.True( Shows( "Button", "Evaluate" ) );
 
-			Click( 300, 100 );
+			Click( new Vector2( 300, 100 ) );
 			EngineHost.TypeText( "cb(String(6*7))" );
 			EngineHost.Step();
 			EngineHost.PressKey( KeyCode.LeftShift );

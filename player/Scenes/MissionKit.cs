@@ -5,6 +5,35 @@ namespace Player
 {
 	public static class MissionKit
 	{
+		/// The mission's screen flow: a ScreenManager on the SpaghettiRoot with the flow graph of that name.
+		public static Transform FlowRoot(string flow)
+		{
+			var rootGo = new GameObject("SpaghettiRoot") { tag = "SpaghettiRoot" };
+			rootGo.AddComponent<ScreenManager>().interfaceDefinition = Resources.Load<TextAsset>("Flows/" + flow);
+			return rootGo.transform;
+		}
+
+		/// CameraControl (tag CameraControl) with its main camera.
+		public static CameraControl Cameras()
+		{
+			var camControl = SceneKit.Add<CameraControl>("CameraControl", "CameraControl");
+			var camera = Child<Camera>(camControl.transform, "Main Camera", Vector3.zero);
+			camera.tag = "MainCamera";
+			camControl.mainCamera = camera;
+			return camControl;
+		}
+
+		/// The Notifiers panel (tag Notifiers) with its styles.
+		public static Notifiers NotifierPanel()
+		{
+			var notifiers = SceneKit.Add<Notifiers>("Notifiers", "Notifiers");
+			notifiers.textStyle = SceneKit.Style("notifier_text", 24);
+			notifiers.subtextStyle = SceneKit.Style("notifier_subtext", 16);
+			notifiers.buttonStyle = SceneKit.Style("notifier_button", 20);
+			notifiers.background = SceneKit.Style("notifier_background", 12);
+			return notifiers;
+		}
+
 		public static GameObject Child(Transform parent, string name, Vector3 localPosition)
 		{
 			var go = new GameObject(name);

@@ -25,18 +25,10 @@ namespace Player
 			var hud = SceneKit.Add<OxygenHUD>("OxygenHUD", "OxygenHUD");
 			hud.textStyle = SceneKit.Style("oxygen_text", 18);
 			HelmetHUD();
-			var camControl = SceneKit.Add<CameraControl>("CameraControl", "CameraControl");
-			camControl.gameObject.AddComponent<CameraShaker>();
-			var camera = Child<Camera>(camControl.transform, "Main Camera", Vector3.zero);
-			camera.tag = "MainCamera";
-			camControl.mainCamera = camera;
+			Cameras().gameObject.AddComponent<CameraShaker>();
 			Model(null, "Earth", new Vector3(0f, -600f, 300f)).tag = "Earth";
 			SceneKit.Add<SceneManager>("SceneManager", "SceneManager");
-			var notifiers = SceneKit.Add<Notifiers>("Notifiers", "Notifiers");
-			notifiers.textStyle = SceneKit.Style("notifier_text", 24);
-			notifiers.subtextStyle = SceneKit.Style("notifier_subtext", 16);
-			notifiers.buttonStyle = SceneKit.Style("notifier_button", 20);
-			notifiers.background = SceneKit.Style("notifier_background", 12);
+			NotifierPanel();
 			SoundEffectsManager sounds = Sounds();
 
 			GameObject waypoint = WaypointPrefab(2.5f);

@@ -15,25 +15,16 @@ namespace Player
 
 		static void Rescue()
 		{
-			var rootGo = new GameObject("SpaghettiRoot") { tag = "SpaghettiRoot" };
-			var flow = rootGo.AddComponent<ScreenManager>();
-			flow.interfaceDefinition = Resources.Load<TextAsset>("Flows/Rescue");
-			Transform root = rootGo.transform;
+			Transform root = FlowRoot("Rescue");
 
 			SceneKit.Add<Oxygen>("Oxygen", "Oxygen");
 			SceneKit.Add<OxygenHUD>("OxygenHUD", "OxygenHUD").textStyle = SceneKit.Style("oxygen_text", 18);
-			var camControl = SceneKit.Add<CameraControl>("CameraControl", "CameraControl");
-			var camera = Child<Camera>(camControl.transform, "Main Camera", Vector3.zero);
-			camera.tag = "MainCamera";
-			camControl.mainCamera = camera;
+			CameraControl camControl = Cameras();
+			Camera camera = camControl.mainCamera;
 			Model(null, "Earth", new Vector3(0f, -600f, 300f)).tag = "Earth";
 			SceneKit.Add<SceneManager>("SceneManager", "SceneManager");
 			SceneKit.Add<SwipeManager>("SwipeManager", "SwipeManager");
-			var notifiers = SceneKit.Add<Notifiers>("Notifiers", "Notifiers");
-			notifiers.textStyle = SceneKit.Style("notifier_text", 24);
-			notifiers.subtextStyle = SceneKit.Style("notifier_subtext", 16);
-			notifiers.buttonStyle = SceneKit.Style("notifier_button", 20);
-			notifiers.background = SceneKit.Style("notifier_background", 12);
+			NotifierPanel();
 			SoundEffectsManager sounds = Sounds();
 			var heartbeat = sounds.gameObject.AddComponent<HeartbeatController>();
 			heartbeat.audioSource = sounds.gameObject.AddComponent<AudioSource>();

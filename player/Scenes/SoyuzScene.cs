@@ -13,16 +13,11 @@ namespace Player
 
 		static void Soyuz()
 		{
-			var rootGo = new GameObject("SpaghettiRoot") { tag = "SpaghettiRoot" };
-			var flow = rootGo.AddComponent<ScreenManager>();
-			flow.interfaceDefinition = Resources.Load<TextAsset>("Flows/Soyuz");
-			Transform root = rootGo.transform;
+			Transform root = FlowRoot("Soyuz");
 
-			var camControl = SceneKit.Add<CameraControl>("CameraControl", "CameraControl");
+			CameraControl camControl = Cameras();
 			camControl.gameObject.AddComponent<CameraShaker>();
-			var camera = Child<Camera>(camControl.transform, "Main Camera", Vector3.zero);
-			camera.tag = "MainCamera";
-			camControl.mainCamera = camera;
+			Camera camera = camControl.mainCamera;
 			Child(camera.transform, "GameCamera", Vector3.zero).tag = "GameCamera";
 			MeshRenderer earth = Model(null, "Earth", new Vector3(0f, -600f, 300f));
 			earth.tag = "Earth";
@@ -32,11 +27,7 @@ namespace Player
 			clouds.speed = new Vector2(0.01f, 0f);
 			var spin = clouds.gameObject.AddComponent<RotateAround>();
 			spin.axis = Vector3.up;
-			var notifiers = SceneKit.Add<Notifiers>("Notifiers", "Notifiers");
-			notifiers.textStyle = SceneKit.Style("notifier_text", 24);
-			notifiers.subtextStyle = SceneKit.Style("notifier_subtext", 16);
-			notifiers.buttonStyle = SceneKit.Style("notifier_button", 20);
-			notifiers.background = SceneKit.Style("notifier_background", 12);
+			NotifierPanel();
 			SoundEffectsManager sounds = Sounds();
 
 			Transform spawn = Child(null, "SpawnPoint", Vector3.zero).transform;

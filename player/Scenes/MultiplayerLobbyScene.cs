@@ -21,7 +21,7 @@ namespace Player
 			Dress(SceneKit.Add<MultiplayerLeaderboards>("MultiplayerLeaderboards"));
 			SceneKit.Add<EnterRoom>("EnterRoom");
 			SceneKit.Add<FlowExit>("MainMenuExit").level = "MainMenu";
-			SceneKit.Add<FlowExit>("Room");
+			MultiplayerRoom(flow);
 			// A screen draws from several canvases at once, so each gets its own band of the screen.
 			SceneKit.Canvas(typeof(GUILink_multiplayerobjectivescreen), new Rect(0, 0, 1280, 100));
 			SceneKit.Canvas(typeof(GUILink_gamelobby), new Rect(0, 100, 1280, 30));

@@ -431,13 +431,24 @@ public class NetworkingPeer : PhotonPeer
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder (and not in a subfolder)");
 			return null;
 		}
-		var go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
-		PhotonView[] pvs = go.GetComponentsInChildren<PhotonView>(true);
+		// As PUN does, the prefab's views carry the IDs while it is copied, so the copy's Awake sees its owner.
+		PhotonView[] pvs = prefab.GetComponentsInChildren<PhotonView>(true);
 		for (int i = 0; i < pvs.Length && i < ids.Length; i++)
 		{
 			pvs[i].instantiationId = ids[0];
-			pvs[i].viewID = ids[i];
+			pvs[i].ownerId = ids[i] / PhotonNetwork.MAX_VIEW_IDS;
+			pvs[i].viewIdField = ids[i];
 		}
+		var go = (GameObject)UnityEngine.Object.Instantiate(prefab, position, rotation);
+		foreach (PhotonView pv in pvs)
+		{
+			pv.instantiationId = 0;
+			pv.ownerId = 0;
+			pv.viewIdField = 0;
+		}
+		PhotonView[] copies = go.GetComponentsInChildren<PhotonView>(true);
+		for (int i = 0; i < copies.Length && i < ids.Length; i++)
+			if (copies[i].viewID != ids[i]) copies[i].viewID = ids[i];
 		return go;
 	}
 

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class PhotonView : MonoBehaviour
 {
-	[SerializeField] int viewIdField;
+	[SerializeField] internal int viewIdField;
 	public int ownerId;
 	public int instantiationId;
 	NetworkingPeer peer;

@@ -260,10 +260,11 @@ namespace PhotonRelay
 			else if (op == "destroyPlayer")
 				room.cache.RemoveAll(c => c.owner == (int)msg["id"]);
 			JsonNode to = msg["to"];
+			string target = to != null && to.GetValueKind() == System.Text.Json.JsonValueKind.String ? (string)to : null;
 			foreach (Peer p in room.players.ToArray())
 			{
-				bool send = to == null || (string)to == "others" ? p != peer
-					: (string)to == "master" ? p.actor == room.master
+				bool send = to == null || target == "others" ? p != peer
+					: target == "master" ? p.actor == room.master
 					: p.actor == (int)to;
 				if (send) SendLine(p, line);
 			}

@@ -144,7 +144,7 @@ namespace Game.Tests
 			Run( "click create room" );
 			ClickAt( GUILink_createroom.room_name_textfield );
 			Run( "type damn ship", "click create room" );
-			Until( () => GameObject.Find( "Room" ).GetComponent<Player.FlowExit>().isActive );
+			Until( () => Screen<NewRoom>().isActive );
 			Assert.Equal( "**** SHIP", me.room.name );
 			Assert.True( PhotonNetwork.isMasterClient );
 

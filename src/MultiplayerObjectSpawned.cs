@@ -1,0 +1,14 @@
+/// <summary>
+/// A multiplayer message passed through StaticEventDispatcher.
+/// </summary>
+public class MultiplayerObjectSpawned
+{
+	public UnityEngine.GameObject PlayerObject { get; private set; }
+	public int OwnerId { get; private set; }
+
+	public MultiplayerObjectSpawned(UnityEngine.GameObject playerObject, int ownerId)
+	{
+		PlayerObject = playerObject;
+		OwnerId = ownerId;
+	}
+}

@@ -20,7 +20,10 @@ namespace UnityEngine
 			foreach ((Component from, Component to) in pairs) CopyFields(from, to, map);
 			if (position.HasValue) copy.transform.position = position.Value;
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
-			foreach ((Component from, Component to) in pairs) if (!(to is Transform)) EngineHost.ComponentAdded(to);
+			// As in the engine, an exception in one copy's Awake or OnEnable is logged and the others still wake.
+			foreach ((Component from, Component to) in pairs)
+				if (!(to is Transform))
+					try { EngineHost.ComponentAdded(to); } catch (Exception e) { Debug.LogException(e); }
 			return copy;
 		}
 

@@ -1,0 +1,154 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Backend;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// A room's round: this client plays the lobby scene as the master, another client joins through Photon only.
+	public class RoundTests : IDisposable
+	{
+		readonly PhotonRelay.Relay relay = new PhotonRelay.Relay();
+		readonly BackendServer server = new BackendServer( BackendServer.FreePort(), Path.Combine( Path.GetTempPath(), Guid.NewGuid() + ".json" ), BackendServer.HASH_KEY );
+		readonly List<NetworkingPeer> clients = new List<NetworkingPeer>();
+		readonly Player.Shell shell = new Player.Shell( TextWriter.Null );
+		readonly List<string> log = new List<string>();
+		NetworkingPeer me, other;
+
+		public RoundTests()
+		{
+			EngineHost.Reset();
+			SessionManager.DestroySession();
+			relay.Start( 0 );
+			PhotonNetwork.ServerPort = relay.port;
+			server.Start();
+			Web.baseUrl = server.url;
+			LocalizationStart.Run( "Localization/index", null, null );
+			EngineHost.LogWritten += log.Add;
+		}
+
+		public void Dispose()
+		{
+			EngineHost.LogWritten -= log.Add;
+			foreach( NetworkingPeer c in clients ) c.Disconnect();
+			relay.Stop();
+			server.Dispose();
+			File.Delete( server.file );
+			Web.baseUrl = string.Empty;
+			PhotonNetwork.networkingPeer = null;
+		}
+
+		static void Until( Func<bool> done, int ms = 5000 )
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while( !done() )
+			{
+				Assert.True( watch.ElapsedMilliseconds < ms, "timed out" );
+				EngineHost.Step();
+				Thread.Sleep( 1 );
+			}
+		}
+
+		NetworkingPeer Client( string name )
+		{
+			var client = new NetworkingPeer();
+			clients.Add( client );
+			PhotonNetwork.networkingPeer = client;
+			PhotonNetwork.playerName = name;
+			return client;
+		}
+
+		static T Find<T>() where T : Component { return GameObject.Find( typeof( T ).Name ).GetComponent<T>(); }
+
+		void Run( params string[] lines ) { foreach( string line in lines ) shell.Run( line ); }
+
+		static string[] Shown() { return GUI.lastRepaint.Select( c => c.text ).ToArray(); }
+
+		static int SignIn( string name )
+		{
+			ISessionLoader loader = SessionManager.GetSession( new SocialUser( name, name, "" ), SocialPlatform.Facebook );
+			Until( () => loader.status != SessionLoaderStatus.Loading && SessionManager.profanityFilter.status == ProfanityFilter.Status.Ready );
+			return loader.session.person.id;
+		}
+
+		/// PILOT1 creates room ALPHA in the lobby scene; PILOT2's client (signed in on the server too) joins it.
+		void OpenRoom()
+		{
+			int pilot2 = SignIn( "PILOT2" );
+			SignIn( "PILOT1" );
+			me = Client( "" );
+			Player.Scenes.Register();
+			EngineHost.LoadScene( "MultiplayerLobby" );
+			Player.SceneKit.Set( Find<NewRoom>(), "allPlayersReadyWaitTime", 1.0 );
+			Player.SceneKit.Set( Find<Briefing>(), "DisplayBriefingTime", 0.5 );
+			Player.SceneKit.Set( Find<Results>(), "defaultWaitTime", 60.0 );
+			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 1.5 );
+			Player.SceneKit.Set( ((GameObject)Resources.Load( "CubeRace" )).GetComponent<CubeRace>(), "gameTime", 1.5 );
+			Until( () => PhotonNetwork.connected && Find<MultiplayerJoinCreateRoom>().isActive );
+			EngineHost.Step();
+			Run( "click create room" );
+			Vector2 c = GUIMaster.Get( GUILink_createroom.room_name_textfield ).center;
+			Run( "clickat " + c.x + " " + c.y, "type alpha", "click create room" );
+			Until( () => Find<NewRoom>().isActive );
+			other = Client( "PILOT2" );
+			PhotonNetwork.player.SetCustomProperties( new System.Collections.Hashtable { { "id", pilot2 }, { "winPoints", 0 } } );
+			PhotonNetwork.ConnectUsingSettings( PhotonConnection.MULTIPLAYER_VERSION );
+			Until( () => other.roomList.Length == 1 );
+			PhotonNetwork.JoinRoom( other.roomList[0] );
+			Until( () => me.playerList.Length == 2 );
+			// The other client shares this process's scene, so it only sends.
+			other.isMessageQueueRunning = false;
+			PhotonNetwork.networkingPeer = me;
+		}
+
+		/// The other client says something in the chat, through the chat screen's view.
+		void OtherSays( string text )
+		{
+			PhotonNetwork.networkingPeer = other;
+			var view = new GameObject( "OtherChat" ).AddComponent<PhotonView>();
+			view.viewID = Find<ChatScreen>().GetComponent<PhotonView>().viewID;
+			view.RPC( "ReceiveChatMessage", PhotonTargets.Others, PhotonNetwork.player, text );
+			PhotonNetwork.networkingPeer = me;
+			UnityEngine.Object.DestroyImmediate( view.gameObject );
+		}
+
+		[Fact]
+		public void RoundRunsFromTheRoomLobbyThroughTheGameToTheSavedResults()
+		{
+			OpenRoom();
+			Until( () => Shown().Contains( "PILOT2" ) );
+			Assert.Contains( "PILOT1", Shown() );
+			Until( () => Find<Briefing>().isActive );
+			Until( () => Find<GameConsole>().isActive, 10000 );
+			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
+			Until( () => Shown().Contains( "SCORE" ) && Shown().Any( t => t.StartsWith( "0:0" ) ) );
+
+			Vector2 chat = GUIMaster.Get( GUILink_hud.chat_button ).center;
+			Run( "clickat " + chat.x + " " + chat.y, "click typemessage", "type damn ship" );
+			OtherSays( "hello pilot" );
+			Until( () => Shown().Any( t => t.Contains( "hello pilot" ) ) );
+			string window = Shown().First( t => t.Contains( "hello pilot" ) );
+			Assert.Contains( "**** ship", window );
+			Assert.Contains( "PILOT2", window );
+
+			StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( other.player.ID, 3, 1.0, true ) );
+			StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( me.player.ID, 1, 0.5, true ) );
+			Until( () => Find<Results>().isActive, 10000 );
+			Until( () => log.Contains( "[Log] [MASTERCLIENT] Saved scores to backend." ) );
+			Until( () => Shown().Contains( "1/1" ) );
+			string[] ranked = Shown().SkipWhile( t => t != "PILOT2" ).ToArray();
+			Assert.Equal( "3", ranked[1] );
+			Assert.Contains( "PILOT1", ranked );
+
+			var board = new Leaderboard( 5 );
+			Until( () => board.status == Leaderboard.Status.Ready );
+			Assert.Equal( new[] { "PILOT2", "PILOT1" }, Enumerable.Range( 0, 2 ).Select( i => board.currentPage[i].person.name ) );
+			Assert.Equal( new[] { 3, 1 }, Enumerable.Range( 0, 2 ).Select( i => board.currentPage[i].winPoints ) );
+		}
+	}
+}

@@ -150,5 +150,73 @@ namespace Game.Tests
 			Assert.Equal( new[] { "PILOT2", "PILOT1" }, Enumerable.Range( 0, 2 ).Select( i => board.currentPage[i].person.name ) );
 			Assert.Equal( new[] { 3, 1 }, Enumerable.Range( 0, 2 ).Select( i => board.currentPage[i].winPoints ) );
 		}
+	
+
+		[Fact]
+		public void MasterAddsAndSetsScoresAndRanksTiesByTheEarlierLastScoreThenById()
+		{
+			me = Client( "A" );
+			PhotonNetwork.ConnectUsingSettings( PhotonConnection.MULTIPLAYER_VERSION );
+			Until( () => me.insideLobby );
+			PhotonNetwork.CreateRoom( "R", true, true, 4 );
+			Until( () => me.room != null );
+			other = Client( "B" );
+			PhotonNetwork.ConnectUsingSettings( PhotonConnection.MULTIPLAYER_VERSION );
+			Until( () => other.roomList.Length == 1 );
+			PhotonNetwork.JoinRoom( other.roomList[0] );
+			Until( () => me.playerList.Length == 2 );
+			other.isMessageQueueRunning = false;
+			PhotonNetwork.networkingPeer = me;
+			var go = new GameObject( "StateSyncObject" );
+			go.AddComponent<PhotonView>().viewID = 1;
+			var sync = go.AddComponent<StateSyncObject>();
+			int a = me.player.ID, b = other.player.ID;
+			List<PlayerScore> announced = null;
+			Action<MultiplayerScoreChanged> seen = m => announced = m.PlayerScores;
+			StaticEventDispatcher.Subscribe( seen );
+			try
+			{
+				Assert.Equal( new[] { a, b }, sync.GetPlayerRanking() );
+				StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( b, 5, 7.0 ) );
+				Assert.Equal( new[] { b, a }, sync.GetPlayerRanking() );
+				StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( a, 2, 5.0, true ) );
+				StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( a, 1, 6.0, true ) );
+				StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( b, 3, 8.0 ) );
+				Assert.Equal( 3, sync.GetScoreByID( a ).ScoreTotal );
+				Assert.Equal( 3, sync.GetScoreByID( b ).ScoreTotal );
+				Assert.Same( sync.PlayerScores, announced );
+				Assert.Equal( new[] { a, b }, sync.GetPlayerRanking() );
+				StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( b, 3, 6.0 ) );
+				Assert.Equal( new[] { a, b }, sync.GetPlayerRanking() );
+				StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( b, 0, 1.0, true ) );
+				Assert.Equal( new[] { b, a }, sync.GetPlayerRanking() );
+				Assert.Equal( 1, sync.GetPlayerPlace( a ) );
+			}
+			finally
+			{
+				StaticEventDispatcher.Unsubscribe( seen );
+			}
+		}
+
+		[Fact]
+		public void SerializerReadsBackTheValuesTheGameWritesInOrderAndNotPastTheEnd()
+		{
+			var writer = new UnitySerializer();
+			writer.Serialize( 7 );
+			writer.Serialize( 3.25 );
+			writer.Serialize( new Vector3( 1f, -2f, 3.5f ) );
+			writer.Serialize( new Quaternion( 0f, 0.6f, 0f, 0.8f ) );
+			writer.Serialize( -0.5f );
+			var reader = new UnitySerializer { ByteArray = writer.ByteArray };
+			Assert.Equal( 7, reader.DeserializeInt() );
+			Assert.Equal( 3.25, reader.DeserializeDouble() );
+			Assert.Equal( new Vector3( 1f, -2f, 3.5f ), reader.DeserializeVector3() );
+			Assert.Equal( new Quaternion( 0f, 0.6f, 0f, 0.8f ), reader.DeserializeQuaternion() );
+			Assert.Equal( -0.5f, reader.DeserializeFloat() );
+			Assert.Throws<InvalidOperationException>( () => reader.DeserializeInt() );
+			writer.Clear();
+			writer.Serialize( 1 );
+			Assert.Equal( 4, writer.ByteArray.Length );
+		}
 	}
 }

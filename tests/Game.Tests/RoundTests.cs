@@ -129,7 +129,7 @@ namespace Game.Tests
 			Until( () => Shown().Contains( "SCORE" ) && Shown().Any( t => t.StartsWith( "0:0" ) ) );
 
 			Vector2 chat = GUIMaster.Get( GUILink_hud.chat_button ).center;
-			Run( "clickat " + chat.x + " " + chat.y, "click typemessage", "type damn ship" );
+			Run( "clickat " + chat.x + " " + chat.y, "click type a message", "type damn ship" );
 			OtherSays( "hello pilot" );
 			Until( () => Shown().Any( t => t.Contains( "hello pilot" ) ) );
 			string window = Shown().First( t => t.Contains( "hello pilot" ) );

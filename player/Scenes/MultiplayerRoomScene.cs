@@ -127,12 +127,13 @@ namespace Player
 		{
 			GameObject root = Mode<MultiplayerFixISS>("MultiplayerFixISS", astronaut, true);
 			var fix = root.GetComponent<MultiplayerFixISS>();
-			SceneKit.Set(fix, "playerPositions", Positions(root.transform, "PlayerPositions", "PlayerPosition", new Vector3(-7f, 0f, 0f), Vector3.right * 2f, 8));
-			List<Transform> targets = Positions(root.transform, "FixTargets", "FixTarget", new Vector3(0f, 0f, 12f), Vector3.forward * 6f, 8);
+			SceneKit.Set(fix, "playerPositions", Positions(root.transform, "PlayerPositions", "PlayerPosition", new Vector3(-7f, 0f, 0f), Vector3.right * 3f, 8));
+			List<Transform> targets = Positions(root.transform, "FixTargets", "FixTarget", new Vector3(-7f, 0f, 12f), Vector3.right * 3f, 8);
 			foreach (Transform t in targets)
 				SceneKit.Set(t.gameObject.AddComponent<MultiplayerFixISSTarget>(), "thumbMaterial", new Material("fix_button") { name = "fix_button" });
 			SceneKit.Set(fix, "fixTargetPositions", targets);
 			SceneKit.Set(fix, "waypointPrefab", waypoint);
+			SceneKit.Set(fix, "fixTargetTriggerRadius", 3f);
 			EngineHost.MakePrefab(root);
 			return root;
 		}

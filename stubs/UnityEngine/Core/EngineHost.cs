@@ -216,7 +216,9 @@ namespace UnityEngine
 			if (o is GameObject go)
 			{
 				foreach (Transform child in go.transform.children.ToArray()) DestroyNow(child.gameObject);
-				foreach (Component c in go.components.ToArray()) DestroyComponent(c);
+				// As in the engine, the behaviours' OnDisable and OnDestroy still find their siblings.
+				foreach (Component c in go.components.ToArray()) DestroyComponent(c, false);
+				foreach (Component c in go.components) c.destroyed = true;
 				go.destroyed = true;
 				if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 			}
@@ -225,7 +227,7 @@ namespace UnityEngine
 			else o.destroyed = true;
 		}
 
-		static void DestroyComponent(Component c)
+		static void DestroyComponent(Component c, bool mark = true)
 		{
 			if (c.destroyed) return;
 			if (c is Behaviour b)
@@ -237,7 +239,7 @@ namespace UnityEngine
 					if (b.awakened) Messages.SendSafe(mb, "OnDestroy");
 				}
 			}
-			c.destroyed = true;
+			if (mark) c.destroyed = true;
 		}
 
 		internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat)

@@ -153,6 +153,25 @@ namespace Game.Tests
 	
 
 		[Fact]
+		public void PlayerOutOfOxygenLosesAPointAndRespawnsAboveItsSpawn()
+		{
+			OpenRoom();
+			Player.SceneKit.Set( Find<GameCartridgeShelf>(), "Games", new[] { Find<GameCartridgeShelf>().Games[0] } );
+			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 60.0 );
+			Until( () => Find<GameConsole>().isActive, 10000 );
+			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
+			GameObject first = UnityEngine.Object.FindObjectOfType<MultiplayerAstronautObject>().gameObject;
+			Find<Oxygen>().SetValue( 0f );
+			EngineHost.Run( 1f );
+			Assert.False( first );
+			Assert.Equal( -1, Find<StateSyncObject>().GetScoreByID( me.player.ID ).ScoreTotal );
+			EngineHost.Run( 11f );
+			MultiplayerAstronautObject again = UnityEngine.Object.FindObjectOfType<MultiplayerAstronautObject>();
+			Assert.NotNull( again );
+			Assert.Equal( new Vector3( -7f, 0f, 0f ), again.transform.position );
+		}
+
+		[Fact]
 		public void MasterAddsAndSetsScoresAndRanksTiesByTheEarlierLastScoreThenById()
 		{
 			me = Client( "A" );

@@ -1,7 +1,8 @@
 /*
  * The players of the room, a page at a time, in the order of the comparison given (by default by
- * win points). Refresh reads the room's players and asks the server for the win points of those
- * it knows; guests keep the points their Photon properties carry.
+ * win points), as they are when a page is read. The constructor and Refresh ask the server for the
+ * records of the players it knows; guests and players not yet loaded show what their Photon
+ * properties carry.
  */
 using System;
 using System.Collections;
@@ -19,7 +20,7 @@ public class PlayerList
 
 	private readonly int pageSize;
 	private readonly Comparison<PhotonPlayer> comparison;
-	private List<PlayerListEntry> entries = new List<PlayerListEntry>();
+	private Dictionary<int, Hashtable> records = new Dictionary<int, Hashtable>();
 	private int refreshes;
 
 	public PlayerList(int pageSize, Comparison<PhotonPlayer> comparison = null)
@@ -27,6 +28,7 @@ public class PlayerList
 		this.pageSize = pageSize;
 		this.comparison = comparison;
 		currentPageNumber = 1;
+		Refresh();
 	}
 
 	public Status status { get; private set; }
@@ -35,7 +37,7 @@ public class PlayerList
 
 	public int totalPages
 	{
-		get { return Mathf.Max(1, (entries.Count + pageSize - 1) / pageSize); }
+		get { return Mathf.Max(1, (PhotonNetwork.playerList.Length + pageSize - 1) / pageSize); }
 	}
 
 	public bool hasNextPage
@@ -52,6 +54,8 @@ public class PlayerList
 	{
 		get
 		{
+			List<PlayerListEntry> entries = Entries();
+			currentPageNumber = Mathf.Min(currentPageNumber, totalPages);
 			int first = Mathf.Min((currentPageNumber - 1) * pageSize, entries.Count);
 			return new PlayerListPage(entries.GetRange(first, Mathf.Min(pageSize, entries.Count - first)));
 		}
@@ -86,11 +90,10 @@ public class PlayerList
 
 	private IEnumerator Load(int refresh)
 	{
-		PhotonPlayer[] players = PhotonNetwork.playerList;
 		var ids = new ArrayList();
-		foreach (PhotonPlayer p in players)
+		foreach (PhotonPlayer p in PhotonNetwork.playerList)
 			if (PersonId(p) >= 0) ids.Add(PersonId(p));
-		var records = new Dictionary<int, Hashtable>();
+		var loaded = new Dictionary<int, Hashtable>();
 		if (ids.Count > 0)
 		{
 			var download = Web.Call(string.Format("{0}index.php?module=players&method=get", Web.ROOT), new Hashtable { { "players", ids } });
@@ -105,9 +108,15 @@ public class PlayerList
 				yield break;
 			}
 			foreach (Hashtable record in data)
-				records[(int)(double)record["id"]] = record;
+				loaded[(int)(double)record["id"]] = record;
 		}
-		var sorted = new List<PhotonPlayer>(players);
+		records = loaded;
+		status = Status.Ready;
+	}
+
+	private List<PlayerListEntry> Entries()
+	{
+		PhotonPlayer[] players = PhotonNetwork.playerList;
 		var points = new Dictionary<int, int>();
 		var people = new Dictionary<int, Person>();
 		foreach (PhotonPlayer p in players)
@@ -124,19 +133,19 @@ public class PlayerList
 				points[p.ID] = p.customProperties["winPoints"] == null ? 0 : Convert.ToInt32(p.customProperties["winPoints"]);
 			}
 		}
+		var sorted = new List<PhotonPlayer>(players);
 		if (comparison != null)
 			sorted.Sort(comparison);
 		else
 			sorted.Sort((x, y) => points[x.ID] != points[y.ID] ? points[y.ID].CompareTo(points[x.ID]) : x.ID.CompareTo(y.ID));
 		int most = 0;
 		foreach (int p in points.Values) most = Mathf.Max(most, p);
-		entries = new List<PlayerListEntry>();
+		var entries = new List<PlayerListEntry>();
 		for (int i = 0; i < sorted.Count; i++)
 		{
 			int id = sorted[i].ID;
 			entries.Add(new PlayerListEntry(i + 1, people[id], points[id], most > 0 ? (float)points[id] / most : 0f, id));
 		}
-		currentPageNumber = Mathf.Min(currentPageNumber, totalPages);
-		status = Status.Ready;
+		return entries;
 	}
 }

@@ -153,6 +153,22 @@ namespace Game.Tests
 	
 
 		[Fact]
+		public void InGamePlayerListShowsTheRoomsPlayersRankedByScore()
+		{
+			OpenRoom();
+			Player.SceneKit.Set( Find<GameCartridgeShelf>(), "Games", new[] { Find<GameCartridgeShelf>().Games[0] } );
+			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 60.0 );
+			Until( () => Find<GameConsole>().isActive, 10000 );
+			StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( other.player.ID, 2, 1.0, true ) );
+			Vector2 icon = GUIMaster.Get( GUILink_multiplayerlistofplayers.list_of_player_icon_collider ).center;
+			Run( "clickat " + icon.x + " " + icon.y );
+			Until( () => Shown().Contains( "1/1" ) );
+			Assert.Equal( new[] { "1", "PILOT2", "[photoFrame]", "", "2", "2", "PILOT1" }, Shown().SkipWhile( t => t != "NEXT" ).Skip( 1 ).Take( 7 ) );
+			Run( "click close" );
+			Assert.DoesNotContain( "LIST OF PLAYERS", Shown() );
+		}
+
+		[Fact]
 		public void PlayerOutOfOxygenLosesAPointAndRespawnsAboveItsSpawn()
 		{
 			OpenRoom();

@@ -77,7 +77,7 @@ namespace Game.Tests
 		}
 
 		/// PILOT1 creates room ALPHA in the lobby scene; PILOT2's client (signed in on the server too) joins it.
-		void OpenRoom()
+		void OpenRoom( int mode = -1 )
 		{
 			int pilot2 = SignIn( "PILOT2" );
 			SignIn( "PILOT1" );
@@ -87,6 +87,8 @@ namespace Game.Tests
 			Player.SceneKit.Set( Find<NewRoom>(), "allPlayersReadyWaitTime", 1.0 );
 			Player.SceneKit.Set( Find<Briefing>(), "DisplayBriefingTime", 0.5 );
 			Player.SceneKit.Set( Find<Results>(), "defaultWaitTime", 60.0 );
+			GameCartridgeShelf shelf = Find<GameCartridgeShelf>();
+			if( mode >= 0 ) shelf.Games = new[] { shelf.Games[mode] };
 			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 1.5 );
 			Player.SceneKit.Set( ((GameObject)Resources.Load( "CubeRace" )).GetComponent<CubeRace>(), "gameTime", 1.5 );
 			Until( () => PhotonNetwork.connected && Find<MultiplayerJoinCreateRoom>().isActive );
@@ -155,8 +157,7 @@ namespace Game.Tests
 		[Fact]
 		public void InGamePlayerListShowsTheRoomsPlayersRankedByScore()
 		{
-			OpenRoom();
-			Player.SceneKit.Set( Find<GameCartridgeShelf>(), "Games", new[] { Find<GameCartridgeShelf>().Games[0] } );
+			OpenRoom( 0 );
 			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 60.0 );
 			Until( () => Find<GameConsole>().isActive, 10000 );
 			StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( other.player.ID, 2, 1.0, true ) );
@@ -169,10 +170,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CubeRaceScoresThePlayerWhoFliesIntoTheCube()
+		{
+			OpenRoom( 1 );
+			Player.SceneKit.Set( ((GameObject)Resources.Load( "CubeRace" )).GetComponent<CubeRace>(), "gameTime", 60.0 );
+			Until( () => Find<GameConsole>().isActive, 10000 );
+			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
+			Run( "axis Vertical_2 1", "wait 9" );
+			Assert.Equal( 1, Find<StateSyncObject>().GetScoreByID( me.player.ID ).ScoreTotal );
+		}
+
+		[Fact]
 		public void PlayerOutOfOxygenLosesAPointAndRespawnsAboveItsSpawn()
 		{
-			OpenRoom();
-			Player.SceneKit.Set( Find<GameCartridgeShelf>(), "Games", new[] { Find<GameCartridgeShelf>().Games[0] } );
+			OpenRoom( 0 );
 			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 60.0 );
 			Until( () => Find<GameConsole>().isActive, 10000 );
 			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );

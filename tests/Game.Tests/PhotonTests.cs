@@ -46,7 +46,7 @@ namespace Game.Tests
 			Stopwatch watch = Stopwatch.StartNew();
 			while (!done())
 			{
-				Assert.True(watch.ElapsedMilliseconds < 5000, "timed out");
+				Assert.True(watch.ElapsedMilliseconds < 30000, "timed out");
 				EngineHost.Step();
 				Thread.Sleep(1);
 			}

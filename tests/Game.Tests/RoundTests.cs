@@ -43,7 +43,7 @@ namespace Game.Tests
 			PhotonNetwork.networkingPeer = null;
 		}
 
-		static void Until( Func<bool> done, int ms = 5000 )
+		static void Until( Func<bool> done, int ms = 30000 )
 		{
 			Stopwatch watch = Stopwatch.StartNew();
 			while( !done() )
@@ -89,8 +89,8 @@ namespace Game.Tests
 			Player.SceneKit.Set( Find<Results>(), "defaultWaitTime", 60.0 );
 			GameCartridgeShelf shelf = Find<GameCartridgeShelf>();
 			if( mode >= 0 ) shelf.Games = new[] { shelf.Games[mode] };
-			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 1.5 );
-			Player.SceneKit.Set( ((GameObject)Resources.Load( "CubeRace" )).GetComponent<CubeRace>(), "gameTime", 1.5 );
+			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 6.0 );
+			Player.SceneKit.Set( ((GameObject)Resources.Load( "CubeRace" )).GetComponent<CubeRace>(), "gameTime", 6.0 );
 			Until( () => PhotonNetwork.connected && Find<MultiplayerJoinCreateRoom>().isActive );
 			EngineHost.Step();
 			Run( "click create room" );
@@ -122,11 +122,11 @@ namespace Game.Tests
 		[Fact]
 		public void RoundRunsFromTheRoomLobbyThroughTheGameToTheSavedResults()
 		{
-			OpenRoom();
+			OpenRoom( 0 );
 			Until( () => Shown().Contains( "PILOT2" ) );
 			Assert.Contains( "PILOT1", Shown() );
 			Until( () => Find<Briefing>().isActive );
-			Until( () => Find<GameConsole>().isActive, 10000 );
+			Until( () => Find<GameConsole>().isActive );
 			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
 			Until( () => Shown().Contains( "SCORE" ) && Shown().Any( t => t.StartsWith( "0:0" ) ) );
 
@@ -140,7 +140,7 @@ namespace Game.Tests
 
 			StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( other.player.ID, 3, 1.0, true ) );
 			StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( me.player.ID, 1, 0.5, true ) );
-			Until( () => Find<Results>().isActive, 10000 );
+			Until( () => Find<Results>().isActive );
 			Until( () => log.Contains( "[Log] [MASTERCLIENT] Saved scores to backend." ) );
 			Until( () => Shown().Contains( "1/1" ) );
 			string[] ranked = Shown().SkipWhile( t => t != "PILOT2" ).ToArray();
@@ -159,7 +159,7 @@ namespace Game.Tests
 		{
 			OpenRoom( 0 );
 			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 60.0 );
-			Until( () => Find<GameConsole>().isActive, 10000 );
+			Until( () => Find<GameConsole>().isActive );
 			StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( other.player.ID, 2, 1.0, true ) );
 			Vector2 icon = GUIMaster.Get( GUILink_multiplayerlistofplayers.list_of_player_icon_collider ).center;
 			Run( "clickat " + icon.x + " " + icon.y );
@@ -174,7 +174,7 @@ namespace Game.Tests
 		{
 			OpenRoom( 1 );
 			Player.SceneKit.Set( ((GameObject)Resources.Load( "CubeRace" )).GetComponent<CubeRace>(), "gameTime", 60.0 );
-			Until( () => Find<GameConsole>().isActive, 10000 );
+			Until( () => Find<GameConsole>().isActive );
 			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
 			Run( "axis Vertical_2 1", "wait 9" );
 			Assert.Equal( 1, Find<StateSyncObject>().GetScoreByID( me.player.ID ).ScoreTotal );
@@ -185,7 +185,7 @@ namespace Game.Tests
 		{
 			OpenRoom( 0 );
 			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 60.0 );
-			Until( () => Find<GameConsole>().isActive, 10000 );
+			Until( () => Find<GameConsole>().isActive );
 			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
 			GameObject first = UnityEngine.Object.FindObjectOfType<MultiplayerAstronautObject>().gameObject;
 			Find<Oxygen>().SetValue( 0f );

@@ -58,6 +58,15 @@ public class Rope
 		Broken(Nodes.GetRange(0, index), Nodes.GetRange(index, Nodes.Count - index));
 	}
 
+	/// <summary>
+	/// Destroys the rope's nodes.
+	/// </summary>
+	public void Remove()
+	{
+		foreach(Transform node in Nodes)
+			if(node != null) UnityEngine.Object.Destroy(node.gameObject);
+	}
+
 	private IEnumerable<Rigidbody> Bodies()
 	{
 		foreach(Transform node in Nodes)

@@ -56,4 +56,22 @@ public class RopeGraphics
 		for(int i = 0; i < curve.Length; i++)
 			line.SetPosition(i, curve[i]);
 	}
+
+	public void Hide()
+	{
+		line.enabled = false;
+	}
+
+	public void Unhide()
+	{
+		line.enabled = true;
+	}
+
+	/// <summary>
+	/// Destroys the line's object.
+	/// </summary>
+	public void Remove()
+	{
+		UnityEngine.Object.Destroy(line.gameObject);
+	}
 }

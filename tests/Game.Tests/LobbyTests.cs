@@ -10,54 +10,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class LobbyTests : IDisposable
+	public class LobbyTests : NetworkTests
 	{
-		readonly PhotonRelay.Relay relay = new PhotonRelay.Relay();
-		readonly BackendServer server = new BackendServer( BackendServer.FreePort(), Path.Combine( Path.GetTempPath(), Guid.NewGuid() + ".json" ), BackendServer.HASH_KEY );
-		readonly List<NetworkingPeer> clients = new List<NetworkingPeer>();
-		readonly Player.Shell shell = new Player.Shell( TextWriter.Null );
-
-		public LobbyTests()
-		{
-			EngineHost.Reset();
-			SessionManager.DestroySession();
-			relay.Start( 0 );
-			PhotonNetwork.ServerPort = relay.port;
-			server.Start();
-			Web.baseUrl = server.url;
-			LocalizationStart.Run( "Localization/index", null, null );
-		}
-
-		public void Dispose()
-		{
-			foreach( NetworkingPeer c in clients ) c.Disconnect();
-			relay.Stop();
-			server.Dispose();
-			File.Delete( server.file );
-			Web.baseUrl = string.Empty;
-			PhotonNetwork.networkingPeer = null;
-		}
-
-		static void Until( Func<bool> done )
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while( !done() )
-			{
-				Assert.True( watch.ElapsedMilliseconds < 30000, "timed out" );
-				EngineHost.Step();
-				Thread.Sleep( 1 );
-			}
-		}
-
-		NetworkingPeer Client( string name )
-		{
-			var client = new NetworkingPeer();
-			clients.Add( client );
-			PhotonNetwork.networkingPeer = client;
-			PhotonNetwork.playerName = name;
-			return client;
-		}
-
 		/// Another player's client creates a room through MultiplayerUtils, before this one opens the lobby.
 		void RoomOf( string player, string room, string password )
 		{
@@ -84,11 +38,8 @@ namespace Game.Tests
 
 		static T Screen<T>() where T : InterfaceScreen { return GameObject.Find( typeof( T ).Name ).GetComponent<T>(); }
 
-		void Run( params string[] lines ) { foreach( string line in lines ) shell.Run( line ); }
-
 		void ClickAt( Enum link ) { Vector2 c = GUIMaster.Get( link ).center; Run( "clickat " + c.x + " " + c.y ); }
 
-		static string[] Shown() { return GUI.lastRepaint.Select( c => c.text ).ToArray(); }
 
 		[Fact]
 		public void JoinScreenSearchFindsTheRoomAnotherClientCreated()

@@ -11,63 +11,23 @@ using Xunit;
 namespace Game.Tests
 {
 	/// A room's round: this client plays the lobby scene as the master, another client joins through Photon only.
-	public class RoundTests : IDisposable
+	public class RoundTests : NetworkTests
 	{
-		readonly PhotonRelay.Relay relay = new PhotonRelay.Relay();
-		readonly BackendServer server = new BackendServer( BackendServer.FreePort(), Path.Combine( Path.GetTempPath(), Guid.NewGuid() + ".json" ), BackendServer.HASH_KEY );
-		readonly List<NetworkingPeer> clients = new List<NetworkingPeer>();
-		readonly Player.Shell shell = new Player.Shell( TextWriter.Null );
 		readonly List<string> log = new List<string>();
 		NetworkingPeer me, other;
 
 		public RoundTests()
 		{
-			EngineHost.Reset();
-			SessionManager.DestroySession();
-			relay.Start( 0 );
-			PhotonNetwork.ServerPort = relay.port;
-			server.Start();
-			Web.baseUrl = server.url;
-			LocalizationStart.Run( "Localization/index", null, null );
 			EngineHost.LogWritten += log.Add;
 		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
 			EngineHost.LogWritten -= log.Add;
-			foreach( NetworkingPeer c in clients ) c.Disconnect();
-			relay.Stop();
-			server.Dispose();
-			File.Delete( server.file );
-			Web.baseUrl = string.Empty;
-			PhotonNetwork.networkingPeer = null;
-		}
-
-		static void Until( Func<bool> done, int ms = 30000 )
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while( !done() )
-			{
-				Assert.True( watch.ElapsedMilliseconds < ms, "timed out" );
-				EngineHost.Step();
-				Thread.Sleep( 1 );
-			}
-		}
-
-		NetworkingPeer Client( string name )
-		{
-			var client = new NetworkingPeer();
-			clients.Add( client );
-			PhotonNetwork.networkingPeer = client;
-			PhotonNetwork.playerName = name;
-			return client;
+			base.Dispose();
 		}
 
 		static T Find<T>() where T : Component { return GameObject.Find( typeof( T ).Name ).GetComponent<T>(); }
-
-		void Run( params string[] lines ) { foreach( string line in lines ) shell.Run( line ); }
-
-		static string[] Shown() { return GUI.lastRepaint.Select( c => c.text ).ToArray(); }
 
 		static int SignIn( string name )
 		{

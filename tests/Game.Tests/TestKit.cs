@@ -6,8 +6,12 @@ namespace Game.Tests
 	/// Steps the tests share: starting a scene as the player does, finding screens and controls, clicking.
 	public static class TestKit
 	{
+		/// Each test starts as a new run of the player: fade handles that earlier tests left behind are
+		/// finalized first (FadeManager keeps its fades in a static list that outlives a level).
 		public static void Load( string scene )
 		{
+			System.GC.Collect();
+			System.GC.WaitForPendingFinalizers();
 			EngineHost.Reset();
 			Player.Scenes.Register();
 			EngineHost.LoadScene( scene );

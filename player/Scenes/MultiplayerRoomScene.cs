@@ -1,6 +1,6 @@
 // The room part of scene "MultiplayerLobby": the StateSyncObject, the game cartridge shelf with the modes' network
 // prefabs, the room's screens (NewRoom, Briefing, GameConsole with its in-game screens, Results), the networked
-// astronaut and the HUD's objects and layouts.
+// astronauts (the Rescue mode's with its tether) and the HUD's objects and layouts.
 using System.Collections.Generic;
 using UnityEngine;
 using static Player.MissionKit;
@@ -43,11 +43,13 @@ namespace Player
 			Model(null, "ISS", new Vector3(0f, 0f, 20f));
 
 			GameObject astronaut = MultiplayerAstronaut(sounds);
+			GameObject tethered = MultiplayerAstronaut(sounds, "MultiplayerTetheredAstronaut", Tether);
 			GameObject waypoint = WaypointPrefab(2.5f);
 			var shelf = SceneKit.Add<GameCartridgeShelf>("GameCartridgeShelf");
 			shelf.Games = new[] {
 				Cartridge("mult_fixiss_name", FixISS(astronaut, waypoint)),
 				Cartridge("CubeGame", CubeRace(astronaut)),
+				Cartridge("mult_rescue_name", Rescue(tethered, waypoint)),
 			};
 
 			var newRoom = View(SceneKit.Add<NewRoom>("NewRoom"));
@@ -91,10 +93,10 @@ namespace Player
 		}
 
 		/// The astronaut as every client's network copy: synced pose and input, its own oxygen.
-		static GameObject MultiplayerAstronaut(SoundEffectsManager sounds)
+		static GameObject MultiplayerAstronaut(SoundEffectsManager sounds, string name = "MultiplayerAstronaut", System.Action<GameObject> parts = null)
 		{
-			GameObject astronaut = AstronautPrefab.Build(sounds);
-			astronaut.name = "MultiplayerAstronaut";
+			GameObject astronaut = AstronautPrefab.Build(sounds, parts);
+			astronaut.name = name;
 			astronaut.AddComponent<MultiplayerAstronautObject>();
 			astronaut.AddComponent<MultiplayerAstronautOxygen>();
 			EngineHost.MakePrefab(astronaut);
@@ -136,6 +138,55 @@ namespace Player
 			SceneKit.Set(fix, "fixTargetTriggerRadius", 3f);
 			EngineHost.MakePrefab(root);
 			return root;
+		}
+
+		/// The Rescue mode: targets floating at z = 12 ahead of the players (two at a time), towed on to the
+		/// airlock at z = 32.
+		static GameObject Rescue(GameObject astronaut, GameObject waypoint)
+		{
+			GameObject root = Mode<MultiplayerRescue>("MultiplayerRescue", astronaut, true);
+			var rescue = root.GetComponent<MultiplayerRescue>();
+			SceneKit.Set(rescue, "playerPositions", Positions(root.transform, "PlayerPositions", "PlayerPosition", new Vector3(-7f, 0f, 0f), Vector3.right * 3f, 8));
+			SceneKit.Set(rescue, "rescueTargetPositions", Positions(root.transform, "RescueTargets", "RescueTarget", new Vector3(-7f, 0f, 12f), Vector3.right * 3f, 4));
+			SceneKit.Set(rescue, "rescueTargetPrefab", RescueTarget(waypoint));
+			SceneKit.Set(rescue, "waypointPrefab", waypoint);
+			var airlock = Child<OxygenRefillStation>(root.transform, "Airlock", new Vector3(-7f, 0f, 32f));
+			airlock.gameObject.AddComponent<SphereCollider>().radius = 4f;
+			airlock.gameObject.AddComponent<Waypoint>();
+			Model(airlock.transform, "AirlockMarker", Vector3.zero);
+			EngineHost.MakePrefab(root);
+			return root;
+		}
+
+		/// A rescue target as the master spawns it for all: its view, the floating buddy it shows while nobody tows it, its waypoint.
+		static GameObject RescueTarget(GameObject waypoint)
+		{
+			var target = new GameObject("MultiplayerRescueTarget");
+			target.AddComponent<PhotonView>();
+			GameObject floating = Model(null, "FloatingBuddy", Vector3.zero).gameObject;
+			EngineHost.MakePrefab(floating);
+			SceneKit.Set(target.AddComponent<MultiplayerRescueTarget>(), "detachedRescueTarget", floating);
+			((GameObject)Object.Instantiate(waypoint, Vector3.zero, Quaternion.identity)).transform.parent = target.transform;
+			EngineHost.MakePrefab(target);
+			EngineHost.RegisterPrefab(target.name, target);
+			return target;
+		}
+
+		/// The tether's parts: the belt handle and rope connector, and the buddy it tows with its own handle and connector.
+		static void Tether(GameObject astronaut)
+		{
+			BeltHandle(astronaut, "rope_connector_1", -1f);
+			var buddy = new GameObject("TowedBuddy");
+			buddy.AddComponent<Rigidbody>().useGravity = false;
+			Model(buddy.transform, "TowedBuddy_Model", Vector3.zero);
+			BeltHandle(buddy, "rope_connector_2", 1f);
+			// On the buddy's centre: the tether's spring from the body to its own handle has no rest length.
+			buddy.transform.Find("Belt_Handle").localPosition = Vector3.zero;
+			EngineHost.MakePrefab(buddy);
+			var tether = astronaut.AddComponent<MultiplayerAstronautTether>();
+			tether.tetheredObjectPrefab = buddy;
+			tether.cableMaterial = new Material("rope_material") { name = "rope_material" };
+			tether.startColor = tether.endColor = Color.white;
 		}
 
 		static GameObject CubeRace(GameObject astronaut)

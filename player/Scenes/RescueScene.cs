@@ -82,10 +82,7 @@ namespace Player
 		{
 			Transform hips = astronaut.transform.Find("Bip_Hips");
 			Child(hips, "BucklePosition", new Vector3(0f, -0.1f, 0.3f));
-			var handle = Child(astronaut.transform, "Belt_Handle", new Vector3(0f, 0f, -0.3f)).AddComponent<Rigidbody>();
-			handle.isKinematic = true;
-			handle.useGravity = false;
-			Connector(astronaut.transform, "rope_connector_1", -1f);
+			BeltHandle(astronaut, "rope_connector_1", -1f);
 			var belt = astronaut.GetComponent<AstronautBeltAnimation>();
 			foreach (string name in new[] { "ArmsMoving", "ArmsMoving_Lower", "BeltFiddling" })
 			{
@@ -98,6 +95,15 @@ namespace Player
 			var display = astronaut.AddComponent<InputCommandDisplay>();
 			display.inputController = astronaut.GetComponent<AstronautInputController>();
 			display.textStyle = SceneKit.Style("input_command", 16);
+		}
+
+		/// The kinematic belt handle a tether holds and the belt points its line runs through.
+		static void BeltHandle(GameObject body, string connector, float side)
+		{
+			var handle = Child(body.transform, "Belt_Handle", new Vector3(0f, 0f, 0.3f * side)).AddComponent<Rigidbody>();
+			handle.isKinematic = true;
+			handle.useGravity = false;
+			Connector(body.transform, connector, side);
 		}
 
 		static void Connector(Transform parent, string tag, float side)

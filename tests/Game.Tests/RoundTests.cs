@@ -141,6 +141,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RescueScoresTheTargetTowedFromWhereItFloatsToTheAirlock()
+		{
+			OpenRoom( 2 );
+			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerRescue" )).GetComponent<MultiplayerRescue>(), "gameTime", 60.0 );
+			Until( () => Find<GameConsole>().isActive );
+			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerRescueTarget>().Length == 2 );
+			Run( "axis Vertical_2 1" );
+			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerRescueTarget>().Any( t => t.AttachedOwnerId == me.player.ID ) );
+			MultiplayerRescueTarget towed = UnityEngine.Object.FindObjectsOfType<MultiplayerRescueTarget>().Single( t => t.AttachedOwnerId == me.player.ID );
+			Assert.True( GameObject.Find( "TowedBuddy(Clone)" ) );
+			Until( () => Find<StateSyncObject>().GetScoreByID( me.player.ID ).ScoreTotal == 1 );
+			Assert.True( towed.transform.position.z > 15f, "the target follows the towed buddy" );
+			Assert.Equal( MultiplayerRescueTarget.REMOVED, towed.AttachedOwnerId );
+			Assert.False( GameObject.Find( "TowedBuddy(Clone)" ) );
+			Assert.Equal( 3, UnityEngine.Object.FindObjectsOfType<MultiplayerRescueTarget>().Length );
+		}
+
+		[Fact]
 		public void PlayerOutOfOxygenLosesAPointAndRespawnsAboveItsSpawn()
 		{
 			OpenRoom( 0 );

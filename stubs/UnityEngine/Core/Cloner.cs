@@ -58,9 +58,19 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(Flags))
 				{
 					if (t == typeof(Behaviour) || t == typeof(MonoBehaviour) || f.IsInitOnly && f.FieldType.IsValueType) continue;
-					f.SetValue(to, CopyValue(f.GetValue(from), map));
+					object value = f.GetValue(from);
+					// As in the engine, a private unserialized object the copy made for itself (an interpolation, a
+					// serializer) stays its own rather than being shared with the original.
+					if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null && f.GetValue(to) != null && Unserialized(value)) continue;
+					f.SetValue(to, CopyValue(value, map));
 				}
 			if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
+		}
+
+		static bool Unserialized(object value)
+		{
+			return value != null && value.GetType().IsClass && !(value is Object || value is Delegate || value is string || value is IList)
+				&& (value.GetType().Attributes & TypeAttributes.Serializable) == 0;
 		}
 
 		static object CopyValue(object value, Dictionary<object, object> map)

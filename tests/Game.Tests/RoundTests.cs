@@ -37,7 +37,8 @@ namespace Game.Tests
 		}
 
 		/// PILOT1 creates room ALPHA in the lobby scene; PILOT2's client (signed in on the server too) joins it.
-		void OpenRoom( int mode = -1 )
+		/// The shelf keeps only the given mode (all if -1), each round lasting gameTime seconds.
+		void OpenRoom( int mode = -1, double gameTime = 6.0 )
 		{
 			int pilot2 = SignIn( "PILOT2" );
 			SignIn( "PILOT1" );
@@ -49,8 +50,8 @@ namespace Game.Tests
 			Player.SceneKit.Set( Find<Results>(), "defaultWaitTime", 60.0 );
 			GameCartridgeShelf shelf = Find<GameCartridgeShelf>();
 			if( mode >= 0 ) shelf.Games = new[] { shelf.Games[mode] };
-			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 6.0 );
-			Player.SceneKit.Set( ((GameObject)Resources.Load( "CubeRace" )).GetComponent<CubeRace>(), "gameTime", 6.0 );
+			foreach( GameCartridgeSettings game in shelf.Games )
+				Player.SceneKit.Set( game.Prefab.GetComponent( typeof( IGameCartridge ) ), "gameTime", gameTime );
 			Until( () => PhotonNetwork.connected && Find<MultiplayerJoinCreateRoom>().isActive );
 			EngineHost.Step();
 			Run( "click create room" );
@@ -117,8 +118,7 @@ namespace Game.Tests
 		[Fact]
 		public void InGamePlayerListShowsTheRoomsPlayersRankedByScore()
 		{
-			OpenRoom( 0 );
-			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 60.0 );
+			OpenRoom( 0, 60.0 );
 			Until( () => Find<GameConsole>().isActive );
 			StaticEventDispatcher.Invoke( new MultiplayerRequestScoreChange( other.player.ID, 2, 1.0, true ) );
 			Vector2 icon = GUIMaster.Get( GUILink_multiplayerlistofplayers.list_of_player_icon_collider ).center;
@@ -132,8 +132,7 @@ namespace Game.Tests
 		[Fact]
 		public void CubeRaceScoresThePlayerWhoFliesIntoTheCube()
 		{
-			OpenRoom( 1 );
-			Player.SceneKit.Set( ((GameObject)Resources.Load( "CubeRace" )).GetComponent<CubeRace>(), "gameTime", 60.0 );
+			OpenRoom( 1, 60.0 );
 			Until( () => Find<GameConsole>().isActive );
 			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
 			Run( "axis Vertical_2 1", "wait 9" );
@@ -143,8 +142,7 @@ namespace Game.Tests
 		[Fact]
 		public void RescueScoresTheTargetTowedFromWhereItFloatsToTheAirlock()
 		{
-			OpenRoom( 2 );
-			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerRescue" )).GetComponent<MultiplayerRescue>(), "gameTime", 60.0 );
+			OpenRoom( 2, 60.0 );
 			Until( () => Find<GameConsole>().isActive );
 			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerRescueTarget>().Length == 2 );
 			Run( "axis Vertical_2 1" );
@@ -161,8 +159,7 @@ namespace Game.Tests
 		[Fact]
 		public void PlayerOutOfOxygenLosesAPointAndRespawnsAboveItsSpawn()
 		{
-			OpenRoom( 0 );
-			Player.SceneKit.Set( ((GameObject)Resources.Load( "MultiplayerFixISS" )).GetComponent<MultiplayerFixISS>(), "gameTime", 60.0 );
+			OpenRoom( 0, 60.0 );
 			Until( () => Find<GameConsole>().isActive );
 			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
 			GameObject first = UnityEngine.Object.FindObjectOfType<MultiplayerAstronautObject>().gameObject;

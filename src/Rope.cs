@@ -12,7 +12,7 @@ public class Rope
 {
 	private const float LinkSpring = 30f;
 	private const float LinkDamper = 0.2f;
-	private const float BreakForce = 25f;
+	private const float BreakForce = 10f;
 
 	public event Action<List<Transform>, List<Transform>> Broken = (a, b) => {};
 

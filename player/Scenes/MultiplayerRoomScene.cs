@@ -182,6 +182,9 @@ namespace Player
 			BeltHandle(buddy, "rope_connector_2", 1f);
 			// On the buddy's centre: the tether's spring from the body to its own handle has no rest length.
 			buddy.transform.Find("Belt_Handle").localPosition = Vector3.zero;
+			// Light, so the rope catching the buddy when a flying player takes him in tow stays below its break force.
+			buddy.GetComponent<Rigidbody>().mass = 0.2f;
+			buddy.transform.Find("Belt_Handle").GetComponent<Rigidbody>().mass = 0.2f;
 			EngineHost.MakePrefab(buddy);
 			var tether = astronaut.AddComponent<MultiplayerAstronautTether>();
 			tether.tetheredObjectPrefab = buddy;

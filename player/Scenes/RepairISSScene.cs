@@ -92,7 +92,7 @@ namespace Player
 			screens.Add(popup);
 			screens.Add(Outro(root));
 			screens.Add(Hint(root, "HintMissionComplete", "repair_complete_title", "repair_complete_body", false));
-			screens.Add(Child<StartScreen>(root, "MissionEnd", Vector3.zero));
+			screens.Add(Child<LoadLevelScreen>(root, "MissionEnd", Vector3.zero));
 			characters.showOnScreens = screens;
 
 			SceneKit.Canvas(typeof(GUILink_hud));

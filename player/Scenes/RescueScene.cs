@@ -234,6 +234,8 @@ namespace Player
 				handle.useGravity = false;
 				Connector(buddy.transform, "rope_connector_2", 1f);
 				buddy.AddComponent<AstronautAnimationController_P5>();
+				// A towed buddy slowly loses the speed a pull gives him: a straight tow stays taut, a yank breaks the rope.
+				body.drag = 0.5f;
 			}
 			EngineHost.MakePrefab(buddy);
 			return buddy;

@@ -93,7 +93,7 @@ namespace Player
 			var phase9Intro = Child<Phase9Intro>(root, "Phase9Intro", Vector3.zero);
 			SkipButton(phase9Intro);
 			var outro = SoyuzOutro(root);
-			var end = Child<StartScreen>(root, "MissionEnd", Vector3.zero);
+			Child<LoadLevelScreen>(root, "MissionEnd", Vector3.zero);
 			characters.showOnScreens = new List<InterfaceScreen> { phase9, death };
 
 			SceneKit.Canvas(typeof(GUILink_hud));

@@ -50,6 +50,7 @@ namespace GameLocalizer
 			#elif UNITY_STANDALONE // Windows, Mac, Linux
 			language = System.Threading.Thread.CurrentThread.CurrentCulture.TwoLetterISOLanguageName;
 			country = System.Threading.Thread.CurrentThread.CurrentCulture.Name;
+			country = country.Substring( country.IndexOf('-') + 1 );
 			#else
 			language = "en";
 			country = "US";

@@ -151,6 +151,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MissionCompleteTappedReturnsToTheMenu()
+		{
+			StartMission();
+			manager.JumpToScreen( "CutsceneMissionOutro" );
+			EngineHost.Run( 8f );
+			Assert.NotNull( Control( "MISSION COMPLETE" ) );
+
+			Click( new Vector2( 640, 360 ) );
+			EngineHost.Run( 2f );
+
+			Assert.Equal( "MainMenu", Application.loadedLevelName );
+			Assert.NotNull( Control( "[title_main]" ) );
+		}
+
+		[Fact]
 		public void DebrisTimerRunningOutSendsOutOfTime()
 		{
 			StartMission();

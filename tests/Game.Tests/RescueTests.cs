@@ -108,26 +108,55 @@ namespace Game.Tests
 			Assert.Equal( 0.5f, oxygen.remaining, 1 );
 		}
 
-		[Fact]
-		public void ReachingTheBuddyTethersHimAndYankingBreaksTheTether()
+		/// Flies to the buddy, closes the tow's objective and whips the buddy round: turning while thrusting away.
+		static void TetherAndYank()
 		{
 			StartFlight();
-			GameObject player = GameObject.FindGameObjectWithTag( "Player" );
-			player.transform.position = new Vector3( 0, 0, 14 );
-			EngineHost.Run( 0.5f );
+			EngineHost.SetAxis( "Vertical_2", 1f );
+			EngineHost.Run( 5f );
+			EngineHost.SetAxis( "Vertical_2", 0f );
+			EngineHost.Run( 3f );
 			Assert.True( Screen<Phase5>( "Phase5" ).isActive );
 			Assert.NotNull( Control( "TOW YOUR BUDDY" ) );
 			Click( new Vector2( 640, 360 ) );
+			EngineHost.SetAxis( "Horizontal", 1f );
 			EngineHost.Run( 2f );
 			Assert.Null( Control( "THE TETHER BROKE" ) );
 
-			player.transform.position += new Vector3( 6, 0, 0 );
-			EngineHost.Run( 2f );
-
+			EngineHost.SetAxis( "Vertical_2", 1f );
+			EngineHost.Run( 7f );
+			EngineHost.SetAxis( "Horizontal", 0f );
+			EngineHost.SetAxis( "Vertical_2", 0f );
+			EngineHost.Run( 1f );
 			Assert.NotNull( Control( "THE TETHER BROKE" ) );
+		}
+
+		[Fact]
+		public void ReachingTheBuddyTethersHimAndYankingBreaksTheTether()
+		{
+			TetherAndYank();
+
 			Click( Control( "MAIN MENU" ).rect.center );
 			EngineHost.Run( 1f );
 			Assert.Equal( "MainMenu", Application.loadedLevelName );
+		}
+
+		[Fact]
+		public void TryAgainAfterTheTetherBrokeRestartsTheTowAndAStraightTowReachesTheMarker()
+		{
+			TetherAndYank();
+
+			Click( Control( "TRY AGAIN" ).rect.center );
+			EngineHost.Run( 2f );
+			Assert.NotNull( Control( "TOW YOUR BUDDY" ) );
+			Click( new Vector2( 640, 360 ) );
+			EngineHost.SetAxis( "Vertical_2", 1f );
+			EngineHost.Run( 10f );
+			EngineHost.SetAxis( "Vertical_2", 0f );
+
+			Assert.Null( Control( "THE TETHER BROKE" ) );
+			Assert.False( Screen<Phase5>( "Phase5" ).isActive );
+			Assert.True( Screen<Phase6>( "Phase6" ).isActive );
 		}
 
 		[Fact]

@@ -130,7 +130,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ReachingTheTargetSendsNextIntoTheOutroAndItsEvent()
+		public void ReachingTheTargetPlaysTheOutroAndReturnsToTheMenuNotUnderItsFade()
 		{
 			StartMission();
 			var log = new List<string>();
@@ -143,9 +143,13 @@ namespace Game.Tests
 
 				Assert.False( Screen<Phase9>( "Phase9" ).isActive );
 				Assert.True( Screen<Phase9Outro>( "Phase9Outro" ).isActive );
-				EngineHost.Run( 40f );
-				Assert.True( Screen<StartScreen>( "MissionEnd" ).isActive );
+				EngineHost.Run( 40.5f );
 				Assert.Contains( log, l => l.Contains( "Singleplayer_mission3_Completed" ) );
+				Assert.Equal( "MainMenu", Application.loadedLevelName );
+				Click( new Vector2( 640, 360 ) );
+				EngineHost.Run( 2f );
+				Assert.NotNull( Control( "STORY MODE" ) );
+				Assert.DoesNotContain( GUI.lastRepaint, c => c.rect.x == -10 && c.value == "rgba(0,0,0,1)" );
 			}
 			finally { EngineHost.LogWritten -= listen; }
 		}

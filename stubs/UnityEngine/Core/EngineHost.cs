@@ -90,6 +90,9 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (!go.destroyed && !go.transform.root.gameObject.keepOnLoad) DestroyNow(go);
 			objects.RemoveAll(g => g.destroyed);
+			// As the engine unloads unused assets on a level load, garbage is collected and finalized.
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
 			Application.loadedLevelName = name;
 			Application.loadedLevel = sceneOrder.IndexOf(name);
 			Build(build);

@@ -39,7 +39,7 @@ namespace Player
 					case "keydown": EngineHost.PressKey(Key(rest)); EngineHost.Step(); break;
 					case "keyup": EngineHost.ReleaseKey(Key(rest)); EngineHost.Step(); break;
 					case "axis": EngineHost.SetAxis(parts[0], Number(parts[1])); EngineHost.Step(); break;
-					case "wait": EngineHost.Run(Number(rest)); break;
+					case "wait": Wait(Number(rest)); break;
 					default: output.WriteLine("unknown command: " + words[0]); return true;
 				}
 			}
@@ -66,9 +66,23 @@ namespace Player
 			EngineHost.SetMouse(guiPoint);
 			EngineHost.PressKey(KeyCode.Mouse0);
 			EngineHost.Step();
-			if (seconds > 0) EngineHost.Run(seconds);
+			if (seconds > 0) Wait(seconds);
 			EngineHost.ReleaseKey(KeyCode.Mouse0);
 			EngineHost.Step();
+		}
+
+		/// Runs frames for that much game time. While the game is connected to the relay, whose clock
+		/// (PhotonNetwork.time) is the wall clock, each frame waits for its moment, as the engine's frames do.
+		static void Wait(float seconds)
+		{
+			if (!PhotonNetwork.connected) { EngineHost.Run(seconds); return; }
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			for (int frame = 1; frame <= Mathf.Max(1, Mathf.RoundToInt(seconds * 60f)) && !EngineHost.quitRequested; frame++)
+			{
+				EngineHost.Step();
+				int ahead = (int)(frame * 1000 / 60 - clock.ElapsedMilliseconds);
+				if (ahead > 0) System.Threading.Thread.Sleep(ahead);
+			}
 		}
 
 		static void Type(string text)

@@ -23,11 +23,12 @@ public class AstronautCameraScript : CameraScript
 	protected void OnEnable()
 	{
 		_cameraTransform  = transform;
-		_astronautTransform = GameObject.FindGameObjectWithTag("Player").transform;
+		_astronautTransform = transform.root;
 	}
 	
 	public override void GetPositionAndLookVector(ref Vector3 pos, ref Vector3 forward, ref Vector3 up)
 	{
+		if (_astronautTransform == null) OnEnable();
 		_angles.x += Accelerometer.Instance.GetAcceleration().x * rotationPower.x;
 		_angles.y -= Accelerometer.Instance.GetAcceleration().y * rotationPower.y;
 		

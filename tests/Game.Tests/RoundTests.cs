@@ -140,6 +140,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void CameraFollowsThisClientsAstronautFromItsSpawnNotAnotherPlayers()
+		{
+			OpenRoom( 1, 60.0 );
+			// Another player's astronaut is in the scene first, tagged Player as every network copy is.
+			var remote = new GameObject( "RemoteAstronaut" ) { tag = "Player" };
+			remote.AddComponent<Rigidbody>().useGravity = false;
+			remote.transform.position = new Vector3( 40, 0, 0 );
+			Until( () => Find<GameConsole>().isActive );
+			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
+			Run( "wait 0.5" );
+
+			Vector3 mine = UnityEngine.Object.FindObjectOfType<MultiplayerAstronautObject>().transform.position;
+			Assert.True( Vector3.Distance( Camera.main.transform.position, mine ) < 4f );
+			Assert.DoesNotContain( log, l => l.StartsWith( "[Exception]" ) );
+		}
+
+		[Fact]
 		public void RescueScoresTheTargetTowedFromWhereItFloatsToTheAirlock()
 		{
 			OpenRoom( 2, 60.0 );

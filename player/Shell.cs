@@ -77,10 +77,11 @@ namespace Player
 		{
 			if (!PhotonNetwork.connected) { EngineHost.Run(seconds); return; }
 			var clock = System.Diagnostics.Stopwatch.StartNew();
-			for (int frame = 1; frame <= Mathf.Max(1, Mathf.RoundToInt(seconds * 60f)) && !EngineHost.quitRequested; frame++)
+			int frames = Mathf.Max(1, Mathf.RoundToInt(seconds / Time.unscaledDeltaTime));
+			for (int frame = 1; frame <= frames && !EngineHost.quitRequested; frame++)
 			{
 				EngineHost.Step();
-				int ahead = (int)(frame * 1000 / 60 - clock.ElapsedMilliseconds);
+				int ahead = (int)(frame * Time.unscaledDeltaTime * 1000f - clock.ElapsedMilliseconds);
 				if (ahead > 0) System.Threading.Thread.Sleep(ahead);
 			}
 		}

@@ -6,12 +6,10 @@ namespace Game.Tests
 	/// Steps the tests share: starting a scene as the player does, finding screens and controls, clicking.
 	public static class TestKit
 	{
-		/// Each test starts as a new run of the player: fade handles that earlier tests left behind are
-		/// finalized first (FadeManager keeps its fades in a static list that outlives a level).
+		/// Each test starts as a new run of the player (the level load finalizes fade handles that earlier tests left
+		/// behind: FadeManager keeps its fades in a static list that outlives a level).
 		public static void Load( string scene )
 		{
-			System.GC.Collect();
-			System.GC.WaitForPendingFinalizers();
 			EngineHost.Reset();
 			Player.Scenes.Register();
 			EngineHost.LoadScene( scene );

@@ -91,7 +91,7 @@ public class Channel : MonoBehaviour {
 		{ 
 			if( _volume != value ) {
 				_volume = value; 
-				onVolumeChange( _volume );
+				onVolumeChange( volume );
 			}
 		}
 	}

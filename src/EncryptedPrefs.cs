@@ -162,6 +162,7 @@ public class EncryptedPrefs {
 		}
 		PlayerPrefs.SetString(key, v[0]);
 		PlayerPrefs.SetString(hash, v[1]);
+		loaded = false;
 		Load();
 	}
 }

@@ -67,17 +67,15 @@ public class ParameterGetter : MonoBehaviour {
     }
 
     public void ReceiveParameters(string query) {
-        var urlParameters = WWW.UnEscapeURL(query);
-
         //parse parameters as key=value, ex assetId=4123
-        string[] split = urlParameters.Split(new[] { '&' });
+        string[] split = query.Split(new[] { '&' });
         foreach (var p in split) {
             string[] param = p.Split(new[] { '=' });
 
             if (param.Length == 2) {
-                string paramName = param[0].Trim();
-                string paramValue = param[1].Trim();
-                _parameters.Add(paramName, paramValue);
+                string paramName = WWW.UnEscapeURL(param[0]).Trim();
+                string paramValue = WWW.UnEscapeURL(param[1]).Trim();
+                _parameters[paramName] = paramValue;
                 Debug.Log(string.Format("[ParameterGetter] Received '{0}': '{1}'", paramName, paramValue), this);
             }
         }

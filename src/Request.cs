@@ -25,7 +25,7 @@ public abstract class Request<T> {
 		
 		state = RequestState.PENDING;
 		IEnumerator process = DoHandle();
-		while (state != RequestState.CANCELLED && process.MoveNext()) {
+		while (state != RequestState.CANCELLED && (state == RequestState.PAUSED || process.MoveNext())) {
 			if (state == RequestState.PAUSED) {
 				yield return null;
 			}

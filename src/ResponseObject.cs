@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Object returned from request script.
 /// </summary>
-public class ResponseObject : MonoBehaviour {
+public class ResponseObject {
 
 	public enum ResponseCode {
     	SUCCESS = 1,

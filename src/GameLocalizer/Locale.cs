@@ -138,7 +138,7 @@ namespace GameLocalizer
 				case "tr":			return Country.Turkey;
 				case "au":			return Country.Australia;
 				case "tw":
-				case "zh_TW":		return Country.Taiwan;
+				case "zh_tw":		return Country.Taiwan;
 				default:			return Country.Unkown;
 			}
 		}

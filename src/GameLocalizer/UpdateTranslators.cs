@@ -20,6 +20,7 @@ namespace GameLocalizer
 		IEnumerator LoadImpl( TranslatorHandle translators )
 		{
 			while( !translators.isValid && !translators.hasError ) yield return null;
+			if( translators.hasError ) yield break;
 			Localization.UpdateTranslators( translators.index, translators );
 
 			Locale.usedLocale = translators.locale;

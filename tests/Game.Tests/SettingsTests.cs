@@ -83,6 +83,44 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void EncryptedPrefsSetDataReplacesTheStore()
+		{
+			PlayerPrefs.DeleteAll();
+			NewProcess();
+			EncryptedPrefs.Set( "music_volume", "0.3" );
+			string data = EncryptedPrefs.GetData();
+			EncryptedPrefs.Set( "music_volume", "0.8" );
+
+			EncryptedPrefs.SetData( data );
+			Assert.Equal( 0.3f, EncryptedPrefs.GetFloat( "music_volume" ) );
+			EncryptedPrefs.Set( "sfx_volume", "0.5" );
+			NewProcess();
+			Assert.Equal( 0.3f, EncryptedPrefs.GetFloat( "music_volume" ) );
+		}
+
+		[Fact]
+		public void MutedChannelTellsListenersNoVolume()
+		{
+			NewProcess();
+			Channel music = Channel.GetChannel( Channel.Identifier.MUSIC );
+			var heard = new System.Collections.Generic.List<float>();
+			Action<float> listener = heard.Add;
+			music.onVolumeChange += listener;
+			try
+			{
+				music.muted = true;
+				music.volume = 0.5f;
+				music.muted = false;
+				Assert.Equal( new[] { 0f, 0f, 0.5f }, heard );
+			}
+			finally
+			{
+				music.onVolumeChange -= listener;
+				music.muted = false;
+			}
+		}
+
+		[Fact]
 		public void MenuMusicPlaysAndFollowsTheMusicChannel()
 		{
 			PlayerPrefs.DeleteAll();

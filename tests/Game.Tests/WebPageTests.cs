@@ -102,6 +102,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PausedRequestWaitsForUnpause()
+		{
+			EngineHost.Reset();
+			var req = new RawJSRequest( "cb('ok')" );
+			req.Start();
+			req.Pause();
+			EngineHost.Run( 0.1f );
+			Assert.Equal( RequestState.PAUSED, req.state );
+			Assert.Null( req.result );
+
+			req.Unpause();
+			EngineHost.Run( 0.1f );
+			Assert.Equal( RequestState.DONE, req.state );
+			Assert.Equal( "ok", req.result );
+		}
+
+		[Fact]
 		public void ParametersComeFromThePage()
 		{
 			EngineHost.Reset();
@@ -112,6 +129,18 @@ namespace Game.Tests
 			Assert.True( ParameterGetter.ready );
 			Assert.Equal( "ALPHA", ParameterGetter.GetParameter( "room" ) );
 			Assert.Equal( "none", ParameterGetter.GetParameter( "team", "none" ) );
+		}
+
+		[Fact]
+		public void RepeatedOrEscapedParametersKeepTheirValues()
+		{
+			EngineHost.Reset();
+			WebPage.parameters = "seat=1&seat=2&pilot=Ann%26Bo%3D1";
+			ParameterGetter.WaitForParameters();
+			EngineHost.Step();
+
+			Assert.Equal( "2", ParameterGetter.GetParameter( "seat" ) );
+			Assert.Equal( "Ann&Bo=1", ParameterGetter.GetParameter( "pilot" ) );
 		}
 
 		[Fact]

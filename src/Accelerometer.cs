@@ -43,6 +43,7 @@ public class Accelerometer : MonoBehaviour
 	/// </summary>
 	public void Calibrate() {
 		// Gravity strikes again!
+		_zeroDirection = Vector3.zero;
 		_zeroDirection = GetAcceleration();
 		if(_zeroDirection.sqrMagnitude > 1)
 			_zeroDirection.Normalize();

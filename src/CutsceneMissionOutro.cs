@@ -130,6 +130,10 @@ public class CutsceneMissionOutro : BaseMissionInterfaceScreen {
 		{
 			renderer.enabled = false;
 		}
+		foreach (var renderer in airlockUnanimatedRenderers)
+		{
+			renderer.enabled = true;
+		}
 	}
 
 	private void ActivateRennies()

@@ -22,6 +22,7 @@ public class CutsceneOxygenRefill : BaseMissionCutscene {
 	
 	[SerializeField] private ParticleSystem[] thrusters;
 	private Renderer[] renderers;
+	private FadeManager.FadeHandle fadeHandle;
     public Transform startPos;
 	#endregion
 
@@ -69,6 +70,10 @@ public class CutsceneOxygenRefill : BaseMissionCutscene {
 		});
 		oxygen.Refill();
 		StopAllCoroutines();
+		if (fadeHandle != null) {
+			fadeHandle.Release(1f);
+			fadeHandle = null;
+		}
 		controller.RequestEnable(this);
 	}
 
@@ -97,9 +102,10 @@ public class CutsceneOxygenRefill : BaseMissionCutscene {
         waitForAnimation.Play();
 
         yield return new WaitForSeconds(2);
-        var handle = FadeManager.RequestFade(Color.black, 1f);
-        yield return handle.WaitforFadeIn();
-        handle.Release(1f);
+        fadeHandle = FadeManager.RequestFade(Color.black, 1f);
+        yield return fadeHandle.WaitforFadeIn();
+        fadeHandle.Release(1f);
+        fadeHandle = null;
     }
 
 	private IEnumerator DoCutscene() {

@@ -104,6 +104,7 @@ public class Cutscene_Phase1_LOSE : InterfaceScreen {
 		moveScript.enabled = false;
 		rotateScript.enabled = false;
 		DeactivateRennies();
+		StopAllCoroutines();
 	}
 	
 	

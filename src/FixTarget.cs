@@ -80,7 +80,7 @@ public class FixTarget : FlyToTarget
 	protected void Update()
 	{
 		Vector2 vector = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-		if (Input.GetMouseButton(0) && fixRect.Contains(vector))
+		if (displayFixButton && Input.GetMouseButton(0) && fixRect.Contains(vector))
 		{
 			InsideQTEButton();
 		}

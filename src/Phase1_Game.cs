@@ -177,7 +177,7 @@ public class Phase1_Game : MonoBehaviour
 		yield return new WaitForSeconds(0.2f);
 
 		// Success needs all three drags done before the 10 s run out.
-		if(alive)
+		if(tries == requiredTries)
 		{
 			gameState = GameState.Success;
 		}

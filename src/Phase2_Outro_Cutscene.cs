@@ -69,6 +69,7 @@ public class Phase2_Outro_Cutscene : CutScene
 		earth.localRotation = earthNode.localRotation;
 		
 		cutsceneComplete = false;
+		fadeComplete = false;
 		StartCoroutine("WaitForSkip");
 		sceneManager.Load ("No Props");
 		StartCoroutine("Run");

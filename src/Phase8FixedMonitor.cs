@@ -107,7 +107,7 @@ public class Phase8FixedMonitor : MonoBehaviour
 	public void ReleaseHUD(InterfaceScreen requester)
 	{
 		this.requesters.Remove(requester);
-		finished = 0;
+		RecalcFinished();
 	}
 
 	private void OnGUI()

@@ -100,6 +100,7 @@ public class Phase9 : InterfaceScreen
 		GetComponentInChildren<DebrisCreator>().enabled = false;
 		base.Deactivate();
 		characterManager.onCharacterSpawned -= OnCharacterPresent;
+		characterManager.currentCharacter.GetComponentInChildren<ColliderEvents>().onCollisionEnter -= OnHitObject;
 		hudInfo.enabled = false;
 
 		StopAllCoroutines();

@@ -47,9 +47,6 @@ public class Phase9Death : InterfaceScreen
             OnCharacterPresent(characterManager.currentCharacter);
         }
 
-        AstronautInputController controls = characterManager.currentCharacter.GetComponentInChildren<AstronautInputController>();
-        controls.enabled = false;
-
         Phase_9_Config config = Hierarchy.GetComponentWithTag<Phase_9_Config>("config");
         config.ChangeStationState(true);
     }
@@ -71,6 +68,9 @@ public class Phase9Death : InterfaceScreen
     {
         StartCoroutine(WaitAndShowPopup());
         StartCoroutine(DoCameraLook());
+
+        AstronautInputController controls = character.GetComponentInChildren<AstronautInputController>();
+        controls.enabled = false;
     }
 
     private IEnumerator WaitAndShowPopup()

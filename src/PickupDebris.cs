@@ -1,7 +1,7 @@
 /*
  * Shows the player model and, on activation, spawns a waypoint at the serialized target position
  * with the serialized trigger radius. Reaching it destroys the waypoint and skips to the next
- * step. Deactivation hides the model again and detaches the handler.
+ * step. Deactivation hides the model again, detaches the handler and destroys the waypoint.
  */
 using UnityEngine;
 using SLinq;
@@ -48,6 +48,7 @@ public class PickupDebris : BaseMissionInterfaceScreen
         
         waypoint.Deactivate();
         waypoint.OnWaypointReached -= OnTargetReached;
+        Destroy(waypoint.gameObject);
 	}
 
 	protected void OnTargetReached(Collider other)

@@ -65,6 +65,7 @@ public class StoryModeMissionSelect : InterfaceScreen
 	
 	void FadeOutAndLoad(string lvl)
 	{
+		if(fading) return;
 		StopCoroutine("DoFadeOutAndLoad");
 		StartCoroutine("DoFadeOutAndLoad", lvl);
 	}

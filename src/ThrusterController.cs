@@ -61,7 +61,7 @@ public class ThrusterController : MonoBehaviour
 
 	private static Func<Vector3, Vector3> me = v =>
 	{
-		if (Mathf.Abs(v.x) > Mathf.Abs(v.y) && Mathf.Abs(v.x) > Mathf.Abs(v.z))
+		if (Mathf.Abs(v.x) >= Mathf.Abs(v.y) && Mathf.Abs(v.x) > Mathf.Abs(v.z))
 			return new Vector3(v.x, 0, 0);
 		else if (Mathf.Abs(v.y) > Mathf.Abs(v.x) && Mathf.Abs(v.y) > Mathf.Abs(v.z))
 			return new Vector3(0, v.y, 0);

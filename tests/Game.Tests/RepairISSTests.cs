@@ -83,6 +83,34 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PressingWhereTheFixButtonWasAfterLeavingTheSpotFixesNothing()
+		{
+			StartMission();
+			Fly( 1f, 4f );
+			Fly( -1f, 2f );
+			Rect button = Control( "fix_button" ).rect;
+			GameObject.FindGameObjectWithTag( "Player" ).transform.position = Vector3.zero;
+			EngineHost.Step();
+			Assert.Null( Control( "fix_button" ) );
+
+			Click( button.center, 2.5f );
+
+			Assert.NotNull( Control( "0 OF 3" ) );
+			Assert.True( Screen<FixTarget>( "FixSpot1" ).isActive );
+		}
+
+		[Fact]
+		public void TurningAndPitchingAtOnceFiresAThruster()
+		{
+			StartMission();
+			EngineHost.SetAxis( "Horizontal", 1f );
+			EngineHost.SetAxis( "Vertical", 1f );
+			EngineHost.Step();
+
+			Assert.Contains( GameObject.FindGameObjectWithTag( "Player" ).GetComponentsInChildren<ParticleSystem>(), p => p.isPlaying );
+		}
+
+		[Fact]
 		public void BumpingIntoTheStationPlaysTheBumpAndThePushedAnimation()
 		{
 			StartMission();
@@ -148,6 +176,23 @@ namespace Game.Tests
 			Assert.True( Screen<FixTarget>( "FixSpot1" ).isActive );
 			Assert.True( oxygen.remaining > 0.9f );
 			Assert.DoesNotContain( GUI.lastRepaint, c => c.value == "rgba(0,0,0,1)" );
+		}
+
+		[Fact]
+		public void SkippingTheRefillCutsceneDuringItsFadeLetsTheFadeGo()
+		{
+			StartMission();
+			GameObject.FindGameObjectWithTag( "Player" ).transform.position = new Vector3( 0, 0, -9 );
+			EngineHost.Run( 1.5f );
+			Click( new Vector2( 640, 360 ) );
+			EngineHost.Run( 3f );
+			Assert.True( Screen<CutsceneOxygenRefill>( "RefillAtSpot1" ).isActive );
+
+			Click( Control( "SKIP" ).rect.center );
+			EngineHost.Run( 1.5f );
+
+			Assert.True( Screen<FixTarget>( "FixSpot1" ).isActive );
+			Assert.DoesNotContain( GUI.lastRepaint, c => c.rect.x == -10 );
 		}
 
 		[Fact]

@@ -90,6 +90,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LeavingTheLoseCutsceneBeforeItsQuestionStopsTheQuestion()
+		{
+			StartMission();
+			EngineHost.Run( 10f );
+			Assert.True( Screen<Cutscene_Phase1_LOSE>( "Cutscene_Phase1_LOSE" ).isActive );
+
+			manager.JumpToScreen( "Phase1" );
+			EngineHost.Run( 3f );
+
+			Assert.True( Screen<Phase1>( "Phase1" ).isActive );
+			Assert.Null( Control( "COULD NOT RELEASE THE BUCKLE" ) );
+		}
+
+		[Fact]
 		public void RetryAfterOxygenRanOutSendsOutOfOxygenToTheFlight()
 		{
 			StartFlight();

@@ -105,6 +105,36 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DebrisHittingTheAstronautOnTheDeathScreenMakesNoImpact()
+		{
+			StartMission();
+			Phase9DebrisLOD[] debris = Debris();
+			HitBy( debris[0], 1.2f );
+			EngineHost.Run( 1f );
+			HitBy( debris[1], 1.2f );
+			Assert.True( Screen<Phase9Death>( "Phase9Death" ).isActive );
+			int impacts = Object.FindObjectsOfType<ParticleSystem>().Count( p => p.name.StartsWith( "ImpactFX" ) );
+
+			EngineHost.Run( 1f );
+			HitBy( debris[2], 1.2f );
+
+			Assert.Equal( impacts, Object.FindObjectsOfType<ParticleSystem>().Count( p => p.name.StartsWith( "ImpactFX" ) ) );
+		}
+
+		[Fact]
+		public void DeathScreenOpenedBeforeTheAstronautSpawnsAsksOnceHeSpawns()
+		{
+			Load( "SinglePlayerSoyuzMission" );
+			Assert.Null( GameObject.FindGameObjectWithTag( "Player" ) );
+
+			GameObject.FindGameObjectWithTag( "SpaghettiRoot" ).GetComponent<ScreenManager>().JumpToScreen( "Phase9Death" );
+			EngineHost.Run( 4.5f );
+
+			Assert.NotNull( Control( "THE DEBRIS WRECKED YOUR SUIT" ) );
+			Assert.False( GameObject.FindGameObjectWithTag( "Player" ).GetComponent<AstronautInputController>().enabled );
+		}
+
+		[Fact]
 		public void LODManagerSwitchesAPieceByItsDistanceToThePlayer()
 		{
 			StartMission();

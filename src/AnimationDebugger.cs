@@ -47,7 +47,7 @@ public class AnimationDebugger : MonoBehaviour {
         GUI.depth = int.MinValue;
         var sets = monitorAllAnimations ? fullSet : animationSetsToWatch;
 
-        if (monitorAllAnimations) {
+        if (monitorAllAnimations && animator != null) {
             var a = fullSet[0].animations;
             a.Clear();
             foreach (AnimationState state in animator) {

@@ -185,7 +185,7 @@ public class AnimationEntry {
 	}
 
 	public void Apply() {
-		props.anim[name].speed = _speed;
+		props.anim[name].speed = _speed * _speedMultiplier;
 		props.anim[name].layer = _layer;
 		ApplyMixingTransforms();
 		var clip = props.anim[name].clip;

@@ -25,7 +25,8 @@ public class AnimationEventsDistributor : MonoBehaviour {
 
 	void Start() {
 		foreach (var item in entries) {
-			indexed.Add(item.identifier, item.forwardTo);
+			if (indexed.ContainsKey(item.identifier)) Add(item);
+			else indexed.Add(item.identifier, item.forwardTo);
 		}
 	}
 
@@ -61,6 +62,7 @@ public class AnimationEventsDistributor : MonoBehaviour {
 			param = split.Skip(1).First();
 		}
 
+		if (!indexed.ContainsKey(target) && mode == SendMessageOptions.DontRequireReceiver) return;
 		var list = indexed[target];
 
 		foreach (var go in list) {

@@ -48,6 +48,7 @@ public class AnimationProperties : MonoBehaviour {
 	public void Reload() {
 		propertyList = AnimationEntry.GetList(this, propertyList);
 		propertyList.Sort(CompareEntriesByName);
+		_indexByName = null;
 	}
 
 	static int CompareEntriesByName(AnimationEntry x, AnimationEntry y) {
@@ -98,7 +99,7 @@ public class AnimationProperties : MonoBehaviour {
 	}
 
 	public void CopyFrom(AnimationProperties other) {
-		if (_indexByName != null) _indexByName.Clear();
+		_indexByName = null;
 
 		List<AnimationEntry> newS = new List<AnimationEntry>();
 		foreach (var ae in other.propertyList) {
@@ -107,5 +108,6 @@ public class AnimationProperties : MonoBehaviour {
 			}
 		}
 		propertyList = newS;
+		_indexByName = null;
 	}
 }

@@ -30,6 +30,7 @@ public class AnimationSpeedMultiplier : MonoBehaviour {
 	void Update() {
 		globalSpeedMultiplier = Mathf.Clamp(globalSpeedMultiplier, MIN_MULTIPLIER, MAX_MULTIPLIER);
 		foreach (var asi in anims) {
+			if (asi.state == null) continue;
 			asi.speedMultiplier = Mathf.Clamp(asi.speedMultiplier, MIN_MULTIPLIER, MAX_MULTIPLIER);
 			asi.state.speed = asi.originalSpeed * asi.speedMultiplier * globalSpeedMultiplier;
 		}

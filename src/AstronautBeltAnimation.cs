@@ -71,8 +71,8 @@ public class AstronautBeltAnimation : MonoBehaviour, IEnumerable
 	{
 		if(playerAnimation[CHAR+animation] == null)
 			Debug.Log("Can't find 'Astronaut_"+animation+"' on player!");
-
-		playerAnimation[CHAR+animation].normalizedTime = 0.0f;
+		else
+			playerAnimation[CHAR+animation].normalizedTime = 0.0f;
 		beltAnimation[BELT+animation].normalizedTime = 0.0f;
 	}
 	

@@ -40,7 +40,7 @@ public class Cable : MonoBehaviour
 		}
 		inPositions[count-1] = transforms[transforms.Count - 1].position;
 		
-		CatmullRom.GetCurve(inPositions, out outPositions, numberSamples);
+		if(!CatmullRom.GetCurve(inPositions, out outPositions, numberSamples)) return;
 
 		var outCount = outPositions.Length;
 		_lineRenderer.SetVertexCount(outCount);

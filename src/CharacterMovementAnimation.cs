@@ -31,7 +31,7 @@ public class CharacterMovementAnimation : MonoBehaviour {
 
 	void OnEnable() {
         target = Hierarchy.GetComponentWithTag<Transform>("FirstPersonTarget").parent;
-		pos = target.localPosition;
+		pos = target.position;
 	}
 
 	IEnumerator CheckState() {

@@ -220,7 +220,7 @@ public class CompoundedCurve  : Curve
 				Vector3 direction = (b.destination - b.origin).normalized;
 
 				if (Vector3.Dot(startCP, endCP) > 1f - approx && Vector3.Dot(startCP, direction) > 1f - approx 
-				    && Vector3.Dot(startCP, endCP) > 1f - approx)
+				    && Vector3.Dot(endCP, direction) > 1f - approx)
 				{
 					c.curve = new Line(b.origin, b.destination);
 				}

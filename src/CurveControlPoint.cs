@@ -43,6 +43,10 @@ public class CurveControlPoint
 
 	public void Invert()
 	{
+		// For a path run backwards: the outgoing handle becomes the incoming one and back.
+		float c = ctrlIn;
+		ctrlIn = -ctrlOut;
+		ctrlOut = -c;
 		tangentDirection = -tangentDirection;
 	}
 

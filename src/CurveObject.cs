@@ -122,8 +122,9 @@ public class CurveObject : MonoBehaviour
 	// Drehe Kurve um 
 	public void Invert()
 	{
-		// Flipping each tangent mirrors its handles through the point, and reversing the order
-		// makes the path run the other way.
+		// Each point's outgoing handle becomes its incoming one, and reversing the order makes the
+		// path run the other way along the same shape.
+		MarkDirty();
 		foreach (var c in points)
 		{
 			c.Invert();
@@ -134,6 +135,7 @@ public class CurveObject : MonoBehaviour
     // Sortiere Kurvenpunkte um Gameobjektmittelpunkt
     public void Center()
     {
+		MarkDirty();
 		Vector3 total = Vector3.zero;
 		foreach (var p in points)
 			total += p.position;
@@ -150,6 +152,7 @@ public class CurveObject : MonoBehaviour
     // Ziehe Skalierung in Kurve ein
     public void Scale()
     {
+		MarkDirty();
         var s = transform.localScale;
 
 		foreach (var p in points)

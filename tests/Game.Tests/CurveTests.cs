@@ -54,6 +54,30 @@ namespace Game.Tests
 			Assert.Equal( 5f / curve.length, time, 3 );
 		}
 
+		[Fact]
+		public void CurveObjectEditsRebuildTheCurveItHasBuilt()
+		{
+			EngineHost.Reset();
+			var path = new GameObject( "Path" ).AddComponent<CurveObject>();
+			var start = new CurveControlPoint( Vector3.zero, Vector3.forward );
+			start.ctrlOut = 6;
+			path.points = new List<CurveControlPoint> { start, new CurveControlPoint( new Vector3( 10, 0, 10 ), Vector3.right ) };
+			var before = path.curve;
+			Vector3 end = before.Evaluate( 1 ), late = before.Evaluate( 0.75f );
+
+			// inverted, the path runs back over the same shape, though its handles differ in length
+			path.Invert();
+			Near( end, path.curve.Evaluate( 0 ) );
+			Near( late, path.curve.Evaluate( 0.25f ) );
+
+			// the points' centre moves to the object at the origin, then the object's scale goes into them
+			path.Center();
+			Near( new Vector3( 5, 0, 5 ), path.curve.Evaluate( 0 ) );
+			path.transform.localScale = new Vector3( 2, 1, 1 );
+			path.Scale();
+			Near( new Vector3( -10, 0, -5 ), path.curve.Evaluate( 1 ) );
+		}
+
 		[Theory]
 		[InlineData( 1f, 0.5f, 0f, 1f, 1f / 12, 1f, 1f )]
 		[InlineData( 0.5f, 0.5f, 0.5f, 0.3f, 0f, 0f, 0.5f )]

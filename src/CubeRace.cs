@@ -93,7 +93,8 @@ public class CubeRace : MonoBehaviour, IGameCartridge
 		if (PhotonNetwork.isMasterClient)
 		{
 			PhotonView other2 = other.GetComponent<PhotonView>();
-			StaticEventDispatcher.Invoke(new MultiplayerRequestScoreChange(other2.ownerId, 1, PhotonNetwork.time - gameStartedTime, true));
+			if (other2 != null)
+				StaticEventDispatcher.Invoke(new MultiplayerRequestScoreChange(other2.ownerId, 1, PhotonNetwork.time - gameStartedTime, true));
 		}
 	}
 

@@ -106,6 +106,7 @@ public class GameConsole : MultiplayerStateNode {
 		pauseScreen.enabled = false;
 		playerListScreen.Deactivate();
 		spectatorModeScreen.Deactivate();
+		StopAllCoroutines();
 		Debug.Log("Turned Off Game Console, game cartridge ejected : " + gameCartridgeSetting.Name);
 		EjectCartridge();
 	}

@@ -112,6 +112,7 @@ public class MultiplayerCreateRoom : InterfaceScreen {
 
     void OnPhotonCreateRoomFailed() {
         if (joiningWithEmptyName) {
+            joiningWithEmptyName = false;
             _roomName = MultiplayerUtils.CreateUniqueRoomName();
             CreateRoom();
         }

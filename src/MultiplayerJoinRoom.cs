@@ -111,7 +111,7 @@ public class MultiplayerJoinRoom : InterfaceScreen
 	{
 		get
 		{
-			return CurrentPage < numPages;
+			return CurrentPage < numPages - 1;
 		}
 	}
 
@@ -142,7 +142,7 @@ public class MultiplayerJoinRoom : InterfaceScreen
 		{
 			roomSelection = 0;
 			FilterRoomList(PhotonNetwork.GetRoomList());
-			roomName = _roomList[0].name;
+			roomName = _roomList.Count > 0 ? _roomList[0].name : string.Empty;
 		}
 	}
 
@@ -213,7 +213,7 @@ public class MultiplayerJoinRoom : InterfaceScreen
 		}
 
 		numRooms = _roomList.Count;
-		numPages = Mathf.CeilToInt((float)(_roomList.Count / maxRoomPerPage));
+		numPages = Mathf.CeilToInt((float)_roomList.Count / maxRoomPerPage);
 
 		int rooms = Mathf.Min(_roomList.Count, maxRoomPerPage);
 		for (int i = 0; i < rooms; i++)
@@ -225,6 +225,10 @@ public class MultiplayerJoinRoom : InterfaceScreen
 				bool private_room = HasPassword(roomInfo);
 				if ((!private_room && !showPrivateRooms) || (private_room && showPrivateRooms))
 				{
+					if (roomInfo.name == roomName)
+					{
+						roomSelection = i;
+					}
 					Rect nameR = GUIMaster.Get((GUILink_multiplayerjoinaroom)System.Enum.Parse(typeof(GUILink_multiplayerjoinaroom), "room_" + (i + 1).ToString()));
 					TextUtils.LabelWithOverlay(nameR, roomInfo.name.ToUpper(), tableText.guiStyle, overlay, ScreenType.fontMultiplier);
 
@@ -264,8 +268,11 @@ public class MultiplayerJoinRoom : InterfaceScreen
 		// Proceed Button
 		if (roomSelection != null && TextUtils.Button(GUIMaster.Get(GUILink_options.settings_button_resume_game), GUIMaster.Get(GUILink_options.settings_button_resume_game), Localization.Translate("join_room").ToUpper(), genericButton.guiStyle, ScreenType.fontMultiplier))
 		{
-			RoomInfo roomInfo = _roomList[PageOffset + roomSelection.Value];
-			TryJoinRoom(roomInfo);
+			RoomInfo roomInfo = _roomList.Find(r => r.name == roomName);
+			if (roomInfo != null)
+			{
+				TryJoinRoom(roomInfo);
+			}
 		}
 
 		// Back Button
@@ -493,6 +500,11 @@ public class MultiplayerJoinRoom : InterfaceScreen
 			}
 			else
 			{
+				if (y.playerCount == y.maxPlayers)
+				{
+					// Open rooms go before full ones
+					return -1;
+				}
 				if (x.playerCount == y.playerCount)
 				{
 					// Same number of players, sort by name

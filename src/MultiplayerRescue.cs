@@ -121,6 +121,7 @@ public class MultiplayerRescue : MonoBehaviour, IGameCartridge
     void ActivateAstronautTrigger(Transform trans, int id)
     {
         PhotonNetwork.InstantiateSceneObject(rescueTargetPrefab.name, trans.position, trans.rotation, 0, null);
+        activeRescueTargets.Add(id);
     }
 
     void DeactivateAstronautTrigger(Transform trans)

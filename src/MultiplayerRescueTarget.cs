@@ -212,6 +212,7 @@ public class MultiplayerRescueTarget : Photon.MonoBehaviour {
                 ownerTether.DeactivateTether();
             }
 
+            RemoveLocalRope();
             ActivateLocalRope(ownerId);
             shouldInterpolate = true;
             waypoint.Show();

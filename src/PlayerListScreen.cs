@@ -182,7 +182,7 @@ public class PlayerListScreen : MonoBehaviour, IMultiplayerScreen
     public void Deactivate()
     {
         this.enabled = false;
-        this.drawScreen = false;
+        this.DeactivateScreen();
     }
 
     public void UpdateClient()

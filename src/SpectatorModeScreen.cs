@@ -77,7 +77,7 @@ public class SpectatorModeScreen : MonoBehaviour, IMultiplayerScreen
         if (!this.allowSpectating || !this.spectatorEnabled)
             return;
         Vector2 vector2 = new Vector2(Input.mousePosition.x, (float) Screen.height - Input.mousePosition.y);
-        if (!((Rect) GUIMaster.Get(GUILink_hud.spectator_next)).Contains(vector2) || !Input.GetMouseButtonUp(0))
+        if (!((Rect) GUIMaster.Get(GUILink_missionmenu.spectator_next)).Contains(vector2) || !Input.GetMouseButtonUp(0))
             return;
         this.FollowNextObject();
     }

@@ -79,13 +79,11 @@ namespace Player
 			SceneKit.Set(results, "syncObject", sync);
 			SceneKit.Set(results, "defaultWaitTime", 30.0);
 
-			GUICanvas hud = SceneKit.Canvas(typeof(GUILink_hud), new Rect(0, 130, 1280, 340));
+			SceneKit.Canvas(typeof(GUILink_hud), new Rect(0, 130, 1280, 340));
 			SceneKit.Canvas(typeof(GUILink_notifier), new Rect(0, 0, 1280, 130));
 			SceneKit.Canvas(typeof(GUILink_multiplayersendmessage), new Rect(0, 470, 1280, 90));
 			SceneKit.Canvas(typeof(GUILink_multiplayerlistofplayers), new Rect(0, 560, 1280, 60));
-			GUICanvas menu = SceneKit.Canvas(typeof(GUILink_missionmenu), new Rect(0, 690, 1280, 30));
-			// The spectator's NEXT PLAYER label is drawn on the hud's zone that takes its click.
-			menu.objects.Find(r => r.name == "spectator_next").basisRect = hud.objects.Find(r => r.name == "spectator_next").basisRect;
+			SceneKit.Canvas(typeof(GUILink_missionmenu), new Rect(0, 690, 1280, 30));
 		}
 
 		static GameCartridgeSettings Cartridge(string name, GameObject prefab)

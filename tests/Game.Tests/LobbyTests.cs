@@ -65,11 +65,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void JoinScreenJoinsTheSelectedRoomAfterAnotherPlayerReordersTheList()
+		{
+			RoomOf( "PILOT1", "ALPHA", "" );
+			RoomOf( "ZULU", "BRAVO", "" );
+			NetworkingPeer me = OpenLobby( "PILOT2", 2 );
+			Run( "click join room" );
+			ClickAt( GUILink_multiplayerjoinaroom.selection_2 );
+
+			// A third player joins BRAVO, which now sorts first, as the most players.
+			NetworkingPeer third = Client( "ECHO" );
+			PhotonNetwork.ConnectUsingSettings( PhotonConnection.MULTIPLAYER_VERSION );
+			Until( () => third.roomList.Length == 2 );
+			PhotonNetwork.JoinRoom( third.roomList.First( r => r.name == "BRAVO" ) );
+			third.isMessageQueueRunning = false;
+			PhotonNetwork.networkingPeer = me;
+			Until( () => me.roomList.Any( r => r.name == "BRAVO" && r.playerCount == 2 ) );
+			EngineHost.Step();
+			Run( "click join room" );
+			Until( () => me.room != null );
+			Assert.Equal( "BRAVO", me.room.name );
+		}
+
+		[Fact]
 		public void PrivateRoomAsksForItsPasswordAndRefusesAWrongOne()
 		{
 			RoomOf( "PILOT1", "ALPHA", "pw" );
 			NetworkingPeer me = OpenLobby( "PILOT2", 1 );
 			Run( "click join room" );
+			Assert.DoesNotContain( log, l => l.StartsWith( "[Exception]" ) );
 			Assert.DoesNotContain( "ALPHA", Shown() );
 			ClickAt( GUILink_multiplayerjoinaroom.private_check );
 			ClickAt( GUILink_multiplayerjoinaroom.selection_1 );

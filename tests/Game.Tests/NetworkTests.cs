@@ -18,9 +18,11 @@ namespace Game.Tests
 		protected readonly BackendServer server = new BackendServer( BackendServer.FreePort(), Path.Combine( Path.GetTempPath(), Guid.NewGuid() + ".json" ), BackendServer.HASH_KEY );
 		readonly List<NetworkingPeer> clients = new List<NetworkingPeer>();
 		readonly Player.Shell shell = new Player.Shell( TextWriter.Null );
+		protected readonly List<string> log = new List<string>();
 
 		protected NetworkTests()
 		{
+			EngineHost.LogWritten += log.Add;
 			EngineHost.Reset();
 			SessionManager.DestroySession();
 			relay.Start( 0 );
@@ -32,6 +34,7 @@ namespace Game.Tests
 
 		public virtual void Dispose()
 		{
+			EngineHost.LogWritten -= log.Add;
 			foreach( NetworkingPeer c in clients ) c.Disconnect();
 			relay.Stop();
 			server.Dispose();

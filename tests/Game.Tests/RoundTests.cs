@@ -13,19 +13,7 @@ namespace Game.Tests
 	/// A room's round: this client plays the lobby scene as the master, another client joins through Photon only.
 	public class RoundTests : NetworkTests
 	{
-		readonly List<string> log = new List<string>();
 		NetworkingPeer me, other;
-
-		public RoundTests()
-		{
-			EngineHost.LogWritten += log.Add;
-		}
-
-		public override void Dispose()
-		{
-			EngineHost.LogWritten -= log.Add;
-			base.Dispose();
-		}
 
 		static T Find<T>() where T : Component { return GameObject.Find( typeof( T ).Name ).GetComponent<T>(); }
 
@@ -130,6 +118,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PlayerListOpenWhenTheRoundEndsGivesTheWaypointMarkersBackNextRound()
+		{
+			OpenRoom( 0, 3.0 );
+			Player.SceneKit.Set( Find<Results>(), "defaultWaitTime", 1.0 );
+			Until( () => Find<GameConsole>().isActive && Shown().Contains( "[waypoint_marker]" ) );
+			Vector2 icon = GUIMaster.Get( GUILink_multiplayerlistofplayers.list_of_player_icon_collider ).center;
+			Run( "clickat " + icon.x + " " + icon.y );
+			Assert.DoesNotContain( "[waypoint_marker]", Shown() );
+			Until( () => Find<Results>().isActive );
+			Until( () => Find<GameConsole>().isActive && Shown().Contains( "SCORE" ) );
+			Run( "wait 0.5" );
+			Assert.Contains( "[waypoint_marker]", Shown() );
+		}
+
+		[Fact]
 		public void CubeRaceScoresThePlayerWhoFliesIntoTheCube()
 		{
 			OpenRoom( 1, 60.0 );
@@ -174,6 +177,25 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RescueTargetHandedBetweenTwoOtherPlayersKeepsOneRopeToIt()
+		{
+			OpenRoom( 2, 60.0 );
+			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerRescueTarget>().Length == 2 && UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
+			int ropes = UnityEngine.Object.FindObjectsOfType<LineRenderer>().Length;
+			MultiplayerRescueTarget target = UnityEngine.Object.FindObjectsOfType<MultiplayerRescueTarget>()[0];
+			foreach( int id in new[] { 7, 8 } )
+			{
+				var astronaut = new GameObject( "Astronaut" + id );
+				astronaut.AddComponent<PhotonView>().viewID = id * PhotonNetwork.MAX_VIEW_IDS + 1;
+				StaticEventDispatcher.Invoke( new MultiplayerObjectSpawned( astronaut, id ) );
+			}
+			target.AttachedOwnerId = 7;
+			target.AttachedOwnerId = 8;
+			EngineHost.Step();
+			Assert.Equal( ropes + 1, UnityEngine.Object.FindObjectsOfType<LineRenderer>().Length );
+		}
+
+		[Fact]
 		public void PlayerOutOfOxygenLosesAPointAndRespawnsAboveItsSpawn()
 		{
 			OpenRoom( 0, 60.0 );
@@ -188,6 +210,22 @@ namespace Game.Tests
 			MultiplayerAstronautObject again = UnityEngine.Object.FindObjectOfType<MultiplayerAstronautObject>();
 			Assert.NotNull( again );
 			Assert.Equal( new Vector3( -7f, 0f, 0f ), again.transform.position );
+		}
+
+		[Fact]
+		public void SpectatorsNextPlayerLabelFollowsTheOtherPlayersAstronaut()
+		{
+			OpenRoom( 0, 60.0 );
+			Until( () => Find<GameConsole>().isActive );
+			Until( () => UnityEngine.Object.FindObjectsOfType<MultiplayerAstronautObject>().Length == 1 );
+			PhotonNetwork.networkingPeer = other;
+			PhotonNetwork.Instantiate( "MultiplayerAstronaut", new Vector3( 20f, 0f, 0f ), Quaternion.identity, 0 );
+			PhotonNetwork.networkingPeer = me;
+			Find<Oxygen>().SetValue( 0f );
+			Until( () => Shown().Contains( "NEXT PLAYER" ) );
+			Assert.True( Vector3.Distance( Camera.main.transform.position, new Vector3( 20f, 0f, 0f ) ) > 10f );
+			Run( "click next player", "wait 1.5" );
+			Assert.True( Vector3.Distance( Camera.main.transform.position, new Vector3( 20f, 0f, 0f ) ) < 10f );
 		}
 
 		[Fact]

@@ -19,11 +19,10 @@ public class GUIRectangle : GUIContext
     public override Rect basisRect{
         get { return _rect; }
         set {
-                // Only a real change recomputes; UpdateRect(basis) converts against the stored
-                // basis itself.
+                // Only a real change recomputes, against the parent's current rect.
                 if (_rect != value) {
                      _rect = value;
-                     UpdateRect(basis);
+                     UpdateRect(context.currentRect);
             }
         }
     }
@@ -63,6 +62,10 @@ public class GUIRectangle : GUIContext
 
     public void Reparent(GUIContext context)
     {
+        if (Application.isPlaying) {
+            this.context.onContextChanged -= UpdateRect;
+            context.onContextChanged += UpdateRect;
+        }
         this.context = context;
         this.basis = context.basisRect;
     }

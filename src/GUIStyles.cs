@@ -1,7 +1,7 @@
 /*
  * Serves named GUIStyle objects from one tagged scene object. The static GetStyle overloads find
  * the first exact identifier match in the list, apply any font or size override to that stored
- * style, and return it.
+ * style, and return it; with no tagged object they return a new plain style.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -42,6 +42,7 @@ public class GUIStyles : MonoBehaviour {
     public static GUIStyle GetStyle(string identifier, Font font, int fontSize) {
         if (instance == null) {
             Debug.Log("No instance!!!");
+            return new GUIStyle();
         }
         foreach (var styleDefinition in instance.styleDefinitions) {
             if (styleDefinition.identifier == identifier) {

@@ -15,7 +15,7 @@ public static class GUIUtils
         GUI.color = new Color(background.r, background.g, background.b, startColor.a * background.a);
         GUI.DrawTexture(r, Imaging.blankTexture);
 
-        GUI.color = new Color(foreground.r, foreground.g, foreground.b, GUI.color.a * foreground.a);
+        GUI.color = new Color(foreground.r, foreground.g, foreground.b, startColor.a * foreground.a);
 
         Rect foreRect;
         if (direction == Direction.Horizontal)

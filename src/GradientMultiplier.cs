@@ -1,8 +1,8 @@
 /*
  * Camera image effect that multiplies each rendered frame by a vertical colour gradient. The
- * 1-pixel-wide gradient texture is rebuilt only when the colours or size change. One material
- * built from the embedded shader is shared by all instances. Start disables the component where
- * image effects or that shader are unsupported.
+ * 1-pixel-wide gradient texture is rebuilt only when the colours or size change, and the old one is
+ * destroyed. One material built from the embedded shader is shared by all instances. Start
+ * disables the component where image effects or that shader are unsupported.
  */
 using UnityEngine;
 
@@ -41,6 +41,7 @@ public class GradientMultiplier : MonoBehaviour {
 	Texture2D gradient {
 		get {
 			if( top != _gt || bottom != _gb || !_grad || _gs != gradientSize ) {
+				if( _grad ) DestroyImmediate( _grad );
 				_grad = new Texture2D(1, gradientSize, TextureFormat.ARGB32, false );
 				Color[] colors = new Color[gradientSize];
         		// Row 0 is the bottom colour and the last row is the top colour; with size 32, row

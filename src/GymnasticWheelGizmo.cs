@@ -27,15 +27,15 @@ public class GymnasticWheelGizmo : MonoBehaviour
 
 		if(direction == WheelDirection.up)
 		{
-			GizmosUtils.DrawRingXY(transform.position, radius-0.5f, radius);
+			GizmosUtils.DrawRingXY(Vector3.zero, radius-0.5f, radius);
 		}
 		else if(direction == WheelDirection.forward)
 		{
-			GizmosUtils.DrawRingXZ(transform.position, radius-0.5f, radius);
+			GizmosUtils.DrawRingXZ(Vector3.zero, radius-0.5f, radius);
 		}
 		else if(direction == WheelDirection.right)
 		{
-			GizmosUtils.DrawRingYZ(transform.position, radius-0.5f, radius);
+			GizmosUtils.DrawRingYZ(Vector3.zero, radius-0.5f, radius);
 		}
 
 		GUI.color = prevCol;

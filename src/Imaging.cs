@@ -9,6 +9,7 @@
  */
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// General image processing helpers for working with images in Unity
@@ -147,7 +148,7 @@ public static class Imaging {
     /// Returns the specified color as a tuple of floats.  This format is parseable by ParseColorFloats().
     /// </summary>
     public static string ToColorFloats(Color c) {
-        return string.Format("({0},{1},{2},{3})",c.r,c.g,c.b,c.a);
+        return string.Format(CultureInfo.InvariantCulture,"({0},{1},{2},{3})",c.r,c.g,c.b,c.a);
     }
 
     /// <summary>
@@ -185,7 +186,7 @@ public static class Imaging {
         for(int j = 0; j < pieces.Length; j++) {
             // Values are stored as parsed, with no division, so "(1,0.5,0,1)" gives exactly those
             // channels; empty pieces and missing channels behave as in ParseColorBytes.
-            if(float.TryParse(pieces[j],out floatV)) {
+            if(float.TryParse(pieces[j],NumberStyles.Float,CultureInfo.InvariantCulture,out floatV)) {
                 result[i] = floatV;
                 i++;
             }

@@ -92,8 +92,8 @@ public struct IntRect {
 	}
 	
 	/// <summary>
-	/// Changes this rect in place and returns a copy. E.g. 100x50 into 200x200 with ScaleAndCrop:
-	/// the ratios are 2 and 4, so width 200, height 100, y 50.
+	/// Changes this rect in place and returns a copy. E.g. 100x50 into 200x200 with ScaleToFit:
+	/// the ratios are 2 and 4, so width 200, height 100, y 50; ScaleAndCrop takes 4 instead.
 	/// </summary>
 	public IntRect Fit(IntRect tgt, ScaleMode scaleMode) {
 		if( scaleMode == ScaleMode.StretchToFill ) {
@@ -105,8 +105,8 @@ public struct IntRect {
 		else {
 			var targetAspect = tgt.width / (float)width;
 			var targetAspectInverted = tgt.height / (float)height;
-			if( scaleMode == ScaleMode.ScaleAndCrop && targetAspect < targetAspectInverted ||
-				scaleMode == ScaleMode.ScaleToFit && targetAspect >= targetAspectInverted ) {
+			if( scaleMode == ScaleMode.ScaleToFit && targetAspect < targetAspectInverted ||
+				scaleMode == ScaleMode.ScaleAndCrop && targetAspect >= targetAspectInverted ) {
 					width = tgt.width;
 					height = Mathf.RoundToInt( height * targetAspect );
 					x = tgt.x;

@@ -1,9 +1,9 @@
 /*
  * Draws a stat bar by clipping a full-size texture to its filled fraction. SimpleStatBar shrinks a
  * scroll view's visible rect and scrolls its content so that the kept slice sits on the side that
- * does not drain. The emptySkin property builds a skin once, with every vertical scrollbar style
- * set to none, so the clipping view shows no scrollbar; that skin is assigned to GUI.skin on each
- * call.
+ * does not drain. The emptySkin property builds a skin once, a copy of the skin in use with every
+ * vertical scrollbar style set to none, so the clipping view shows no scrollbar; that skin is
+ * assigned to GUI.skin for each bar and the caller's skin is restored afterwards.
  */
 using UnityEngine;
  
@@ -16,7 +16,7 @@ public static class Stats
 		{
 			// Built on first use and cached in _empty for later calls.
 			if (_empty == null) {
-				_empty = GUI.skin;
+				_empty = (GUISkin)Object.Instantiate(GUI.skin);
 				_empty.customStyles = new GUIStyle[3];
 				GUIStyle buttonStyle = new GUIStyle(GUIStyle.none);
 				buttonStyle.name = "verticalscrollbardownbuttonthumb";
@@ -89,6 +89,7 @@ public static class Stats
         bar.x = 0; 
         bar.y = 0;
 
+		GUISkin skin = GUI.skin;
 		GUI.skin = emptySkin;
 		// Horizontal cases pass none for both scrollbar styles directly, while vertical cases rely
 		// on the empty skin's scrollbar styles.
@@ -100,6 +101,7 @@ public static class Stats
         GUI.DrawTexture(bar, (Texture2D)barTexture);
 
         GUI.EndScrollView();
+		GUI.skin = skin;
     }
 	
 }

@@ -206,8 +206,8 @@ public static class TextUtils
 	{
 		Color color = GUI.color;
 		GUI.color = outlineColor;
-		// Draws the text at the eight one-pixel neighbour positions in outlineColor, skipping the
-		// centre.
+		// Draws the text at the eight one-pixel neighbour positions in outlineColor, then at the
+		// centre in the caller's colour.
 		for (int i = -1; i < 2; i++)
 		{
 			for (int j = -1; j < 2; j++)
@@ -221,5 +221,6 @@ public static class TextUtils
 			}
 		}
 		GUI.color = color;
+		GUI.Label(rect, text, guiStyle);
 	}
 }

@@ -27,10 +27,10 @@ public class WobbleGizmo : MonoBehaviour
 		Gizmos.matrix = transform.localToWorldMatrix;
 
 		
-		GizmosUtils.DrawArrow(transform.position, Vector3.up*3f, 0.4f, 0.5f, Vector3.forward);
-		GizmosUtils.DrawArrow(transform.position, Vector3.up*3f, 0.4f, 0.5f, Vector3.right);
-		GizmosUtils.DrawArrow(transform.position, -Vector3.up*3f, 0.4f, 0.5f, Vector3.forward);
-		GizmosUtils.DrawArrow(transform.position, -Vector3.up*3f, 0.4f, 0.5f, Vector3.right);
+		GizmosUtils.DrawArrow(Vector3.zero, Vector3.up*3f, 0.4f, 0.5f, Vector3.forward);
+		GizmosUtils.DrawArrow(Vector3.zero, Vector3.up*3f, 0.4f, 0.5f, Vector3.right);
+		GizmosUtils.DrawArrow(Vector3.zero, -Vector3.up*3f, 0.4f, 0.5f, Vector3.forward);
+		GizmosUtils.DrawArrow(Vector3.zero, -Vector3.up*3f, 0.4f, 0.5f, Vector3.right);
 
 	}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -80,6 +81,43 @@ namespace Game.Tests
 				new ColorPicker.SubSelector( new Rect( 0, 100, 90, 10 ), ColorPicker.ColorType.brightness ) );
 			Assert.True( Color.green == picker.GetColor( new Vector2( 30, 0 ) ) );
 			Assert.True( new Color( 0, 0.5f, 0, 1 ) == picker.GetColor( new Vector2( 45, 105 ) ) );
+		}
+
+		[Fact]
+		public void ColourFloatsReadBackWhereCommasSeparateDecimals()
+		{
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			comma.NumberFormat.NumberDecimalSeparator = ",";
+			comma.NumberFormat.NumberGroupSeparator = ".";
+			CultureInfo.CurrentCulture = comma;
+			try
+			{
+				var colour = new Color( 1f, 0.5f, 0.25f, 0.75f );
+				Assert.True( colour == Imaging.ParseColorFloats( Imaging.ToColorFloats( colour ) ) );
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
+		}
+
+		class Gradient : GradientMultiplier
+		{
+			public static Texture current { get { return material.GetTexture( "_Gradient" ); } }
+		}
+
+		[Fact]
+		public void GradientDestroysTheTextureItReplaces()
+		{
+			EngineHost.Reset();
+			var gradient = new GameObject( "Camera" ).AddComponent<Gradient>();
+			gradient.OnRenderImage( null, null );
+			Texture old = Gradient.current;
+			gradient.top = Color.red;
+			gradient.OnRenderImage( null, null );
+			Assert.True( old == null );
+			Assert.True( Gradient.current != null );
 		}
 	}
 }

@@ -251,7 +251,8 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 		protected void Awake ()
 		{
 				if (Application.isPlaying) {
-						allEntities = new System.Collections.Generic.List<INavigationEntity> ();
+						if (meshes.Count == 0)
+								allEntities = new System.Collections.Generic.List<INavigationEntity> ();
 						entities = new System.Collections.Generic.List<INavigationEntity> ();
 						statics = new System.Collections.Generic.List<INavigationEntity> ();
 						_bounds = Math.GetEmptyBox ();
@@ -345,7 +346,7 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 				float distance = float.PositiveInfinity;
 				foreach (NavigationPolygon p in polygons) {
 						float d = Vector3.Distance (p.playerPosition, n.position);
-						if(d < distance) {
+						if(p.used && d < distance) {
 								closest = p;
 								distance = d;
 						}
@@ -414,7 +415,9 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 		public void UnregisterNavigationEntity (INavigationEntity n)
 		{
 				allEntities.Remove (n);
-				entities.Remove (n);
+				foreach (NavigationMesh mesh in meshes) {
+						mesh.entities.Remove (n);
+				}
 				n.ownerMesh = null;
 				n.currentPolygon = null;
 				n.currentMesh = null;
@@ -484,7 +487,7 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 										if (neigh.Contains (pos)) {
 												found = true;
 												nav.currentPolygon = neigh;
-												return nav.currentPolygon;
+												break;
 										}
 								}
 						}
@@ -492,6 +495,7 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 						if (!found) {
 								nav.currentPolygon = FindQuadForPoint (pos);
 								if (nav.currentPolygon != null) {
+										nav.currentMesh = this;
 										return nav.currentPolygon;
 								}
 						}
@@ -531,6 +535,7 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 												} else {
 														// we can stop searching right away
 														nav.currentPolygon = planarQuad;
+														nav.currentMesh = mesh;
 														return nav.currentPolygon;
 												}
 										}

@@ -51,7 +51,7 @@ public class NavigationPathing : MonoBehaviour {
 	}
 
 	public bool CanReach(NavigationPolygon polygon) {
-		return polygon != null && reachablePolygons.Contains(polygon);
+		return polygon != null && reachablePolygons != null && reachablePolygons.Contains(polygon);
 	}
 
 	public bool CanReach(Vector3 position) {
@@ -174,7 +174,7 @@ public class NavigationPathing : MonoBehaviour {
 		var polywGeezers = reachablePolygons;
 		float maxDist = float.PositiveInfinity;
 		NavigationPolygon closest = null;
-		foreach(NavigationPolygon navPolyWGeez in polywGeezers) {
+		foreach(NavigationPolygon navPolyWGeez in polywGeezers ?? new List<NavigationPolygon>()) {
 			if(navPolyWGeez == target.currentPolygon) {
 				return target.position;
 			}

@@ -469,7 +469,7 @@ public class NavigationPolygon : IAStarNode
 			float t2 = InverseLineIntersect2D(edgeStart, edgeEnd, lineStart, lineEnd);
 			if (t >= 0 && t <= 1 && t2 >= 0 && t2 <= 1)
 			{
-				point = l.origin + (l.destination - l.origin) * t;
+				point = l.origin + (l.destination - l.origin) * t2;
 				return true;
 			}	
 		}
@@ -493,7 +493,8 @@ public class NavigationPolygon : IAStarNode
 			Vector2 edgeStart = Math.ToYPlane(edge.from.position);
 			Vector2 edgeEnd = Math.ToYPlane(edge.to.position);
 			float t = LineIntersect2D(edgeStart, edgeEnd, lineStart, lineEnd);
-			if (t >= 0 && t <= 1)
+			float t2 = InverseLineIntersect2D(edgeStart, edgeEnd, lineStart, lineEnd);
+			if (t >= 0 && t <= 1 && t2 >= 0 && t2 <= 1)
 			{
 				if (edge.neighbour == null || !edge.neighbour.polygon.IsAccessibleFor(navigator))
 					return null;

@@ -39,6 +39,11 @@ public class RangeSystem : MonoBehaviour
 	public void UnsbscribeActivator(IRangeEntity a)
 	{
 		activators.Remove(a);
+		foreach (IRangeEntity s in sleepers)
+		{
+			if (lookup[s].Remove(a))
+				s.OnExitRange(a);
+		}
 	}
 
 	void UpdateDistance(IRangeEntity sleeper)

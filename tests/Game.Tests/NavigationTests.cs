@@ -61,12 +61,48 @@ namespace Game.Tests
 			var pathing = Walker().GetComponent<NavigationPathing>();
 			Assert.Equal( "ABC", Path() );
 			Assert.True( pathing.CanReach( new Vector3( 20, 0, 0 ) ) );
+			new GameObject( "Ramp" ).AddComponent<NavigationMesh>();	// a mesh added at runtime keeps the registered navigators
 			Block( new Vector3( 10, 0, 0 ) );
 			Assert.Equal( "ADEFC", Path() );
 			Block( new Vector3( 20, 0, 0 ) );
 			Assert.Null( Path() );
 			Assert.False( pathing.CanReach( new Vector3( 20, 0, 0 ) ) );
 			Assert.True( pathing.CanReach( new Vector3( 20, 0, 10 ) ) );
+		}
+
+		[Fact]
+		public void Walker_FollowedAcrossMeshes_NudgedBackOnTheMesh_AndOffItReachesNothing()
+		{
+			var log = Load( false );
+			EngineHost.LogWritten -= log.Add;
+			NavigationEntity walker = Walker();
+			walker.position = new Vector3( 0, 0, 10 );
+			EngineHost.Step();
+			Assert.Equal( "Deck", walker.currentMesh.name );
+			walker.position = Vector3.zero;
+			EngineHost.Step();
+			walker.keepOnMesh = true;
+			walker.position = new Vector3( -8, 0, 0 );
+			EngineHost.Step();
+			Assert.InRange( walker.position.x, -4.96f, -4.94f );
+			Assert.Equal( "A", walker.currentPolygon.name );
+			walker.keepOnMesh = false;
+			walker.position = new Vector3( 0, 0, -50 );
+			EngineHost.Step();
+			var pathing = walker.GetComponent<NavigationPathing>();
+			Assert.False( pathing.CanReach( new Vector3( 20, 0, 0 ) ) );
+			Assert.Null( pathing.GetSecondBest( GameObject.Find( "Goal" ).GetComponent<NavigationPoint>() ) );
+		}
+
+		[Fact]
+		public void EdgeIntersect_IsNoneForALineEndingInside_AndARemovedPolygonIsNotTheClosest()
+		{
+			var log = Load( false );
+			EngineHost.LogWritten -= log.Add;
+			NavigationMesh ground = Walker().currentMesh;
+			Assert.Null( ground.polygons[0].GetEdgeIntersect( new Line( Vector3.zero, new Vector3( 2, 0, 0 ) ), Walker() ) );
+			ground.RemovePolygon( ground.polygons[0] );
+			Assert.Equal( "B", ground.FindClosestPolygon( Walker() ).name );
 		}
 
 		[Fact]
@@ -103,6 +139,21 @@ namespace Game.Tests
 			Assert.Equal( 2, events.Count );
 			Assert.Contains( "wakes: Walker within 4 at (10.0, 0.0, 6.5)", events[0] );
 			Assert.Contains( "sleeps: Walker left at (10.0, 0.0, 0.0)", events[1] );
+		}
+
+		[Fact]
+		public void RangeSystem_SleepsTheSleeperWhenAnActivatorInRangeUnsubscribes()
+		{
+			var log = Load( false );
+			var ranges = GameObject.Find( "RangeSystem" ).GetComponent<RangeSystem>();
+			var activator = Walker().GetComponent<RangeBase>();
+			ranges.SubscribeActivator( activator );
+			ranges.SubscribeSleeper( GameObject.Find( "Sleeper" ).GetComponent<RangeBase>() );
+			Walker().transform.position = new Vector3( 10, 0, 6.5f );
+			EngineHost.Run( 0.1f );
+			ranges.UnsbscribeActivator( activator );
+			EngineHost.LogWritten -= log.Add;
+			Assert.Contains( log, l => l.Contains( "Sleeper sleeps: Walker left at (10.0, 0.0, 6.5)" ) );
 		}
 	}
 }

@@ -5,7 +5,6 @@
  */
 using UnityEngine;
 using System.Collections;
-using P31;
 using HutongGames.PlayMaker;
 
 /// <summary>

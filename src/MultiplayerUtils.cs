@@ -13,11 +13,11 @@ public static class MultiplayerUtils
         if (string.IsNullOrEmpty(roomName))
             roomName = MultiplayerUtils.CreateUniqueRoomName();
         Hashtable customRoomProperties = new Hashtable();
-        customRoomProperties.Add((object) "players", (object) PhotonNetwork.playerName);
+        customRoomProperties.Add("players", PhotonNetwork.playerName);
         string[] lobbyProperties = new string[] { "players" };
         if (!string.IsNullOrEmpty(password))
         {
-            customRoomProperties.Add((object) "password", (object) password);
+            customRoomProperties.Add("password", password);
             lobbyProperties = new string[] { "players", "password" };
         }
         GA.API.Design.NewEvent("Multiplayer_Game_Create");
@@ -71,22 +71,22 @@ public static class MultiplayerUtils
         MultiplayerUtils.memoryStream = new MemoryStream();
         MultiplayerUtils.binaryFormatter = new BinaryFormatter();
         MultiplayerUtils.binaryFormatter.Serialize(
-            (Stream) MultiplayerUtils.memoryStream, objectToCopy);
+            MultiplayerUtils.memoryStream, objectToCopy);
         MultiplayerUtils.memoryStream.Seek(0L, SeekOrigin.Begin);
         return (T) MultiplayerUtils.binaryFormatter.Deserialize(
-            (Stream) MultiplayerUtils.memoryStream);
+            MultiplayerUtils.memoryStream);
     }
 
     public static string CreateUniqueRoomName()
     {
-        int length = PhotonNetwork.GetRoomList().Length;
+        int roomNumber = PhotonNetwork.GetRoomList().Length;
         string checkForName = string.Empty;
-        bool flag = false;
-        while (!flag)
+        bool isUnique = false;
+        while (!isUnique)
         {
-            ++length;
-            checkForName = Localization.Translate("default_room_name") + (object) length;
-            flag = MultiplayerUtils.IsRoomNameUnique(checkForName);
+            ++roomNumber;
+            checkForName = Localization.Translate("default_room_name") + roomNumber;
+            isUnique = MultiplayerUtils.IsRoomNameUnique(checkForName);
         }
         return checkForName;
     }
@@ -96,7 +96,7 @@ public static class MultiplayerUtils
         RoomInfo[] roomList = PhotonNetwork.GetRoomList();
         for (int index = 0; index < roomList.Length; ++index)
         {
-            if (((RoomInfo) roomList[index]).name.Equals(checkForName))
+            if (roomList[index].name.Equals(checkForName))
                 return false;
         }
         return true;

@@ -12,7 +12,7 @@ public class SpectatorModeScreen : MonoBehaviour, IMultiplayerScreen
     private bool allowSpectating;
     private bool spectatorEnabled;
     private int followIndex;
-    private List<SpectatorModeScreen.PlayerObjectData> playerObjects;
+    private List<PlayerObjectData> playerObjects;
     private Camera spectatorCamera;
     public GUIStyleAsset spectatorNextStyle;
     private CameraControl _camControl;
@@ -38,46 +38,46 @@ public class SpectatorModeScreen : MonoBehaviour, IMultiplayerScreen
                 return this._camControl;
             return
                 this._camControl =
-                    (CameraControl) Hierarchy.GetComponentWithTag<CameraControl>("CameraControl");
+                    Hierarchy.GetComponentWithTag<CameraControl>("CameraControl");
         }
     }
 
     private void Awake()
     {
-        this.playerObjects = new List<SpectatorModeScreen.PlayerObjectData>();
-        StaticEventDispatcher.Subscribe<MultiplayerObjectSpawned>(new Action<MultiplayerObjectSpawned>(this.ObjectAdded));
+        this.playerObjects = new List<PlayerObjectData>();
+        StaticEventDispatcher.Subscribe<MultiplayerObjectSpawned>(this.ObjectAdded);
         StaticEventDispatcher.Subscribe<MultiplayerObjectRemoved>(
-            new Action<MultiplayerObjectRemoved>(this.ObjectRemoved));
+            this.ObjectRemoved);
     }
 
     private void OnDestroy()
     {
         this.playerObjects.Clear();
         StaticEventDispatcher.Unsubscribe<MultiplayerObjectSpawned>(
-            new Action<MultiplayerObjectSpawned>(this.ObjectAdded));
+            this.ObjectAdded);
         StaticEventDispatcher.Unsubscribe<MultiplayerObjectRemoved>(
-            new Action<MultiplayerObjectRemoved>(this.ObjectRemoved));
+            this.ObjectRemoved);
     }
 
     private void Update()
     {
         if (this.allowSpectating)
         {
-            bool flag = !this.hasPlayer;
-            if (this.spectatorEnabled != flag)
+            bool shouldSpectate = !this.hasPlayer;
+            if (this.spectatorEnabled != shouldSpectate)
             {
-                this.spectatorEnabled = flag;
+                this.spectatorEnabled = shouldSpectate;
                 if (this.spectatorEnabled)
                 {
-                    this.followIndex = -1;
+                    this.followIndex = INITIAL_FOLLOW_INDEX;
                     this.camControl.HardCut(this.overviewCamera);
                 }
             }
         }
         if (!this.allowSpectating || !this.spectatorEnabled)
             return;
-        Vector2 vector2 = new Vector2(Input.mousePosition.x, (float) Screen.height - Input.mousePosition.y);
-        if (!((Rect) GUIMaster.Get(GUILink_missionmenu.spectator_next)).Contains(vector2) || !Input.GetMouseButtonUp(0))
+        Vector2 mousePosition = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+        if (!GUIMaster.Get(GUILink_missionmenu.spectator_next).Contains(mousePosition) || !Input.GetMouseButtonUp(0))
             return;
         this.FollowNextObject();
     }
@@ -86,7 +86,7 @@ public class SpectatorModeScreen : MonoBehaviour, IMultiplayerScreen
     {
         if (!this.allowSpectating || !this.spectatorEnabled)
             return;
-        TextUtils.Label((Rect) GUIMaster.Get(GUILink_missionmenu.spectator_next),
+        TextUtils.Label(GUIMaster.Get(GUILink_missionmenu.spectator_next),
             Localization.Translate("spectator_next").ToUpper(), this.spectatorNextStyle.guiStyle, 1f);
     }
 
@@ -94,15 +94,15 @@ public class SpectatorModeScreen : MonoBehaviour, IMultiplayerScreen
     {
         if (this.playerObjects.Count == 0)
         {
-            this.followIndex = -1;
+            this.followIndex = INITIAL_FOLLOW_INDEX;
             this.camControl.HardCut(this.overviewCamera);
         }
         else
         {
-            int followIndex = this.followIndex;
+            int previousIndex = this.followIndex;
             ++this.followIndex;
             this.followIndex %= this.playerObjects.Count;
-            if (followIndex == this.followIndex)
+            if (previousIndex == this.followIndex)
                 return;
             this.FollowObject(this.playerObjects[this.followIndex]);
         }
@@ -110,27 +110,26 @@ public class SpectatorModeScreen : MonoBehaviour, IMultiplayerScreen
 
     private void ObjectAdded(MultiplayerObjectSpawned message)
     {
-        this.playerObjects.Add(new SpectatorModeScreen.PlayerObjectData(message.PlayerObject, message.OwnerId));
+        this.playerObjects.Add(new PlayerObjectData(message.PlayerObject, message.OwnerId));
     }
 
     private void ObjectRemoved(MultiplayerObjectRemoved message)
     {
-        for (int appIndex = 0; appIndex < this.playerObjects.Count; ++appIndex)
+        for (int index = 0; index < this.playerObjects.Count; ++index)
         {
-            if (this.playerObjects[appIndex].OwnerId == message.OwnerId && (UnityEngine.Object) this.playerObjects[appIndex].PlayerObject == (UnityEngine.Object) message.PlayerObject)
+            if (this.playerObjects[index].OwnerId == message.OwnerId && this.playerObjects[index].PlayerObject == message.PlayerObject)
             {
-                this.playerObjects.RemoveAt(appIndex);
-                if (this.spectatorEnabled && appIndex == this.followIndex)
+                this.playerObjects.RemoveAt(index);
+                if (this.spectatorEnabled && index == this.followIndex)
                     this.FollowNextObject();
                 break;
             }
         }
     }
 
-    private void FollowObject(SpectatorModeScreen.PlayerObjectData playerObject)
+    private void FollowObject(PlayerObjectData playerObject)
     {
-        ((CameraSwitcher)
-            playerObject.PlayerObject.GetComponentInChildren<CameraSwitcher>())
+        playerObject.PlayerObject.GetComponentInChildren<CameraSwitcher>()
             .ActivateCamera(this.cameraFadeTime);
     }
 

@@ -6,7 +6,7 @@ public class ChatScreen : MonoBehaviour, IMultiplayerScreen
 {
     private const int NUM_MESSAGES = 8;
     
-    bool enabled = false;
+    bool isActive = false;
     
     /// <summary>
     /// Where most of this drawing code came from:
@@ -72,7 +72,7 @@ public class ChatScreen : MonoBehaviour, IMultiplayerScreen
     private void OnGUI()
     {
         GUI.depth = -1000;   
-        if (enabled) {
+        if (isActive) {
             switch (state) {
                 case ChatState.Inactive: DrawChatWindow(); break;
                 case ChatState.SendMessage: DrawSendMessageWindow(); break;
@@ -169,12 +169,12 @@ public class ChatScreen : MonoBehaviour, IMultiplayerScreen
     //IMPLEMENTING IMULTIPLAYERCONTROLLERS
     public void Activate()										//Do this to turn something on
     {
-        enabled = true;
+        isActive = true;
     }
     
     public void Deactivate()									//Do this to turn something off
     {
-        enabled = false;
+        isActive = false;
         state = ChatState.Inactive;
     }
     

@@ -21,7 +21,7 @@ public class PlayerListScreen : MonoBehaviour, IMultiplayerScreen
     public GUIStyleAsset tableBottom;
     [SerializeField]
     private StateSyncObject syncObject;
-    private bool enabled;
+    private bool isActive;
     private bool drawScreen;
     private PlayerList playerList;
     private string scoreDescription;
@@ -29,13 +29,13 @@ public class PlayerListScreen : MonoBehaviour, IMultiplayerScreen
     private void Awake()
     {
         StaticEventDispatcher.Subscribe<MultiplayerCartridgeChanged>(
-            new Action<MultiplayerCartridgeChanged>(this.CartridgeChanged));
+            this.CartridgeChanged);
     }
 
     private void OnDestroy()
     {
         StaticEventDispatcher.Unsubscribe<MultiplayerCartridgeChanged>(
-            new Action<MultiplayerCartridgeChanged>(this.CartridgeChanged));
+            this.CartridgeChanged);
     }
 
     private void CartridgeChanged(MultiplayerCartridgeChanged message)
@@ -46,16 +46,16 @@ public class PlayerListScreen : MonoBehaviour, IMultiplayerScreen
 
     private void Start()
     {
-        this.playerList = new PlayerList(5, (Comparison<PhotonPlayer>) ((x, y) => this.syncObject.PhotonPlayerScoreComparer(x, y)));
+        this.playerList = new PlayerList(5, (x, y) => this.syncObject.PhotonPlayerScoreComparer(x, y));
     }
 
     protected void OnGUI()
     {
         GUI.depth = -1100;
-        if (!this.enabled)
+        if (!this.isActive)
             return;
-        if (TextUtils.Button((Rect) GUIMaster.Get(GUILink_multiplayerlistofplayers.list_of_player_icon),
-            (Rect) GUIMaster.Get(GUILink_multiplayerlistofplayers.list_of_player_icon_collider), string.Empty,
+        if (TextUtils.Button(GUIMaster.Get(GUILink_multiplayerlistofplayers.list_of_player_icon),
+            GUIMaster.Get(GUILink_multiplayerlistofplayers.list_of_player_icon_collider), string.Empty,
             this.playerListIcon.guiStyle, ScreenType.fontMultiplier))
             this.ActivateScreen();
         if (!this.drawScreen)
@@ -69,7 +69,7 @@ public class PlayerListScreen : MonoBehaviour, IMultiplayerScreen
             return;
         this.drawScreen = true;
         GA.API.Design.NewEvent("Multiplayer_Playerlist_Opened");
-        ((WaypointMarkerHUD) Hierarchy.GetComponentWithTag<WaypointMarkerHUD>("MarkerHUD")).Disable();
+        Hierarchy.GetComponentWithTag<WaypointMarkerHUD>("MarkerHUD").Disable();
         this.playerList.ResetPage();
     }
 
@@ -77,51 +77,51 @@ public class PlayerListScreen : MonoBehaviour, IMultiplayerScreen
     {
         if (!this.drawScreen)
             return;
-        ((WaypointMarkerHUD) Hierarchy.GetComponentWithTag<WaypointMarkerHUD>("MarkerHUD")).Enable();
+        Hierarchy.GetComponentWithTag<WaypointMarkerHUD>("MarkerHUD").Enable();
         this.drawScreen = false;
     }
 
     private void DrawPlayerListScreen()
     {
-        GUI.DrawTexture(new Rect(0.0f, 0.0f, (float) Screen.width, (float) Screen.height), this.background,
+        GUI.DrawTexture(new Rect(0.0f, 0.0f, Screen.width, Screen.height), this.background,
             ScaleMode.ScaleAndCrop);
-        TextUtils.Label((Rect) GUIMaster.Get(GUILink_multiplayerhighscores.highscore_title), Localization.Translate("list_of_players").ToUpper(), this.objectiveTitleText.guiStyle, ScreenType.fontMultiplier);
-        TextUtils.Label((Rect) GUIMaster.Get(GUILink_multiplayerhighscores.table_top), string.Empty, this.tableTop.guiStyle, 1f);
-        TextUtils.Label((Rect) GUIMaster.Get(GUILink_multiplayerhighscores.table_bottom), string.Empty, this.tableBottom.guiStyle, 1f);
-        TextUtils.LabelWithOverlay((Rect) GUIMaster.Get(GUILink_multiplayerhighscores.player_rank_title),
+        TextUtils.Label(GUIMaster.Get(GUILink_multiplayerhighscores.highscore_title), Localization.Translate("list_of_players").ToUpper(), this.objectiveTitleText.guiStyle, ScreenType.fontMultiplier);
+        TextUtils.Label(GUIMaster.Get(GUILink_multiplayerhighscores.table_top), string.Empty, this.tableTop.guiStyle, 1f);
+        TextUtils.Label(GUIMaster.Get(GUILink_multiplayerhighscores.table_bottom), string.Empty, this.tableBottom.guiStyle, 1f);
+        TextUtils.LabelWithOverlay(GUIMaster.Get(GUILink_multiplayerhighscores.player_rank_title),
             Localization.Translate("player_number_title").ToUpper(), this.tableText.guiStyle, this.overlay,
             ScreenType.fontMultiplier);
-        TextUtils.LabelWithOverlay((Rect) GUIMaster.Get(GUILink_multiplayerhighscores.player_title),
+        TextUtils.LabelWithOverlay(GUIMaster.Get(GUILink_multiplayerhighscores.player_title),
             Localization.Translate("player_title").ToUpper(), this.tableText.guiStyle, this.overlay,
             ScreenType.fontMultiplier);
-        TextUtils.LabelWithOverlay((Rect) GUIMaster.Get(GUILink_multiplayerlistofplayers.mission_goal_description_0),
+        TextUtils.LabelWithOverlay(GUIMaster.Get(GUILink_multiplayerlistofplayers.mission_goal_description_0),
             Localization.Translate(this.scoreDescription).ToUpper(), this.tableText.guiStyle, this.overlay,
             ScreenType.fontMultiplier);
-        GUI.DrawTexture((Rect) GUIMaster.Get(GUILink_multiplayerlistofplayers.separator), this.rankingSeparator,
+        GUI.DrawTexture(GUIMaster.Get(GUILink_multiplayerlistofplayers.separator), this.rankingSeparator,
             ScaleMode.StretchToFill);
-        if (TextUtils.Button((Rect) GUIMaster.Get(GUILink_options.settings_button_exit_game_session),
-            (Rect) GUIMaster.Get(GUILink_options.settings_button_exit_game_session),
+        if (TextUtils.Button(GUIMaster.Get(GUILink_options.settings_button_exit_game_session),
+            GUIMaster.Get(GUILink_options.settings_button_exit_game_session),
             Localization.Translate("close").ToUpper(), this.genericButton.guiStyle, ScreenType.fontMultiplier))
             this.DeactivateScreen();
-        if (TextUtils.Button((Rect) GUIMaster.Get(GUILink_multiplayerhighscores.prev),
-            (Rect) GUIMaster.Get(GUILink_multiplayerhighscores.prev),
+        if (TextUtils.Button(GUIMaster.Get(GUILink_multiplayerhighscores.prev),
+            GUIMaster.Get(GUILink_multiplayerhighscores.prev),
             Localization.Translate("prev_button").ToUpper(), this.genericButton.guiStyle, ScreenType.fontMultiplier))
             this.playerList.PrevPage();
-        if (TextUtils.Button((Rect) GUIMaster.Get(GUILink_multiplayerhighscores.next),
-            (Rect) GUIMaster.Get(GUILink_multiplayerhighscores.next),
+        if (TextUtils.Button(GUIMaster.Get(GUILink_multiplayerhighscores.next),
+            GUIMaster.Get(GUILink_multiplayerhighscores.next),
             Localization.Translate("next_button").ToUpper(), this.genericButton.guiStyle, ScreenType.fontMultiplier))
             this.playerList.NextPage();
         switch (this.playerList.status)
         {
             case PlayerList.Status.Ready:
                 this.DrawPage(this.playerList.currentPage);
-                TextUtils.LabelWithOverlay((Rect) GUIMaster.Get(GUILink_multiplayerhighscores.counter), string.Format(
+                TextUtils.LabelWithOverlay(GUIMaster.Get(GUILink_multiplayerhighscores.counter), string.Format(
                     "{0}/{1}",
-                    (object) this.playerList.currentPageNumber, (object) this.playerList.totalPages),
+                    this.playerList.currentPageNumber, this.playerList.totalPages),
                     this.counterText.guiStyle, this.overlay, ScreenType.fontMultiplier);
                 break;
             case PlayerList.Status.Error:
-                TextUtils.LabelWithOverlay((Rect) GUIMaster.Get(GUILink_multiplayerhighscores.counter),
+                TextUtils.LabelWithOverlay(GUIMaster.Get(GUILink_multiplayerhighscores.counter),
                     Localization.Translate("error_loading").ToUpper(), this.counterText.guiStyle, this.overlay,
                     ScreenType.fontMultiplier);
                 break;
@@ -137,23 +137,23 @@ public class PlayerListScreen : MonoBehaviour, IMultiplayerScreen
     private void DrawPageEntry(PlayerListEntry entry, int i)
     {
         TextUtils.Label(
-            (Rect) GUIMaster.Get(
+            GUIMaster.Get(
                 (Enum) Enum.Parse(typeof(GUILink_multiplayerhighscores), "player_" + (i + 1).ToString() + "_number")),
             entry.number.ToString(), this.tableText.guiStyle, ScreenType.fontMultiplier);
         TextUtils.LabelWithOverlay(
-            (Rect) GUIMaster.Get((Enum) Enum.Parse(typeof(GUILink_multiplayerhighscores),
+            GUIMaster.Get((Enum) Enum.Parse(typeof(GUILink_multiplayerhighscores),
                 "player_" + (i + 1).ToString() + "_name")), entry.person.name.ToUpper(), this.tableText.guiStyle,
             this.overlay, ScreenType.fontMultiplier);
         GUI.DrawTexture(
-            (Rect) GUIMaster.Get(
+            GUIMaster.Get(
                 (Enum) Enum.Parse(typeof(GUILink_multiplayerhighscores),
-                    "player_" + (i + 1).ToString() + "_photoframe")), (Texture) this.photoFrame);
-        Rect rect = (Rect) GUIMaster.Get(
+                    "player_" + (i + 1).ToString() + "_photoframe")), this.photoFrame);
+        Rect rect = GUIMaster.Get(
             (Enum) Enum.Parse(typeof(GUILink_multiplayerhighscores),
                 "player_" + (i + 1).ToString() + "_photo"));
-        GUI.DrawTexture(rect, (Texture) entry.person.picture);
+        GUI.DrawTexture(rect, entry.person.picture);
         TextUtils.LabelWithOverlay(
-            (Rect) GUIMaster.Get((Enum) Enum.Parse(typeof(GUILink_multiplayerlistofplayers),
+            GUIMaster.Get((Enum) Enum.Parse(typeof(GUILink_multiplayerlistofplayers),
                 "mission_goal_description_" + (i + 1).ToString())),
             this.syncObject.GetScoreByID(entry.photonID).ScoreTotal.ToString(), this.tableText.guiStyle,
             this.overlay, ScreenType.fontMultiplier);
@@ -175,13 +175,13 @@ public class PlayerListScreen : MonoBehaviour, IMultiplayerScreen
 
     public void Activate()
     {
-        this.enabled = true;
+        this.isActive = true;
         this.drawScreen = false;
     }
 
     public void Deactivate()
     {
-        this.enabled = false;
+        this.isActive = false;
         this.DeactivateScreen();
     }
 

@@ -174,28 +174,28 @@ public class StateSyncObject : Photon.MonoBehaviour {
 		
 		List<int> intScores = new List<int>();
 		
-		int num = serializer.DeserializeInt();
-		if(num < 0 || num > byteScores.Length)
+		int count = serializer.DeserializeInt();
+		if(count < 0 || count > byteScores.Length)
 		{
 			return;
 		}
-		for(int i=0; i<num; i++)
+		for(int i=0; i<count; i++)
 		{
 			intScores.Add(serializer.DeserializeInt());
 		}
 		
-		List<double> floatTimeStamps = new List<double>();
-		num = serializer.DeserializeInt();
-		if(num < 0 || num > byteScores.Length)
+		List<double> timeStamps = new List<double>();
+		count = serializer.DeserializeInt();
+		if(count < 0 || count > byteScores.Length)
 		{
 			return;
 		}
-		for(int i=0; i<num; i++)
+		for(int i=0; i<count; i++)
 		{
-			floatTimeStamps.Add(serializer.DeserializeDouble());
+			timeStamps.Add(serializer.DeserializeDouble());
 		}
 		
-		playerScores[playerIndex].SetScore(intScores, floatTimeStamps);
+		playerScores[playerIndex].SetScore(intScores, timeStamps);
 		
 		StaticEventDispatcher.Invoke(new MultiplayerScoreChanged(playerScores));
 	}
@@ -214,15 +214,15 @@ public class StateSyncObject : Photon.MonoBehaviour {
 	{
 		serializer.Clear();
 		serializer.Serialize(playerScore.Score.Count);
-		for(int scoreLength = 0; scoreLength < playerScore.Score.Count; scoreLength++)
+		for(int i = 0; i < playerScore.Score.Count; i++)
 		{
-			serializer.Serialize(playerScore.Score[scoreLength]);
+			serializer.Serialize(playerScore.Score[i]);
 		}
 		
 		serializer.Serialize(playerScore.TimeStamps.Count);
-		for(int timeLength =0; timeLength < playerScore.TimeStamps.Count; timeLength++)
+		for(int i =0; i < playerScore.TimeStamps.Count; i++)
 		{
-			serializer.Serialize(playerScore.TimeStamps[timeLength]);
+			serializer.Serialize(playerScore.TimeStamps[i]);
 		}
 		if(player == null)
 		{

@@ -60,9 +60,9 @@ public class Briefing : MultiplayerStateNode
     private string objective;
 
     /// <summary>
-    /// The desciption.
+    /// The description.
     /// </summary>
-    private string desciption;
+    private string description;
 
     /// <summary>
     /// Awake this instance.
@@ -89,7 +89,7 @@ public class Briefing : MultiplayerStateNode
     {
         var cartridge = (IGameCartridge)change.CartridgeSettings.Prefab.GetComponent(typeof(IGameCartridge));
         objective = cartridge.Objective;
-        desciption = cartridge.Description;
+        description = cartridge.Description;
     }
 
     /// <summary>
@@ -132,8 +132,8 @@ public class Briefing : MultiplayerStateNode
     private IEnumerator ShowNotifierHack()
     {
         yield return null;
-        notifiers.SetObjective(Localization.Translate(objective).ToStickyUpper(), Localization.Translate(desciption).ToStickyUpper());
-        notifiers.Notify(Localization.Translate(objective).ToStickyUpper(), Localization.Translate(desciption).ToStickyUpper(),false);
+        notifiers.SetObjective(Localization.Translate(objective).ToStickyUpper(), Localization.Translate(description).ToStickyUpper());
+        notifiers.Notify(Localization.Translate(objective).ToStickyUpper(), Localization.Translate(description).ToStickyUpper(),false);
     }
     
     /// <summary>

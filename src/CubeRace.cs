@@ -92,9 +92,9 @@ public class CubeRace : MonoBehaviour, IGameCartridge
 	{
 		if (PhotonNetwork.isMasterClient)
 		{
-			PhotonView other2 = other.GetComponent<PhotonView>();
-			if (other2 != null)
-				StaticEventDispatcher.Invoke(new MultiplayerRequestScoreChange(other2.ownerId, 1, PhotonNetwork.time - gameStartedTime, true));
+			PhotonView otherView = other.GetComponent<PhotonView>();
+			if (otherView != null)
+				StaticEventDispatcher.Invoke(new MultiplayerRequestScoreChange(otherView.ownerId, 1, PhotonNetwork.time - gameStartedTime, true));
 		}
 	}
 

@@ -319,10 +319,10 @@ public class MultiplayerFixISS : MonoBehaviour, IGameCartridge
 	public void UpdateMasterClient()
 	{
 
-		var unsolvedProblems = scoreProgress.IsFinished;
+		var allRepaired = scoreProgress.IsFinished;
 		var outOfTime = timer.isFinished;
 
-		if (outOfTime || unsolvedProblems)
+		if (outOfTime || allRepaired)
 		{
 			isGameOver = true;
 		}

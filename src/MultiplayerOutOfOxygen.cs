@@ -106,8 +106,8 @@ public class MultiplayerOutOfOxygen : Photon.MonoBehaviour
 					playerObjects.RemoveAt(j);
 					continue;
 				}
-				var otherPosition = playerObjects[j];
-				if (Vector3.Distance(otherPosition.transform.position, candidatePosition) < MIN_SAFE_DISTANCE)
+				var otherPlayer = playerObjects[j];
+				if (Vector3.Distance(otherPlayer.transform.position, candidatePosition) < MIN_SAFE_DISTANCE)
 				{
 					//Too close... We need elsewhere
 					validPosition = false;

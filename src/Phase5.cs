@@ -38,8 +38,8 @@ public class Phase5 : InterfaceScreen
 		GetComponentInChildren<Phase_5_Config>().enabled = true;
 		
 		// LOAD THE LEVEL HERE!!
-		var serverObject = Hierarchy.GetComponentWithTag<SceneManager>("SceneManager");
-		serverObject.Load("Phase 5");
+		var sceneManager = Hierarchy.GetComponentWithTag<SceneManager>("SceneManager");
+		sceneManager.Load("Phase 5");
 	}
 	
 	protected override void		Deactivate()

@@ -68,10 +68,10 @@ public class FixTarget : FlyToTarget
 	{
 		if (displayFixButton)
 		{
-			Vector3 vector = camControl.mainCamera.WorldToScreenPoint(target);
+			Vector3 screenPos = camControl.mainCamera.WorldToScreenPoint(target);
 			fixRect = Math.ScaleRect(GUIMaster.Get(GUILink_hud.phase1_thumb), ScreenType.type != ScreenType.Type.Phone ? 1f : 1.5f);
-			fixRect.x = vector.x - fixRect.width / 2f;
-			fixRect.y = (float)Screen.height - vector.y - fixRect.height / 2f;
+			fixRect.x = screenPos.x - fixRect.width / 2f;
+			fixRect.y = Screen.height - screenPos.y - fixRect.height / 2f;
 			thumbMaterial.SetFloat("_AlphaCut", (!fixTimer.expired) ? fixTimer.progress : 0f);
 			GUIUtils.Draw(fixRect, thumbMaterial);
 		}
@@ -79,8 +79,8 @@ public class FixTarget : FlyToTarget
 
 	protected void Update()
 	{
-		Vector2 vector = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
-		if (displayFixButton && Input.GetMouseButton(0) && fixRect.Contains(vector))
+		Vector2 mousePos = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+		if (displayFixButton && Input.GetMouseButton(0) && fixRect.Contains(mousePos))
 		{
 			InsideQTEButton();
 		}
@@ -110,7 +110,7 @@ public class FixTarget : FlyToTarget
 	private IEnumerator StartRepairGameTimer()
 	{
 		fixTimer = new Timer(pressTime);
-		while ((bool)fixTimer)
+		while (fixTimer)
 		{
 			yield return null;
 		}

@@ -70,8 +70,8 @@ public class FlyToTarget : BaseMissionInterfaceScreen
 		if (canRefillOxygen)
 		{
 			refillStation.Reactivate();
-			Waypoint componentInChildren = refillStation.GetComponentInChildren<Waypoint>();
-			componentInChildren.OnWaypointReached += OnStationReached;
+			Waypoint stationWaypoint = refillStation.GetComponentInChildren<Waypoint>();
+			stationWaypoint.OnWaypointReached += OnStationReached;
 		}
 		monitor.RequestHUD(this);
 		waypoint = ((GameObject)Instantiate(waypointPrefab, target, Quaternion.identity)).GetComponentInChildren<Waypoint>();
@@ -112,8 +112,8 @@ public class FlyToTarget : BaseMissionInterfaceScreen
 		if (canRefillOxygen)
 		{
 			refillStation.Deactivate();
-			Waypoint componentInChildren = refillStation.GetComponentInChildren<Waypoint>();
-			componentInChildren.OnWaypointReached -= OnStationReached;
+			Waypoint stationWaypoint = refillStation.GetComponentInChildren<Waypoint>();
+			stationWaypoint.OnWaypointReached -= OnStationReached;
 		}
 		monitor.ReleaseHUD(this);
 		Destroy(waypoint.gameObject);

@@ -119,10 +119,10 @@ public class Phase8FixedMonitor : MonoBehaviour
 
 		var firstLine = Localization.Translate("iss_spots_fixed", finished.ToString(), required.Count.ToString());
 		firstLine = StickyStrings.ToStickyUpper(firstLine);
-		TextUtils.LabelWithShadow((Rect)GUIMaster.Get(GUILink_hud.countercount), firstLine, counterGuiStyle);
+		TextUtils.LabelWithShadow(GUIMaster.Get(GUILink_hud.countercount), firstLine, counterGuiStyle);
 
-		TextUtils.LabelWithShadow((Rect)GUIMaster.Get(GUILink_hud.countertext), StickyStrings.ToStickyUpper(Localization.Translate("iss_fixed_desc")), textGuiStyle);
+		TextUtils.LabelWithShadow(GUIMaster.Get(GUILink_hud.countertext), StickyStrings.ToStickyUpper(Localization.Translate("iss_fixed_desc")), textGuiStyle);
 		//DIFFERENT  overlay for the fixed monitor
-		TextUtils.LabelWithOverlay((Rect)GUIMaster.Get(GUILink_hud.countertext), StickyStrings.ToStickyUpper(Localization.Translate("iss_fixed_desc")), textGuiStyle, this.gradientOverlay, 1f);
+		TextUtils.LabelWithOverlay(GUIMaster.Get(GUILink_hud.countertext), StickyStrings.ToStickyUpper(Localization.Translate("iss_fixed_desc")), textGuiStyle, this.gradientOverlay, 1f);
 	}
 }

@@ -173,7 +173,7 @@ public class Phase9 : InterfaceScreen
 		if( damageApplies && impactCount < allowedImpactCount )
 		{
 			++impactCount;
-			hudInfo.SetValues( Mathf.FloorToInt( (float)impactCount / (float)allowedImpactCount * 100.0f ) );
+			hudInfo.SetValues( Mathf.FloorToInt( (float)impactCount / allowedImpactCount * 100.0f ) );
 
 			if( impactCount == allowedImpactCount )
 			{

@@ -219,7 +219,7 @@ public class Phase1_Game : MonoBehaviour
 			// box is blended toward the buckle by Time.deltaTime*15, about 0.25 at 60 fps.
 			buttonRect = Math.Lerp(buttonRect, newRect, Time.deltaTime*15f);
 
-			float margin = MAX_DURATION;
+			float margin = 10f;
 			// The track is inset by margin on both sides and centred vertically in the box.
 			scaleRect = new Rect(
 				buttonRect.x + margin,  

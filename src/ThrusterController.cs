@@ -59,7 +59,7 @@ public class ThrusterController : MonoBehaviour
 	// Can not be serialized so setting them as default values of 0 works
 	private float[] thrusterPowers = new float[0];
 
-	private static Func<Vector3, Vector3> me = v =>
+	private static Func<Vector3, Vector3> dominantAxis = v =>
 	{
 		if (Mathf.Abs(v.x) >= Mathf.Abs(v.y) && Mathf.Abs(v.x) > Mathf.Abs(v.z))
 			return new Vector3(v.x, 0, 0);
@@ -90,8 +90,8 @@ public class ThrusterController : MonoBehaviour
 		var rotation = this.inputController.GetRotation(true);
 		var translation = this.inputController.GetTranslation(true);
 
-		rotation = me(rotation);
-		translation = me(translation);
+		rotation = dominantAxis(rotation);
+		translation = dominantAxis(translation);
 
 		foreach (var config in this.configs)
 		{

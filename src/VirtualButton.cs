@@ -8,7 +8,7 @@ public class VirtualButton : MonoBehaviour
 	{
 		get
 		{
-			return (Rect)GUIMaster.Get(elementId);
+			return GUIMaster.Get(elementId);
 		}
 	}
 

@@ -21,7 +21,7 @@ public class VirtualButtonDisplay : MonoBehaviour
 		Rect rec = new Rect(button.screenRectangle);
 		if (button.pressed) {
 			// This extends the button when touched.
-			rec = (Rect)GUIMaster.Get(rectangleId);
+			rec = GUIMaster.Get(rectangleId);
 		}
 
 		GUI.DrawTexture(rec, button.pressed ? pressedTexture : normalTexture, ScaleMode.ScaleToFit);

@@ -26,7 +26,7 @@ public class VirtualJoystick : MonoBehaviour
 	{
 		get
 		{
-            return ((Rect)GUIMaster.Get(rectangleId)).center;
+            return GUIMaster.Get(rectangleId).center;
 		}
 	}
 
@@ -37,19 +37,18 @@ public class VirtualJoystick : MonoBehaviour
 			var inputCopy = new Vector2(input.x, -input.y);
 			if (invertHorizontal) inputCopy.x = -inputCopy.x;
 			if (invertVertical) inputCopy.y = -inputCopy.y;
-			var pos = screenCenterPosition + (screenMoveRange * inputCopy);
-			return pos;
+			return screenCenterPosition + (screenMoveRange * inputCopy);
 		}
 	}
 
 	public float screenMoveRange
 	{
-		get { return (((Rect)GUIMaster.Get(rectangleId)).width / 2) * 0.7f; }
+		get { return (GUIMaster.Get(rectangleId).width / 2) * 0.7f; }
 	}
 
 	public float screenInputBounds
 	{
-		get { return ((Rect)GUIMaster.Get(rectangleId)).width / 2; }
+		get { return GUIMaster.Get(rectangleId).width / 2; }
 	}
 
 	public Vector2 input
@@ -100,8 +99,7 @@ public class VirtualJoystick : MonoBehaviour
 
 	protected bool IsWithinBounds(Vector2 pos)
 	{
-		var ret = (pos - this.screenCenterPosition).sqrMagnitude <= this.screenInputBounds * this.screenInputBounds;
-		return ret;
+		return (pos - this.screenCenterPosition).sqrMagnitude <= this.screenInputBounds * this.screenInputBounds;
 	}
 
 	protected Vector2? GetCurrentInputPosition(Vector2 relativeTo, Func<Vector2, bool> rangeCheck)
@@ -126,8 +124,7 @@ public class VirtualJoystick : MonoBehaviour
 			}
 			else
 			{
-				bool inRange = rangeCheck(pos);
-				if (inRange)
+				if (rangeCheck(pos))
 				{
 					var dist = (pos - relativeTo).sqrMagnitude;
 					if (dist < currentDistSqr)

@@ -17,7 +17,7 @@ public class VirtualJoystickDisplay : MonoBehaviour
     {
 		if (!joystick.enabled) return;
 
-		Rect backgroundRect = (Rect)GUIMaster.Get(rectangleId);
+		Rect backgroundRect = GUIMaster.Get(rectangleId);
 		Rect thumbRect = backgroundRect;
 
 		thumbRect.width *= thumbSize;

@@ -248,8 +248,7 @@ public class AstronautInputController : MonoBehaviour
 		{
 			AddForce(transform.forward * translation.z + transform.right * translation.x + transform.up * translation.y);
 		
-			Vector3 rotation = GetRotation();
-			rigidbody.AddRelativeTorque(rotation);
+			rigidbody.AddRelativeTorque(GetRotation());
 		}
 	}
 	

@@ -36,8 +36,7 @@ public class CharacterStateManager : SpaghettiStateManager
     {
         // The activeScreens argument is not read; the test goes through screenManager against
         // showOnScreens instead.
-        var match = screenManager.AreAnyActive(showOnScreens);
-        if (match)
+        if (screenManager.AreAnyActive(showOnScreens))
         {
             // The null check keeps repeated updates from spawning a second copy.
             if (currentCharacter == null)

@@ -46,11 +46,11 @@ public class Phase_3_5_Cutscene
 	
 	private System.Collections.IEnumerator DoResultScreen(string phase, GameObject _player1, string deathAnimation)
 	{
-		var a = _player1.GetComponentInChildren<Animation>();
-		if (a[deathAnimation] != null)
+		var anim = _player1.GetComponentInChildren<Animation>();
+		if (anim[deathAnimation] != null)
 		{
-			a[deathAnimation].normalizedTime = 0;
-			a.CrossFade(deathAnimation, 3);
+			anim[deathAnimation].normalizedTime = 0;
+			anim.CrossFade(deathAnimation, 3);
 		}
 		else
 		{

@@ -33,9 +33,9 @@ public class AnimationDebugger : MonoBehaviour {
     }
 
     private void MakeColors(int numSets) {
-        var f = colors.Count;
-        if (f > numSets) {
-            colors.RemoveRange(numSets, f - numSets);
+        var count = colors.Count;
+        if (count > numSets) {
+            colors.RemoveRange(numSets, count - numSets);
         } else {
             while (colors.Count < numSets) {
                 colors.Add(Imaging.randomOpaqueColor);
@@ -48,20 +48,20 @@ public class AnimationDebugger : MonoBehaviour {
         var sets = monitorAllAnimations ? fullSet : animationSetsToWatch;
 
         if (monitorAllAnimations && animator != null) {
-            var a = fullSet[0].animations;
-            a.Clear();
+            var names = fullSet[0].animations;
+            names.Clear();
             foreach (AnimationState state in animator) {
-                a.Add(state.name);
+                names.Add(state.name);
             }
         }
 
-        var idx = sets.Count; if (animator == null || idx == 0) return;
+        var setCount = sets.Count; if (animator == null || setCount == 0) return;
 
-        MakeColors(idx);
+        MakeColors(setCount);
 
         var rect = new Rect(5, 5, Screen.width - 10, 20);
 
-        for (int i = 0; i < idx; i++) {
+        for (int i = 0; i < setCount; i++) {
             Color color = colors[i];
             var s = sets[i];
             foreach (var animName in s.animations) {

@@ -45,8 +45,7 @@ public class AnimationEntry {
 				if (!first) sb.Insert(0, "/");
 				first = false;
 
-				var n = t.name;
-				sb.Insert(0, n);
+				sb.Insert(0, t.name);
 			}
 			path = sb.ToString();
 		}
@@ -168,15 +167,15 @@ public class AnimationEntry {
 				}
 			} else {
 				foreach (var t in props.affectedTransforms) {
-					var flag = true;
+					var unlisted = true;
 					foreach (var mt in mixingTransforms) {
 						if (mt == null || t == null || mt.transform == null) {
 							Debug.LogWarning("Animation property " + name + " contains incorrect mixing transform links", props.gameObject); continue;
 						} else {
-							flag = flag && t != mt.transform && (!mt.recursive || !t.IsChildOf(mt.transform));
+							unlisted = unlisted && t != mt.transform && (!mt.recursive || !t.IsChildOf(mt.transform));
 						}
 					}
-					if (flag) {
+					if (unlisted) {
 						props.anim[name].AddMixingTransform(t, false);
 					}
 				}

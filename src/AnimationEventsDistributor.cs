@@ -31,8 +31,7 @@ public class AnimationEventsDistributor : MonoBehaviour {
 	}
 
 	public bool Add(string identifier, params GameObject[] forwardTo) {
-		var dd = new DistributionDescription(identifier, forwardTo);
-		return Add(dd);
+		return Add(new DistributionDescription(identifier, forwardTo));
 	}
 
 	public bool Add(DistributionDescription desc) {
@@ -41,12 +40,12 @@ public class AnimationEventsDistributor : MonoBehaviour {
 			indexed.Add(desc.identifier, desc.forwardTo);
 			return true;
 		}
-		var go = indexed[desc.identifier];
+		var targets = indexed[desc.identifier];
 		var added = false;
 		foreach (var item in desc.forwardTo) {
-			if (!go.Contains(item)) {
+			if (!targets.Contains(item)) {
 				added = true;
-				go.Add(item);
+				targets.Add(item);
 			}
 		}
 		return added;

@@ -76,8 +76,7 @@ public class AnimationProperties : MonoBehaviour {
 	}
 
 	public float GetFadeInTime(string state) {
-		var ae = GetEntry(state);
-		return ae.fadeInTime * (anim[state].length / GetBaseSpeed(state));
+		return GetEntry(state).fadeInTime * (anim[state].length / GetBaseSpeed(state));
 	}
 
 	public float GetBaseSpeed(string state) {
@@ -101,13 +100,13 @@ public class AnimationProperties : MonoBehaviour {
 	public void CopyFrom(AnimationProperties other) {
 		_indexByName = null;
 
-		List<AnimationEntry> newS = new List<AnimationEntry>();
+		List<AnimationEntry> newList = new List<AnimationEntry>();
 		foreach (var ae in other.propertyList) {
 			if (HasAnimation(ae.name)) {
-				newS.Add(new AnimationEntry(ae, this));
+				newList.Add(new AnimationEntry(ae, this));
 			}
 		}
-		propertyList = newS;
+		propertyList = newList;
 		_indexByName = null;
 	}
 }

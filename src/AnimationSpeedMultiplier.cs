@@ -20,10 +20,10 @@ public class AnimationSpeedMultiplier : MonoBehaviour {
 	}
 
 	void Awake() {
-		foreach (var anim in anims) {
-			if (string.IsNullOrEmpty(anim.animation)) continue;
-			anim.state = this.anim[anim.animation];
-			anim.originalSpeed = anim.state.speed;
+		foreach (var asi in anims) {
+			if (string.IsNullOrEmpty(asi.animation)) continue;
+			asi.state = this.anim[asi.animation];
+			asi.originalSpeed = asi.state.speed;
 		}
 	}
 

@@ -26,8 +26,8 @@ public class AstronautAnimationController : MonoBehaviour
 	// Update is called once per frame
 	void Update()
 	{
-		float gass = Mathf.Min(0.0f, _astronautInputController.GetTranslation(true).z);
-		_animation.Blend("Astronaut_Gass", Mathf.Abs(gass), fadeTime);
+		float gas = Mathf.Min(0.0f, _astronautInputController.GetTranslation(true).z);
+		_animation.Blend("Astronaut_Gass", Mathf.Abs(gas), fadeTime);
 		
 		float brake = Mathf.Max(0.0f, _astronautInputController.GetTranslation(true).z);
 		_animation.Blend("Astronaut_Brake", brake, fadeTime);

@@ -10,7 +10,7 @@ public class AstronautAnimationController_P5 : MonoBehaviour
 	
 	private SoundEffectsManager _soundEffectsManager;
 	
-	private Vector2 angluarVelocitySqrLimits = new Vector2(2.0f, 10.0f);
+	private Vector2 velocitySqrLimits = new Vector2(2.0f, 10.0f);
 	public Vector2 velocityHitLimtis = new Vector2(0.5f, 25.0f);
 	
 	private float stabilizeTime = 1.5f;
@@ -28,7 +28,7 @@ public class AstronautAnimationController_P5 : MonoBehaviour
 	void Update()
 	{
 		float velocityIntensity = _rigidbody.velocity.sqrMagnitude;
-		float displacement = Mathf.InverseLerp(angluarVelocitySqrLimits.x, angluarVelocitySqrLimits.y, velocityIntensity);
+		float displacement = Mathf.InverseLerp(velocitySqrLimits.x, velocitySqrLimits.y, velocityIntensity);
 		
 		_animation.Blend("Astronaut_Pulled", displacement, 0.3f);
 		_animation.Blend("Astronaut_Pulled_Calm", 1.0f - displacement, 0.3f);

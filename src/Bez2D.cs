@@ -14,14 +14,14 @@ internal class Bez2D
 
     void Init(Vector2 start, Vector2 end, Vector2 controlPoint1, Vector2 controlPoint2)
     {
-        float ax = (float)start.x;
-        float ay = (float)start.y;
-        float bx = (float)controlPoint1.x;
-        float by = (float)controlPoint1.y;
-        float cx = (float)controlPoint2.x;
-        float cy = (float)controlPoint2.y;
-        float dx = (float)end.x;
-        float dy = (float)end.y;
+        float ax = start.x;
+        float ay = start.y;
+        float bx = controlPoint1.x;
+        float by = controlPoint1.y;
+        float cx = controlPoint2.x;
+        float cy = controlPoint2.y;
+        float dx = end.x;
+        float dy = end.y;
 
         // This function is defined as: B(t) = A(1-t)^3 + C3t(1-t)^2 + B3t^2(1-t) + Dt^3      Where 0 <= t <= 1
         this.A = dx - 3 * cx + 3 * bx - ax;
@@ -59,31 +59,27 @@ internal class Bez2D
         }
 
         // Took the tip from here: http://stackoverflow.com/a/10800564/1048862
-        float y = this.yFromT(t);
-        return y;
+        return this.yFromT(t);
     }
 
     // Gets dt/dx at t: the inverse of the first derivative of x with respect to t.
     public float slopeFromT(float t)
     {
-        float dotDivisor = 1.0f / (3.0f * this.A * t * t + 2.0f * this.B * t + this.C);
-        return dotDivisor;
+        return 1.0f / (3.0f * this.A * t * t + 2.0f * this.B * t + this.C);
     }
 
     // x = At^3 + Bt^2 + Ct + D
     // Does not verify bounds!
     public float xFromT(float t)
     {
-        float x = this.A * (t * t * t) + this.B * (t * t) + this.C * t + this.D;
-        return x;
+        return this.A * (t * t * t) + this.B * (t * t) + this.C * t + this.D;
     }
 
     // y = Et^3 + Ft^2 + Gt + H
     // Does not verify bounds!
     public float yFromT(float t)
     {
-        float y = this.E * (t * t * t) + this.F * (t * t) + this.G * t + this.H;
-        return y;
+        return this.E * (t * t * t) + this.F * (t * t) + this.G * t + this.H;
     }
 
    

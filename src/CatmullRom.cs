@@ -33,10 +33,10 @@ public class CatmullRom
 		float t2 = t * t;
 		float t3 = t * t * t;
 
-		float f1 = (float)(-t3 + (2.0f * t2) - t) * 0.5f;
-		float f2 = (float)(3 * t3 - 5 * t2 + 2) * 0.5f;
-		float f3 = (float)(-3 * t3 + 4 * t2 + t) * 0.5f;
-		float f4 = (float)(t3 - t2) * 0.5f;
+		float f1 = (-t3 + (2.0f * t2) - t) * 0.5f;
+		float f2 = (3 * t3 - 5 * t2 + 2) * 0.5f;
+		float f3 = (-3 * t3 + 4 * t2 + t) * 0.5f;
+		float f4 = (t3 - t2) * 0.5f;
 
 		p.x = p0.x * f1 + p1.x * f2 + p2.x * f3 + p3.x * f4;
 		p.y = p0.y * f1 + p1.y * f2 + p2.y * f3 + p3.y * f4;

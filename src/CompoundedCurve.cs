@@ -83,24 +83,22 @@ public class CompoundedCurve  : Curve
 	{
 		// The new segment starts at the current total length, which grows only after the segment
 		// is stored.
-		CurveSegment c1 = new CurveSegment(c, len); 
+		CurveSegment segment = new CurveSegment(c, len); 
 		// find bounding sphere 
-		int precision = boundingSpherePrecision;
 		// Samples the curve at precision evenly spaced parameters from 0 to 1 inclusive and keeps
 		// their axis-aligned box; center is the box center and radius holds the squared
 		// half-diagonal.
-		float r = precision;
+		float precision = boundingSpherePrecision;
 		Bounds box = Math.GetEmptyBox();
-		for (float i=0; i < r; i++)
+		for (float i=0; i < precision; i++)
 		{
-			Vector3 t = c.Evaluate(i / (r - 1));
-			box.Encapsulate(t);
+			box.Encapsulate(c.Evaluate(i / (precision - 1)));
 		}
 		
-		c1.center = box.center;
-		c1.radius = box.extents.sqrMagnitude;
+		segment.center = box.center;
+		segment.radius = box.extents.sqrMagnitude;
 		
-		curves.Add(c1);
+		curves.Add(segment);
 		
 		if (c != null)
 			len += c.length;

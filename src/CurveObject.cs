@@ -230,6 +230,6 @@ public class CurveObject : MonoBehaviour
 	{
 		// The offset lets points be stored relative to the object when drawRelativeToThis is set.
 		if (drawGizmos && curve != null)
-		    ((CompoundedCurve)curve).DrawGizmos(drawRelativeToThis ? transform.position : Vector3.zero, 100);
+		    curve.DrawGizmos(drawRelativeToThis ? transform.position : Vector3.zero, 100);
     }
 }

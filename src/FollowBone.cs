@@ -8,8 +8,7 @@ public class FollowBone : MonoBehaviour {
 
 	void Awake() {
 		trans = transform;
-		var ll = Hierarchy.GetComponentInParents<LimbLookup>(trans);
-		bone = ll.GetLimb(boneName);
+		bone = Hierarchy.GetComponentInParents<LimbLookup>(trans).GetLimb(boneName);
 	}
 
 	void LateUpdate() {

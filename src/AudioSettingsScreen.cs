@@ -171,12 +171,12 @@ public class AudioSettingsScreen : SettingsScreen
 	{
 		base.OnGUI();
 		
-		Rect sliderRect = (Rect)GUIMaster.Get(GUILink_options.audio_volume_slider_thumb);
+		Rect sliderRect = GUIMaster.Get(GUILink_options.audio_volume_slider_thumb);
 		sliderCustomThumbStyle.fixedWidth = sliderRect.width;
 		sliderCustomThumbStyle.fixedHeight = sliderRect.height;
 		
-		SliderMusicValue = GUI.HorizontalSlider((Rect)GUIMaster.Get(GUILink_options.music_volume_slider), SliderMusicValue, 0f, 1f, slider.guiStyle, sliderCustomThumbStyle);
-		SliderAudioValue = GUI.HorizontalSlider((Rect)GUIMaster.Get(GUILink_options.audio_volume_slider), SliderAudioValue, 0f, 1f, slider.guiStyle, sliderCustomThumbStyle);
+		SliderMusicValue = GUI.HorizontalSlider(GUIMaster.Get(GUILink_options.music_volume_slider), SliderMusicValue, 0f, 1f, slider.guiStyle, sliderCustomThumbStyle);
+		SliderAudioValue = GUI.HorizontalSlider(GUIMaster.Get(GUILink_options.audio_volume_slider), SliderAudioValue, 0f, 1f, slider.guiStyle, sliderCustomThumbStyle);
 		
 		// Dragging ends on left-button release; both flags are cleared together since they share
 		// one audio source.
@@ -189,7 +189,7 @@ public class AudioSettingsScreen : SettingsScreen
 			}
 		}
 				
-		TextUtils.LabelWithOverlay((Rect)GUIMaster.Get(GUILink_options.audio_volume_text), Localization.Translate("audio_volume").ToUpper(), settingsItemsLabelLow.guiStyle, fontGradient);
-		TextUtils.LabelWithOverlay((Rect)GUIMaster.Get(GUILink_options.music_volume_text), Localization.Translate("music_volume").ToUpper(), settingsItemsLabelLow.guiStyle, fontGradient);
+		TextUtils.LabelWithOverlay(GUIMaster.Get(GUILink_options.audio_volume_text), Localization.Translate("audio_volume").ToUpper(), settingsItemsLabelLow.guiStyle, fontGradient);
+		TextUtils.LabelWithOverlay(GUIMaster.Get(GUILink_options.music_volume_text), Localization.Translate("music_volume").ToUpper(), settingsItemsLabelLow.guiStyle, fontGradient);
 	}
 }

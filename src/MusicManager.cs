@@ -74,11 +74,11 @@ public class MusicManager : SpaghettiStateManager
 
     private void UpdateMusic(string screenName)
     {
-		var properties = GetPropertiesForScreen(screenName, AudioChannel.MUSIC);
-		var properties2 = GetPropertiesForScreen(screenName, AudioChannel.AMBIENT);
+		var musicProperties = GetPropertiesForScreen(screenName, AudioChannel.MUSIC);
+		var ambientProperties = GetPropertiesForScreen(screenName, AudioChannel.AMBIENT);
 
-		StartCoroutine(Play(properties, AudioChannel.MUSIC));
-		StartCoroutine(Play(properties2, AudioChannel.AMBIENT));
+		StartCoroutine(Play(musicProperties, AudioChannel.MUSIC));
+		StartCoroutine(Play(ambientProperties, AudioChannel.AMBIENT));
     }
 
 	IEnumerator Play(MusicProperties musicProperties, AudioChannel channel)

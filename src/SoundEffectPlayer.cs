@@ -13,7 +13,7 @@ public class SoundEffectPlayer : MonoBehaviour
 
 	private AudioAsset playingAsset;
 
-	private bool isQuiting;
+	private bool isQuitting;
 
 	public void PlaySound(bool randomOffset = false)
 	{
@@ -38,13 +38,13 @@ public class SoundEffectPlayer : MonoBehaviour
 
 	private void OnApplicationQuit()
 	{
-		isQuiting = true;
+		isQuitting = true;
 	}
 
 	public Coroutine StopSound(float fadeOutTime = 0)
 	{
 		// While the app is quitting, no coroutine is started.
-		if (isQuiting)
+		if (isQuitting)
 		{
 			return null;
 		}

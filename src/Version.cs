@@ -29,46 +29,46 @@ public struct Version {
 	
 	static char[] separators = new char[] { '.', ',', 'f' };
 	
-	public bool NewerThen(int major) {
+	public bool NewerThan(int major) {
 		return this.major > major;
 	}
 	
-	public bool NewerThen(int major, int minor) {
+	public bool NewerThan(int major, int minor) {
 		// E.g. 2.5 against (2, 3): major 2 is not greater, but the majors match and 5 > 3, so the
 		// result is true.
-		return NewerThen( major ) || Equals( major ) && this.minor > minor;
+		return NewerThan( major ) || Equals( major ) && this.minor > minor;
 	}
 	
-	public bool NewerThen(int major, int minor, int build) {
-		return NewerThen( major, minor ) || Equals( major, minor ) && this.build > build;
+	public bool NewerThan(int major, int minor, int build) {
+		return NewerThan( major, minor ) || Equals( major, minor ) && this.build > build;
 	}
 	
-	public bool NewerThen(int major, int minor, int build, int revision) {
-		return NewerThen( major, minor, build ) || Equals( major, minor, build ) && this.revision > revision;
+	public bool NewerThan(int major, int minor, int build, int revision) {
+		return NewerThan( major, minor, build ) || Equals( major, minor, build ) && this.revision > revision;
 	}
 	
-	public bool NewerThen( Version v ) {
-		return NewerThen( v.major, v.minor, v.build, v.revision );
+	public bool NewerThan( Version v ) {
+		return NewerThan( v.major, v.minor, v.build, v.revision );
 	}
 	
-	public bool OlderThen(int major) {
+	public bool OlderThan(int major) {
 		return this.major < major;
 	}
 	
-	public bool OlderThen(int major, int minor) {
-		return OlderThen( major ) || Equals( major ) && this.minor < minor;
+	public bool OlderThan(int major, int minor) {
+		return OlderThan( major ) || Equals( major ) && this.minor < minor;
 	}
 	
-	public bool OlderThen(int major, int minor, int build) {
-		return OlderThen( major, minor ) || Equals( major, minor ) && this.build < build;
+	public bool OlderThan(int major, int minor, int build) {
+		return OlderThan( major, minor ) || Equals( major, minor ) && this.build < build;
 	}
 	
-	public bool OlderThen(int major, int minor, int build, int revision) {
-		return OlderThen( major, minor, build ) || Equals( major, minor, build ) && this.revision < revision;
+	public bool OlderThan(int major, int minor, int build, int revision) {
+		return OlderThan( major, minor, build ) || Equals( major, minor, build ) && this.revision < revision;
 	}
 	
-	public bool OlderThen( Version v ) {
-		return OlderThen( v.major, v.minor, v.build, v.revision );
+	public bool OlderThan( Version v ) {
+		return OlderThan( v.major, v.minor, v.build, v.revision );
 	}
 	
 	public bool Equals(int major) {
@@ -118,7 +118,7 @@ public struct Version {
 	}
 	
 	public static bool operator < (Version a, Version b ) {
-		return a.OlderThen( b );
+		return a.OlderThan( b );
 	}
 
 	public static bool operator <= (Version a, Version b ) {
@@ -127,7 +127,7 @@ public struct Version {
 	}
 
 	public static bool operator > (Version a, Version b ) {
-		return a.NewerThen( b );
+		return a.NewerThan( b );
 	}
 
 	public static bool operator >= (Version a, Version b ) {

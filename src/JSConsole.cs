@@ -55,26 +55,26 @@ public class JSConsole: MonoBehaviour
 		// and each text area gets (450-64)*0.5 = 193.
 		var rect = new Rect(0, 0, Screen.width, Mathf.Clamp(Screen.height * 0.5f, 200f, 450f));
 
-		var p = 10f;
-		var rect2 = new Rect(rect.x - p, rect.y - p, rect.width + 2f * p, rect.height + p);
-		GUI.Box(rect2, string.Empty);
+		var padding = 10f;
+		var boxRect = new Rect(rect.x - padding, rect.y - padding, rect.width + 2f * padding, rect.height + padding);
+		GUI.Box(boxRect, string.Empty);
 
-		var r = new Rect(rect.x + 4, rect.y + 4, rect.width - 8, 20f);
-		GUI.Label(r, "Script:");
-		var h = (rect.height - 40f - 24f) * 0.5f;
-		var r2 = new Rect(r.x, r.y + r.height + 4, r.width, h);
-		script = GUI.TextArea(r2, script);
-		var evalbutton = new Rect(r2.x + r2.width - 80f, r2.y + r2.height + 4f, 80f, 20f);
+		var labelRect = new Rect(rect.x + 4, rect.y + 4, rect.width - 8, 20f);
+		GUI.Label(labelRect, "Script:");
+		var areaHeight = (rect.height - 40f - 24f) * 0.5f;
+		var areaRect = new Rect(labelRect.x, labelRect.y + labelRect.height + 4, labelRect.width, areaHeight);
+		script = GUI.TextArea(areaRect, script);
+		var evalbutton = new Rect(areaRect.x + areaRect.width - 80f, areaRect.y + areaRect.height + 4f, 80f, 20f);
 		if (GUI.Button(evalbutton, "Evaluate")) {
 			Evaluate();
 		}
 
-		r.y = r2.y + r2.height + 8f;
-		GUI.Label(r, "Output:");
+		labelRect.y = areaRect.y + areaRect.height + 8f;
+		GUI.Label(labelRect, "Output:");
 		// Greys the output area while a request is still running.
 		GUI.enabled = req == null;
-		r2.y = r.y + r.height + 4f;
-		GUI.TextArea(r2, output);
+		areaRect.y = labelRect.y + labelRect.height + 4f;
+		GUI.TextArea(areaRect, output);
 	}
 
 	public void Evaluate()

@@ -23,7 +23,7 @@ public class ProfanityFilter {
 	/// Each entry maps one character to one character, so substitution never changes the string
 	/// length.
 	/// </summary>
-	private static Dictionary<char, char> l33tDictonary = new Dictionary<char, char>() {
+	private static Dictionary<char, char> l33tDictionary = new Dictionary<char, char>() {
 		{'3', 'e'},
 		{'@', 'a'},
 		{'!', 'i'},
@@ -86,13 +86,13 @@ public class ProfanityFilter {
 
 	private void ParseFilter(string json) {
 		var badWordsList = JSON.JsonDecode(json) as Hashtable;
-		var correctWords = (badWordsList["words"] as ArrayList).Cast<string>().Select(s => {
+		var escapedWords = (badWordsList["words"] as ArrayList).Cast<string>().Select(s => {
 			// Escapes regex metacharacters but leaves '*', which the next line turns into a run of
 			// word characters; "bad*" becomes \bbad[\w\d]*\b and masks "badly".
 			s = new Regex(@"[\-\[\]\/\{\}\(\)\+\?\.\\\^\$\|]").Replace(s, @"\$&");
 			return s.Replace("*", @"[\w\d]*");
 		}).ToArray();
-		badPatterns = correctWords.Select(word => new Regex(string.Format(@"\b{0}\b", word), RegexOptions.IgnoreCase)).ToArray();
+		badPatterns = escapedWords.Select(word => new Regex(string.Format(@"\b{0}\b", word), RegexOptions.IgnoreCase)).ToArray();
 		Debug.Log("[PROFANITYFILTER] Profanity filter succesfully parsed");
 		status = Status.Ready;
 	}
@@ -120,7 +120,7 @@ public class ProfanityFilter {
 	}
 
 	private static string ToNonL33t(string input) {
-		foreach(var pair in l33tDictonary) {
+		foreach(var pair in l33tDictionary) {
 			input = input.Replace(pair.Key, pair.Value);
 		}
 		return input;

@@ -45,12 +45,12 @@ public static class SessionManager {
 	}
 
 	public static ISessionLoader GetSession(SocialUser user, SocialPlatform platform) {
-		var session = new NewSessionLoader(user, platform);
-		session.onSessionLoaded += s => {
+		var loader = new NewSessionLoader(user, platform);
+		loader.onSessionLoaded += s => {
 			SessionManager.session = s;
 			onSessionObtained(s);
 		};
-		return session;
+		return loader;
 	}
 
 	public static void GetGuestSession() {

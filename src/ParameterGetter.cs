@@ -14,9 +14,9 @@ public class ParameterGetter : MonoBehaviour {
     public static ParameterGetter instance {
         get {
             if (_instance == null) {
-                var obj = new GameObject(GAMEOBJECT_NAME);
-                _instance = obj.AddComponent<ParameterGetter>();
-                DontDestroyOnLoad(obj);
+                var go = new GameObject(GAMEOBJECT_NAME);
+                _instance = go.AddComponent<ParameterGetter>();
+                DontDestroyOnLoad(go);
 
                 ObtainParameters();
             }
@@ -43,7 +43,7 @@ public class ParameterGetter : MonoBehaviour {
 
     private IEnumerator _WaitForParameters() {
         var waitTimer = new Timer(2f, true);
-        while (!ready && (bool)waitTimer) {
+        while (!ready && waitTimer) {
             yield return null;
         }
 

@@ -72,8 +72,8 @@ public static class Web {
                 return RESPONSE_SUCCESS;
             }
 
-            string data = (jsonData["data"].ToString());
-            string signature = (jsonData["signature"].ToString());
+            string data = jsonData["data"].ToString();
+            string signature = jsonData["signature"].ToString();
 
             //signature
             string sig = CalcSignature(data);

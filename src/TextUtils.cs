@@ -10,7 +10,7 @@ using UnityEngine;
 
 public static class TextUtils
 {
-	private const float THAI_MULTIPLAYER = 0.9f;
+	private const float THAI_MULTIPLIER = 0.9f;
 
 	/// <summary>
 	/// Offsets are fractions of the scaled font size; LabelWithShadow multiplies each one by
@@ -36,13 +36,12 @@ public static class TextUtils
 		{
 			// Linear in width relative to 1024: a 1280-wide screen gives 1.25 and a 768-wide
 			// screen gives 0.75.
-			float num = (float)Screen.width / 1024f;
-			if (num > 1f)
+			float scale = Screen.width / 1024f;
+			if (scale > 1f)
 			{
-				float num2 = num - 1f;
-				num = 1f + num2 * 1f;
+				scale = 1f + (scale - 1f);
 			}
-			return num;
+			return scale;
 		}
 	}
 
@@ -52,7 +51,7 @@ public static class TextUtils
 		{
 			// Input reports y from the bottom of the screen, while GUI rects measure y from the
 			// top, so y is flipped against Screen.height.
-			return new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y);
+			return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
 		}
 	}
 
@@ -60,84 +59,84 @@ public static class TextUtils
 	{
 		if (GameLocalizer.Locale.usedLocale.language == GameLocalizer.Language.Thai)
 		{
-			additionalFontScalingFactor *= 0.9f;
+			additionalFontScalingFactor *= THAI_MULTIPLIER;
 		}
 		// The style is mutated in place, so the original size must be restored after drawing or
 		// every later call would compound the scaling.
 		int fontSize = guiStyle.fontSize;
-		guiStyle.fontSize = Mathf.RoundToInt((float)fontSize * TextUtils.textScaleFactor * additionalFontScalingFactor);
+		guiStyle.fontSize = Mathf.RoundToInt(fontSize * textScaleFactor * additionalFontScalingFactor);
 		GUI.Label(rect, text, guiStyle);
 		guiStyle.fontSize = fontSize;
 	}
 
 	public static bool Button(Rect rect, string text, GUIStyle guiStyle, float additionalFontScalingFactor = 1f)
 	{
-		return TextUtils.Button(rect, rect, text, guiStyle, additionalFontScalingFactor);
+		return Button(rect, rect, text, guiStyle, additionalFontScalingFactor);
 	}
 
 	public static bool Button(Rect rect, string text, GUIStyle guiStyle, Vector2 interactScale, float additionalFontScalingFactor = 1f)
 	{
 		// The visible rect stays as given, and only the area that reacts to the mouse comes from
 		// Math.ScaleRect with interactScale.
-		return TextUtils.Button(rect, Math.ScaleRect(rect, interactScale), text, guiStyle, additionalFontScalingFactor);
+		return Button(rect, Math.ScaleRect(rect, interactScale), text, guiStyle, additionalFontScalingFactor);
 	}
 	public static bool Button(Rect rect, Rect clickRect, string text, GUIStyle guiStyle, float additionalFontScalingFactor = 1f)
 	{
 		if (GameLocalizer.Locale.usedLocale.language == GameLocalizer.Language.Thai)
 		{
-			additionalFontScalingFactor *= 0.9f;
+			additionalFontScalingFactor *= THAI_MULTIPLIER;
 		}
 		int fontSize = guiStyle.fontSize;
-		guiStyle.fontSize = Mathf.RoundToInt((float)fontSize * TextUtils.textScaleFactor * additionalFontScalingFactor);
+		guiStyle.fontSize = Mathf.RoundToInt(fontSize * textScaleFactor * additionalFontScalingFactor);
 		// This is the same flipped mouse position as guiMousePos, tested against clickRect rather
 		// than the drawn rect.
-		bool flag = clickRect.Contains(new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y));
-		bool isActive = flag && Input.GetKey(KeyCode.Mouse0);
+		bool mouseOver = clickRect.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+		bool isActive = mouseOver && Input.GetKey(KeyCode.Mouse0);
 		// A click counts only on the frame the left button is released inside clickRect, and only
 		// while the current event is MouseUp or already Used.
-		bool flag2 = flag && Input.GetKeyUp(KeyCode.Mouse0) && (Event.current.type == EventType.Used || Event.current.type == EventType.MouseUp);
+		bool clicked = mouseOver && Input.GetKeyUp(KeyCode.Mouse0) && (Event.current.type == EventType.Used || Event.current.type == EventType.MouseUp);
 		if (Event.current.type == EventType.Repaint)
 		{
-			guiStyle.Draw(rect, text, isActive, flag2, false, false);
+			guiStyle.Draw(rect, text, isActive, clicked, false, false);
 		}
 		guiStyle.fontSize = fontSize;
-		if (flag2)
+		if (clicked)
 		{
 			// The click sound plays only on a registered click, and it is skipped when no object
 			// with that tag provides a SoundEffectsManager.
-			SoundEffectsManager componentWithTag = Hierarchy.GetComponentWithTag<SoundEffectsManager>("SoundEffectsManager");
-			if ((bool)componentWithTag)
+			SoundEffectsManager soundEffects = Hierarchy.GetComponentWithTag<SoundEffectsManager>("SoundEffectsManager");
+			if (soundEffects)
 			{
-				componentWithTag.PlayButton();
+				soundEffects.PlayButton();
 			}
 		}
-		return flag2;
+		return clicked;
 	}
 
 	public static bool Toggle(Rect rect, bool on, string text, GUIStyle guiStyle, Vector2 interactScale, float additionalFontScalingFactor = 1f)
 	{
-		return TextUtils.Toggle(rect, Math.ScaleRect(rect, interactScale), on, text, guiStyle, additionalFontScalingFactor);
+		return Toggle(rect, Math.ScaleRect(rect, interactScale), on, text, guiStyle, additionalFontScalingFactor);
 	}
 
 	public static bool Toggle(Rect rect, Rect clickRect, bool on, string text, GUIStyle guiStyle, float additionalFontScalingFactor = 1f)
 	{
 		if (GameLocalizer.Locale.usedLocale.language == GameLocalizer.Language.Thai)
 		{
-			additionalFontScalingFactor *= 0.9f;
+			additionalFontScalingFactor *= THAI_MULTIPLIER;
 		}
 		int fontSize = guiStyle.fontSize;
-		guiStyle.fontSize = Mathf.RoundToInt((float)fontSize * TextUtils.textScaleFactor * additionalFontScalingFactor);
-		bool flag = clickRect.Contains(new Vector2(Input.mousePosition.x, (float)Screen.height - Input.mousePosition.y));
-		bool isActive = flag && Input.GetKey(KeyCode.Mouse0);
-		bool flag2 = flag && Input.GetKeyUp(KeyCode.Mouse0) && (Event.current.type == EventType.Used || Event.current.type == EventType.MouseUp);
+		guiStyle.fontSize = Mathf.RoundToInt(fontSize * textScaleFactor * additionalFontScalingFactor);
+		bool mouseOver = clickRect.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
+		bool isActive = mouseOver && Input.GetKey(KeyCode.Mouse0);
+		bool clicked = mouseOver && Input.GetKeyUp(KeyCode.Mouse0) && (Event.current.type == EventType.Used || Event.current.type == EventType.MouseUp);
 		if (Event.current.type == EventType.Repaint)
 		{
-			guiStyle.Draw(rect, text, isActive, flag2, on, false);
+			guiStyle.Draw(rect, text, isActive, clicked, on, false);
 		}
 		guiStyle.fontSize = fontSize;
 		// Returns the inverted state on the release frame and the unchanged state otherwise, so
 		// callers store the result back into their flag.
-		return (!flag2) ? on : (!on);
+		return !clicked ? on : !on;
 	}
 
 	private static Material overlayMat
@@ -161,41 +160,40 @@ public static class TextUtils
 		}
 		// The rect grows by 20% of its height above and below, for example height 50 gives d = 10,
 		// so y moves up 10 and the height becomes 70.
-		float d = (float)rect.height * 0.2f;
-		rect = new UnityEngine.Rect(rect.x, rect.y - d, rect.width, rect.height + d * 2.0f);
+		float d = rect.height * 0.2f;
+		rect = new Rect(rect.x, rect.y - d, rect.width, rect.height + d * 2.0f);
 		Label(rect, text, style, additionalFontScalingFactor);
 	}
 
 	public static void LabelWithShadow(Rect rect, string text, GUIStyleAsset guiStyle)
 	{
-		TextUtils.LabelWithShadow(rect, text, guiStyle.guiStyle);
+		LabelWithShadow(rect, text, guiStyle.guiStyle);
 	}
 
 	public static void LabelWithShadow(Rect rect, string text, GUIStyle guiStyle)
 	{
-		TextUtils.LabelWithShadow(rect, text, guiStyle, 1f);
+		LabelWithShadow(rect, text, guiStyle, 1f);
 	}
 
 	public static void LabelWithShadow(Rect rect, string text, GUIStyle guiStyle, float distanceMultiplier)
 	{
 		Color color = GUI.color;
-		float num = 0.9f;
-		float num2 = 1f;
+		float shadowAlpha = 0.9f;
+		float fontScale = 1f;
 		if (GameLocalizer.Locale.usedLocale.language == GameLocalizer.Language.Thai)
 		{
-			num2 *= 0.9f;
+			fontScale *= THAI_MULTIPLIER;
 		}
 		// The shadow alpha is split across the copies, so five overlapping copies add up to
 		// roughly 0.9 of the current GUI alpha.
-		GUI.color = new Color(0f, 0f, 0f, color.a * (num / (float)shadowOffsets.Length));
+		GUI.color = new Color(0f, 0f, 0f, color.a * (shadowAlpha / shadowOffsets.Length));
 		int fontSize = guiStyle.fontSize;
-		guiStyle.fontSize = Mathf.RoundToInt((float)fontSize * TextUtils.textScaleFactor * num2);
-		Vector2[] array = shadowOffsets;
-		foreach (Vector2 vector in array)
+		guiStyle.fontSize = Mathf.RoundToInt(fontSize * textScaleFactor * fontScale);
+		foreach (Vector2 offset in shadowOffsets)
 		{
 			// With a scaled fontSize of 20, the offset (0.05, 0.07) shifts this copy by (1, 1.4)
 			// pixels.
-			GUI.Label(Math.MoveRect(rect, vector * guiStyle.fontSize * distanceMultiplier), text, guiStyle);
+			GUI.Label(Math.MoveRect(rect, offset * guiStyle.fontSize * distanceMultiplier), text, guiStyle);
 		}
 		GUI.color = color;
 		GUI.Label(rect, text, guiStyle);
@@ -214,7 +212,7 @@ public static class TextUtils
 			{
 				if (j != 0 || i != 0)
 				{
-					Rect position = new Rect(rect.x + (float)i, rect.y + (float)j, rect.width, rect.height);
+					Rect position = new Rect(rect.x + i, rect.y + j, rect.width, rect.height);
 					Math.MoveRect(position, Vector2.one);
 					GUI.Label(position, text, guiStyle);
 				}

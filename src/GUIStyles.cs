@@ -29,11 +29,11 @@ public class GUIStyles : MonoBehaviour {
     }
 
     public static GUIStyle GetStyle(string identifier) {
-        return GetStyle(identifier, (Font)null, -1);
+        return GetStyle(identifier, null, -1);
     }
 
     public static GUIStyle GetStyle(string identifier, int fontSize) {
-        return GetStyle(identifier, (Font)null, fontSize);
+        return GetStyle(identifier, null, fontSize);
     }
     /// <summary>
     /// Overrides change the shared stored style, so later callers see them. A fontSize of zero or

@@ -47,7 +47,7 @@ public class GradientMultiplier : MonoBehaviour {
         		// Row 0 is the bottom colour and the last row is the top colour; with size 32, row
         		// 16 blends at 16/31.
         		for(int i=0; i < gradientSize; i++)
-            		colors[i]=Color.Lerp (bottom, top, (float)i/(float)(gradientSize-1));
+            		colors[i]=Color.Lerp (bottom, top, (float)i/(gradientSize-1));
 
 				this._grad.SetPixels(colors);
 				this._grad.Apply();

@@ -38,7 +38,7 @@ public class InterfaceSwitch : InterfaceScreen {
 
 		if (activeOutput != null)
 			//Send switch event without deactivating this panel.
-			SendSwitchEvent((activeOutput as Slot).GetDataString());
+			SendSwitchEvent(activeOutput.GetDataString());
 		
 	}
 

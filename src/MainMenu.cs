@@ -20,18 +20,18 @@ public class MainMenu : InterfaceScreen
 	void OnGUI()
 	{
 		Imaging.DrawGUIRect(new Rect(0, 0, Screen.width, Screen.height), Color.black);
-		if((options).enabled)
+		if(options.enabled)
 		{
 			return;
 		}
 		GUI.enabled = !fading;
-		Imaging.DrawTextureAligned((Rect)GUIMaster.Get(GUILink_mainmenu.main_title), Localization.GetImage("application", "title_main"), ScaleMode.ScaleToFit, TextAnchor.LowerCenter);
-		Imaging.DrawGUIRect((Rect)GUIMaster.Get(GUILink_mainmenu.main_separator), separatorColor);
+		Imaging.DrawTextureAligned(GUIMaster.Get(GUILink_mainmenu.main_title), Localization.GetImage("application", "title_main"), ScaleMode.ScaleToFit, TextAnchor.LowerCenter);
+		Imaging.DrawGUIRect(GUIMaster.Get(GUILink_mainmenu.main_separator), separatorColor);
 		
-		Rect button1 = (Rect)GUIMaster.Get(GUILink_mainmenu.main_button_1);
-		Rect button2 = (Rect)GUIMaster.Get(GUILink_mainmenu.main_button_2);
-		Rect button3 = (Rect)GUIMaster.Get(GUILink_mainmenu.main_button_3);
-		Rect button4 = (Rect)GUIMaster.Get(GUILink_mainmenu.main_button_4);
+		Rect button1 = GUIMaster.Get(GUILink_mainmenu.main_button_1);
+		Rect button2 = GUIMaster.Get(GUILink_mainmenu.main_button_2);
+		Rect button3 = GUIMaster.Get(GUILink_mainmenu.main_button_3);
+		Rect button4 = GUIMaster.Get(GUILink_mainmenu.main_button_4);
 		
 		button2.y *= ScreenType.type == ScreenType.Type.Phone ? 0.95f : 1f;
 		button3.y *= ScreenType.type == ScreenType.Type.Phone ? 0.93f : 1f;
@@ -58,7 +58,7 @@ public class MainMenu : InterfaceScreen
 			Application.Quit();
 		}
 
-		GUI.Label((Rect)GUIMaster.Get(GUILink_mainmenu.menu_footer), Localization.Translate("copyright_notice"), footerStyle);
+		GUI.Label(GUIMaster.Get(GUILink_mainmenu.menu_footer), Localization.Translate("copyright_notice"), footerStyle);
 		
 	}
 	
@@ -67,7 +67,7 @@ public class MainMenu : InterfaceScreen
 		var fh = FadeManager.RequestFade(Color.black, 0.5f);
 		yield return fh.WaitforFadeIn();
 		fh.Release(0.5f);
-		(options).enabled = true;
+		options.enabled = true;
 	}
 	
 	IEnumerator FadeOutAndPlay()

@@ -10,6 +10,6 @@ public class NoInternetPopup : MonoBehaviour
 
     public IEnumerator Activate(float seconds)
     {
-        yield return (object) new WaitForSeconds(seconds);
+        yield return new WaitForSeconds(seconds);
     }
 }

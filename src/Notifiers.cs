@@ -79,24 +79,24 @@ public class Notifiers : SpaghettiStateManager
 		
 		if(text != null)
 		{
-			GUI.Box((Rect)GUIMaster.Get(GUILink_notifier.notifier_background), string.Empty, background);
+			GUI.Box(GUIMaster.Get(GUILink_notifier.notifier_background), string.Empty, background);
 
 			if(text != null)
 			{
-				Rect textRect = subtext != null ? (Rect)GUIMaster.Get(GUILink_notifier.notifier_text_1) : (Rect)GUIMaster.Get(GUILink_notifier.notifier_text_2);
+				Rect textRect = subtext != null ? GUIMaster.Get(GUILink_notifier.notifier_text_1) : GUIMaster.Get(GUILink_notifier.notifier_text_2);
 				TextUtils.Label(textRect, text.ToStickyUpper(), textStyle);
 			}
 
 			if(subtext != null)
 			{
-				TextUtils.Label((Rect)GUIMaster.Get(GUILink_notifier.notifier_subtext), subtext.ToStickyUpper(), subtextStyle);
+				TextUtils.Label(GUIMaster.Get(GUILink_notifier.notifier_subtext), subtext.ToStickyUpper(), subtextStyle);
 			}
 			
 			if(result == null)
 			{
 				if(showButton)
 				{
-					TextUtils.Label((Rect)GUIMaster.Get(GUILink_notifier.notifier_button_ok), Localization.Translate("touch_to_continue").ToUpper(), buttonStyle);
+					TextUtils.Label(GUIMaster.Get(GUILink_notifier.notifier_button_ok), Localization.Translate("touch_to_continue").ToUpper(), buttonStyle);
 					
 					if(GUI.Button(new Rect(0,0,Screen.width, Screen.height), string.Empty, GUIStyle.none))
 					{
@@ -110,7 +110,7 @@ public class Notifiers : SpaghettiStateManager
 			}
 			else
 			{
-				Rect buttonRect = (Rect)GUIMaster.Get(GUILink_notifier.notifier_button_ok);
+				Rect buttonRect = GUIMaster.Get(GUILink_notifier.notifier_button_ok);
 				if(TextUtils.Button(buttonRect, StickyStrings.ToStickyUpper(Localization.Translate("try_again")), buttonStyle,Vector2.one, ScreenType.fontMultiplier))
 				{
 					if(closeAllowedTimer.expired)
@@ -121,7 +121,7 @@ public class Notifiers : SpaghettiStateManager
 					}
 				}
 
-				buttonRect = (Rect)GUIMaster.Get(GUILink_notifier.notifier_button_retry);
+				buttonRect = GUIMaster.Get(GUILink_notifier.notifier_button_retry);
 				if(TextUtils.Button(buttonRect, StickyStrings.ToStickyUpper(Localization.Translate("main_menu")), buttonStyle,Vector2.one, ScreenType.fontMultiplier))
 				{
 					if(closeAllowedTimer.expired)

@@ -30,17 +30,17 @@ public class AspectDefinition {
             }
             set
             {
-                Vector2 value2 = value;
+                Vector2 point = value;
 				// Fixed alignment snaps each axis to 0, 0.5 or 1 by doubling, rounding and
 				// halving, which turns 0.3 into 0.5, 0.2 into 0 and 0.8 into 1. The type must be
 				// set before the point for this to apply.
 				if (anchorType == PivotType.fixedAlign) {
-					value2 *= 2;
-	                value2.x = Mathf.Clamp01(Mathf.Round(value2.x) / 2);
-					value2.y = Mathf.Clamp01(Mathf.Round(value2.y) / 2);
+					point *= 2;
+	                point.x = Mathf.Clamp01(Mathf.Round(point.x) / 2);
+					point.y = Mathf.Clamp01(Mathf.Round(point.y) / 2);
 				}
 
-                _anchorPoint = value2;   
+                _anchorPoint = point;   
             }
         }
 		

@@ -51,7 +51,7 @@ public class Aspect
     Vector2 GetScaleMultiplier(AspectType type, Rect oldPixelRect, Rect oldContext, Rect newContext)
     {
         Vector2 scale = new Vector2(1, 1);
-        float safe = oldPixelRect.width / oldPixelRect.height;
+        float pixelRatio = oldPixelRect.width / oldPixelRect.height;
         switch (type) {
             case AspectType.scaleWithResolution:
                 {
@@ -69,14 +69,14 @@ public class Aspect
             case AspectType.scaleWidth:
                 {
                     scale.x = Mathf.Pow(1 + aspect.scalePercentage, Mathf.Log(newContext.width / oldContext.width, 2)) * (scaleWithDPI ? aspect.dpiFactor : 1);
-                    scale.y = (oldPixelRect.width * scale.x / safe) / oldPixelRect.height;
+                    scale.y = (oldPixelRect.width * scale.x / pixelRatio) / oldPixelRect.height;
                 }
                 break;
             
             case AspectType.scaleHeight:
                 {
                     scale.y = Mathf.Pow(1 + aspect.scalePercentage, Mathf.Log(newContext.height / oldContext.height, 2)) * (scaleWithDPI ? aspect.dpiFactor : 1);
-                    scale.x = (oldPixelRect.height * scale.y * safe) / oldPixelRect.width;
+                    scale.x = (oldPixelRect.height * scale.y * pixelRatio) / oldPixelRect.width;
                 }
                 break;
 
@@ -94,14 +94,14 @@ public class Aspect
 
             case AspectType.scaleSmart:
                 {
-                    float a = newContext.width / newContext.height;
+                    float newRatio = newContext.width / newContext.height;
 
-                    if (a < safe) {
+                    if (newRatio < pixelRatio) {
                         scale.y = Mathf.Pow(1 + aspect.scalePercentage, Mathf.Log(newContext.height / oldContext.height, 2)) * (scaleWithDPI ? aspect.dpiFactor : 1);
-                        scale.x = (oldPixelRect.height * scale.y * safe) / oldPixelRect.width;
+                        scale.x = (oldPixelRect.height * scale.y * pixelRatio) / oldPixelRect.width;
                     } else {
                         scale.x = Mathf.Pow(1 + aspect.scalePercentage, Mathf.Log(newContext.width / oldContext.width, 2)) * (scaleWithDPI ? aspect.dpiFactor : 1);
-                        scale.y = (oldPixelRect.width * scale.x / safe) / oldPixelRect.height;
+                        scale.y = (oldPixelRect.width * scale.x / pixelRatio) / oldPixelRect.height;
                     }
                 }
                 break;
@@ -132,9 +132,9 @@ public class Aspect
         Rect newR = oldPixelRect;
 
         // firstly move to new anchor point
-        Vector2 ny = GetAnchorPointOffset(oldPixelRect, oldContext,newContext);
-        newR.x += ny.x;
-        newR.y += ny.y;
+        Vector2 offset = GetAnchorPointOffset(oldPixelRect, oldContext,newContext);
+        newR.x += offset.x;
+        newR.y += offset.y;
 
         // then scale
         Vector2 scl = GetScaleMultiplier(aspect.aspectType, oldPixelRect, oldContext, newContext);

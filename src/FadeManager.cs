@@ -8,20 +8,20 @@ public class FadeManager : MonoBehaviour
 
     public class FadeHandle
     {
-        InternalFadeHandle mc;
-        public FadeHandle(InternalFadeHandle col)
+        InternalFadeHandle fade;
+        public FadeHandle(InternalFadeHandle fade)
         {
-            mc = col;
+            this.fade = fade;
         }
 
         ~FadeHandle()
         {
-            mc.orphan = true;
+            fade.orphan = true;
         }
 
         public void Release(float d)
         {
-            mc.Release(d);
+            fade.Release(d);
         }
 
         public Coroutine WaitforFadeIn()
@@ -36,14 +36,14 @@ public class FadeManager : MonoBehaviour
 
         IEnumerator WaitforFadeInImpl()
         {
-            while (mc.fadingIn) {
+            while (fade.fadingIn) {
                 yield return null;
             }
         }
 
         IEnumerator WaitforFadeOutImpl()
         {
-            while (!mc.expired) {
+            while (!fade.expired) {
                 yield return null;
             }
         }

@@ -118,16 +118,16 @@ public class GUIRectangle : GUIContext
     }
     
     /// <summary>
-    /// Also true when go is this region itself; false once the chain reaches the canvas.
+    /// Also true when rectangle is this region itself; false once the chain reaches the canvas.
     /// </summary>
-    public bool HasParent(GUIRectangle go){
-        if (go == this){
+    public bool HasParent(GUIRectangle rectangle){
+        if (rectangle == this){
             return true;
         }
         if (context is GUICanvas){
             return false;
         }
-        return (context as GUIRectangle).HasParent(go);
+        return (context as GUIRectangle).HasParent(rectangle);
     }
     
     

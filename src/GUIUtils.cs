@@ -179,11 +179,11 @@ Shader ""Hidden/Hover""
         GL.Begin(GL.LINES);
         GL.Color(GUI.color);
         bool first = true;
-        foreach (var _p in line)
+        foreach (var p in line)
         {
-            GL.Vertex3(_p.x, _p.y, 0f);
+            GL.Vertex3(p.x, p.y, 0f);
             if (!first)
-                GL.Vertex3(_p.x, _p.y, 0f);
+                GL.Vertex3(p.x, p.y, 0f);
             first = false;
         }
         GL.End();

@@ -70,7 +70,7 @@ public struct IntRect {
 	/// Returns null as soon as one rect does not overlap the running result; edges that only touch
 	/// do not overlap.
 	/// </summary>
-	public IntRect? Union( params IntRect[] rects ) {
+	public IntRect? Intersection( params IntRect[] rects ) {
 		IntRect rect = new IntRect(this);
 		foreach (var b in rects) {
 			if( (b.xMin < rect.xMax && b.xMax > rect.xMin) &&

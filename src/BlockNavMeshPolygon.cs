@@ -63,13 +63,13 @@ public class BlockNavMeshPolygon : MonoBehaviour
 
         // Entries are ORed as bit masks, so {1, 4} gives 5 and duplicates change nothing; an empty
         // array leaves the polygon as it was.
-        int b = blockLayers[0];
-        foreach (int i in blockLayers)
+        int mask = blockLayers[0];
+        foreach (int layer in blockLayers)
         {
-            b |= i;
+            mask |= layer;
         }
 
-        poly.blockLayers = b;
+        poly.blockLayers = mask;
         NotifyNavigators();
         blocked = true;
     }
@@ -102,18 +102,18 @@ public class BlockNavMeshPolygon : MonoBehaviour
             return;
         }
         
-        var ppp = new System.Collections.Generic.List<PolygonEdge>(); 
+        var edges = new System.Collections.Generic.List<PolygonEdge>(); 
         
         // Edges are gathered by index, and only those marked used are drawn.
         for (int i = 0; i < poly.privateEdges.Count; i++)
         {
             var curEdge = poly.GetEdge(i);
-            ppp.Add(curEdge);
+            edges.Add(curEdge);
         }
         
-        foreach (var k in ppp){
-            if (k.used == true){
-                Gizmos.DrawLine(k.from.position, k.to.position);
+        foreach (var edge in edges){
+            if (edge.used == true){
+                Gizmos.DrawLine(edge.from.position, edge.to.position);
             }
         }
     }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 
 [ExecuteInEditMode]
-public class NavigationMesh : UnityEngine.MonoBehaviour
+public class NavigationMesh : MonoBehaviour
 {
 		private static NavMeshSorter navMeshSorter;
 		private static NavPolySorter navPolySorter;
@@ -24,16 +24,16 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 		public float scale = 10f;
 		public float gizmoAlpha = 0.2f;
 		[HideInInspector]
-		public List<PolygonEdge> edges = new System.Collections.Generic.List<PolygonEdge>();
+		public List<PolygonEdge> edges = new List<PolygonEdge>();
 		[HideInInspector]
-		public List<PolygonVertex> vertices = new System.Collections.Generic.List<PolygonVertex>();
-		public List<NavigationPolygon> polygons = new System.Collections.Generic.List<NavigationPolygon>();
-		private List<NavigationPolygon> poly = new System.Collections.Generic.List<NavigationPolygon>();
+		public List<PolygonVertex> vertices = new List<PolygonVertex>();
+		public List<NavigationPolygon> polygons = new List<NavigationPolygon>();
+		private List<NavigationPolygon> polygonsByDistance = new List<NavigationPolygon>();
 		public NavigationMesh ()
 		{
 		}
-		private static List<NavigationMesh> meshes = new System.Collections.Generic.List<NavigationMesh>();
-		private static List<NavigationMesh> searchedForLink = new System.Collections.Generic.List<NavigationMesh>();
+		private static List<NavigationMesh> meshes = new List<NavigationMesh>();
+		private static List<NavigationMesh> searchedForLink = new List<NavigationMesh>();
 		public static List<NavigationMesh> allMeshes {
 				get {
 						return meshes;
@@ -47,7 +47,7 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 		public List<NavigationMesh> neighbours {
 				get {
 						if (_neighbours == null) {
-								_neighbours = new System.Collections.Generic.List<NavigationMesh> ();
+								_neighbours = new List<NavigationMesh> ();
 								foreach (PolygonEdge edge in edges) {
 										if (edge.used && edge.meshSwitch && edge._neighbourOwner != this && !_neighbours.Contains (edge._neighbourOwner)) {
 												_neighbours.Add (edge._neighbourOwner);
@@ -83,17 +83,17 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 				selected.Initialize (this, neighbour, e);
 		}
 
-		public void RemovePolygon (NavigationPolygon geezer)
+		public void RemovePolygon (NavigationPolygon polygon)
 		{
-				if (geezer == selected) {
+				if (polygon == selected) {
 						selected = null;
 				}
 				
-				foreach (int e in geezer.privateEdges) {
+				foreach (int e in polygon.privateEdges) {
 						RemoveEdge (e);
 				}
 				UpdateUsedVertices ();
-				geezer.used = false;
+				polygon.used = false;
 		}
 	
 		public void Clear ()
@@ -177,7 +177,7 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 	
 		public List<NavigationPolygon> GetPolygonsForTravelLayer (int travelLayer)
 		{
-				List<NavigationPolygon> list = new System.Collections.Generic.List<NavigationPolygon> ();
+				List<NavigationPolygon> list = new List<NavigationPolygon> ();
 				if (travelLayer == 0) {
 						list.AddRange (polygons);
 						return list;
@@ -241,7 +241,7 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 								if (count == 0) {
 										pos = transform.position;
 								} else {
-										pos /= (float)count;
+										pos /= count;
 								}
 						}
 						return pos;
@@ -252,9 +252,9 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 		{
 				if (Application.isPlaying) {
 						if (meshes.Count == 0)
-								allEntities = new System.Collections.Generic.List<INavigationEntity> ();
-						entities = new System.Collections.Generic.List<INavigationEntity> ();
-						statics = new System.Collections.Generic.List<INavigationEntity> ();
+								allEntities = new List<INavigationEntity> ();
+						entities = new List<INavigationEntity> ();
+						statics = new List<INavigationEntity> ();
 						_bounds = Math.GetEmptyBox ();
 						foreach (NavigationPolygon poly in polygons) {
 								if (poly.used) {
@@ -330,14 +330,14 @@ public class NavigationMesh : UnityEngine.MonoBehaviour
 				} else {
 						navPolySorter.SetPosition (n.position);
 				}
-				poly.Clear ();
+				polygonsByDistance.Clear ();
 				foreach (NavigationPolygon p in polygons) {
 						if (p.used) {
-								poly.Add (p);
+								polygonsByDistance.Add (p);
 						}
 				}
-				poly.Sort (navPolySorter);
-				return poly;
+				polygonsByDistance.Sort (navPolySorter);
+				return polygonsByDistance;
 		}
 
 		public NavigationPolygon FindClosestPolygon (INavigationEntity n)

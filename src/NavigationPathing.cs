@@ -59,10 +59,9 @@ public class NavigationPathing : MonoBehaviour {
 	}
 
 	public List<IAStarNode> GetPath(INavigationEntity traveller, INavigationEntity target) {
-		List<IAStarNode> path = (traveller.currentPolygon != null && target.currentPolygon != null) ?
+		return (traveller.currentPolygon != null && target.currentPolygon != null) ?
 			AStar.GetPath(traveller.currentPolygon, target.currentPolygon, traveller) : 
 			null;
-		return path;
 	}
 
 	public Line GetLine(List<IAStarNode> path, INavigationEntity traveller, INavigationEntity target) {
@@ -89,8 +88,7 @@ public class NavigationPathing : MonoBehaviour {
 			lookAt = Mathf.Min(current + lookAheadAmount, last);
 		}
 
-		Line l = FindLine(path, current, lookAt, traveller, target);
-		return l;
+		return FindLine(path, current, lookAt, traveller, target);
 	}
 	
 	public Vector3? GetTravelDirection (INavigationEntity target)
@@ -108,8 +106,7 @@ public class NavigationPathing : MonoBehaviour {
 		if(l == null) {
 			return null;
 		}
-		var p = l.destination - l.origin;
-		return p;
+		return l.destination - l.origin;
 	}
 	
 	protected Line FindLine(List<IAStarNode> path, int currentIndex, int lookAtIndex, INavigationEntity traveller, INavigationEntity target) {
@@ -171,17 +168,16 @@ public class NavigationPathing : MonoBehaviour {
 
 	public Vector3? GetSecondBest (INavigationEntity target)
 	{
-		var polywGeezers = reachablePolygons;
 		float maxDist = float.PositiveInfinity;
 		NavigationPolygon closest = null;
-		foreach(NavigationPolygon navPolyWGeez in polywGeezers ?? new List<NavigationPolygon>()) {
-			if(navPolyWGeez == target.currentPolygon) {
+		foreach(NavigationPolygon polygon in reachablePolygons ?? new List<NavigationPolygon>()) {
+			if(polygon == target.currentPolygon) {
 				return target.position;
 			}
-			float p = (navPolyWGeez.playerPosition - target.position).sqrMagnitude;
-			if(p < maxDist) {
-				maxDist = p;
-				closest = navPolyWGeez;
+			float sqrDist = (polygon.playerPosition - target.position).sqrMagnitude;
+			if(sqrDist < maxDist) {
+				maxDist = sqrDist;
+				closest = polygon;
 			}
 		}
 		if(closest == null) {
@@ -189,8 +185,7 @@ public class NavigationPathing : MonoBehaviour {
 			return null;
 		}
 		
-		var p2 = closest.GetClosestPointOnEdges(target.position);
-		return p2;
+		return closest.GetClosestPointOnEdges(target.position);
 	}
 	
 	protected void DrawDebugPath(List<IAStarNode> path) {

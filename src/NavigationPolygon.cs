@@ -112,26 +112,26 @@ public class NavigationPolygon : IAStarNode
 
 	public float DistanceTo(IAStarNode to, IAStarNode from, IAStarTraveller traveller)
 	{
-		PolygonEdge eye = null;
+		PolygonEdge entry = null;
 		PolygonEdge goal = null;
 
 		for (int i = 0; i < this.privateEdges.Count; i++)
 		{
 			PolygonEdge edge = GetEdge(i);
 			if (!edge.connected) continue;
-				if (eye == null && from != null)
+				if (entry == null && from != null)
 					if (ReferenceEquals(edge.neighbour.polygon, from))
-						eye = edge.neighbour;
+						entry = edge.neighbour;
 				if (goal == null)
 					if (ReferenceEquals(edge.neighbour.polygon, to))
 						goal = edge.neighbour;
 		}
 
 		Vector3 fromPos;
-		if (eye == null)
+		if (entry == null)
 			fromPos = playerPosition;
 		else
-			fromPos = (eye.from.position + eye.to.position) * 0.5f;
+			fromPos = (entry.from.position + entry.to.position) * 0.5f;
 		
 		if (goal == null)
 			return Mathf.Infinity;
@@ -357,9 +357,9 @@ public class NavigationPolygon : IAStarNode
 	{
 		Color col = Color.white;
 
-		Vector3 normalized = Vector3.Cross(closestEdge.from.position - closestEdge.to.position, Vector3.up);
+		Vector3 normal = Vector3.Cross(closestEdge.from.position - closestEdge.to.position, Vector3.up);
 		UnityEngine.Debug.DrawLine(closestEdge.from.position, closestEdge.to.position, col);
-		UnityEngine.Debug.DrawLine(closestPoint, closestPoint + normalized);
+		UnityEngine.Debug.DrawLine(closestPoint, closestPoint + normal);
 	}
 
 	public bool Contains(Vector3 point)
@@ -370,12 +370,12 @@ public class NavigationPolygon : IAStarNode
 		{
 			return false;
 		}
-		bool yep = true;
+		bool inside = true;
 		for (int i = 0; i < privateEdges.Count; i++)
 		{
-			yep = yep && GetEdge(i).CheckPoint(point);
+			inside = inside && GetEdge(i).CheckPoint(point);
 		}
-		return yep;
+		return inside;
 	}
 
 	/// <summary>

@@ -145,9 +145,9 @@ public class PolygonEdge
 	/// </summary>
 	public bool CheckPoint(Vector3 point)
 	{
-		Vector3 f = to.position;
-		Vector3 t = from.position;
-		return Vector3.Cross(point - t, f - t).y <= 0;
+		Vector3 end = to.position;
+		Vector3 start = from.position;
+		return Vector3.Cross(point - start, end - start).y <= 0;
 	}
 
 	/// <summary>
@@ -170,8 +170,8 @@ public class PolygonEdge
 				Vector3 d1 = (to.position - from.position);
 				Vector3 d2 = (curr.to.position - curr.from.position);
 
-				float arccos = Mathf.Abs(Vector3.Dot(d1.normalized, d2.normalized));
-				if (arccos < 0.9f)
+				float cosAngle = Mathf.Abs(Vector3.Dot(d1.normalized, d2.normalized));
+				if (cosAngle < 0.9f)
 					continue;
 				
 				float t;
@@ -239,13 +239,13 @@ public class PolygonEdge
 		out Vector3 angle,
 		out Vector3 extreme1, out Vector3 extreme2)
 	{
-		PolygonVertex anglePoints;
+		PolygonVertex anglePoint;
 		PolygonVertex extremePoint1;
 		PolygonVertex extremePoint2;
 		FindAnglePoints(a, b,
-				out anglePoints,
+				out anglePoint,
 				out extremePoint1, out extremePoint2);
-		angle = anglePoints.position;
+		angle = anglePoint.position;
 		extreme1 = extremePoint1.position;
 		extreme2 = extremePoint2.position;
 	}

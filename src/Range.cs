@@ -27,7 +27,7 @@ public class Range {
 		}
 		// Squaring both sides avoids a square root: min 2, max 5 accepts squared distances 4 to
 		// 25.
-		float sm = delta.sqrMagnitude;
-		return sm >= minDistance * minDistance && sm <= maxDistance * maxDistance;
+		float sqrDistance = delta.sqrMagnitude;
+		return sqrDistance >= minDistance * minDistance && sqrDistance <= maxDistance * maxDistance;
 	}
 }

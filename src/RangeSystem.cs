@@ -36,7 +36,7 @@ public class RangeSystem : MonoBehaviour
 		sleepers.Remove(s);
 	}
 
-	public void UnsbscribeActivator(IRangeEntity a)
+	public void UnsubscribeActivator(IRangeEntity a)
 	{
 		activators.Remove(a);
 		foreach (IRangeEntity s in sleepers)

@@ -35,14 +35,14 @@ public class ShrinkOnProximity : MonoBehaviour {
 	#region Unity Messages
 
 	private void Update() {
-		var d = Vector3.Distance(cameraTrans.position, trans.position);
+		var distance = Vector3.Distance(cameraTrans.position, trans.position);
 
-		var dz = farDistance - closeDistance;
-		var dx = (float)d - closeDistance;
-		var x = dx / dz;
-		x = Mathf.Clamp(x, 0f, 1f);
+		var span = farDistance - closeDistance;
+		var offset = distance - closeDistance;
+		var t = offset / span;
+		t = Mathf.Clamp(t, 0f, 1f);
 
-		trans.localScale = Vector3.Lerp(closeScale, farScale, x);
+		trans.localScale = Vector3.Lerp(closeScale, farScale, t);
 	}
 
 	#endregion

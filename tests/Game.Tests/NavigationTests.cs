@@ -151,7 +151,7 @@ namespace Game.Tests
 			ranges.SubscribeSleeper( GameObject.Find( "Sleeper" ).GetComponent<RangeBase>() );
 			Walker().transform.position = new Vector3( 10, 0, 6.5f );
 			EngineHost.Run( 0.1f );
-			ranges.UnsbscribeActivator( activator );
+			ranges.UnsubscribeActivator( activator );
 			EngineHost.LogWritten -= log.Add;
 			Assert.Contains( log, l => l.Contains( "Sleeper sleeps: Walker left at (10.0, 0.0, 6.5)" ) );
 		}

@@ -23,7 +23,7 @@ public class Cutscene7 : CutScene
 
 	public Renderer[] airlockUnanimatedRenderers;
 
-	public Cutscen7Part cutscenePart;
+	public Cutscene7Part cutscenePart;
 
 	private bool skippedFade = false;
 
@@ -101,7 +101,7 @@ public class Cutscene7 : CutScene
 
 	private IEnumerator Play()
 	{
-		if (cutscenePart == Cutscen7Part.Part1)
+		if (cutscenePart == Cutscene7Part.Part1)
 		{
 			for (int i = 0; i < cutsceneAnimations.Length; i++)
 			{
@@ -188,7 +188,7 @@ public class Cutscene7 : CutScene
 
     public void DoFade()
 	{
-		if (cutscenePart == Cutscen7Part.Part2 && !skippedFade)
+		if (cutscenePart == Cutscene7Part.Part2 && !skippedFade)
 		{
 			skippedFade = true;
 			return;

@@ -4,7 +4,7 @@ using UnityEngine;
 using API = GA.API;
 
 public class CutsceneMissionOutro : BaseMissionInterfaceScreen {
-	public enum Cutscen7Part {
+	public enum Cutscene7Part {
 		Part1,
 		Part2
 	}
@@ -37,7 +37,7 @@ public class CutsceneMissionOutro : BaseMissionInterfaceScreen {
 
 	public Renderer[] airlockUnanimatedRenderers;
 
-    public CutsceneMissionOutro.Cutscen7Part cutscenePart;
+    public CutsceneMissionOutro.Cutscene7Part cutscenePart;
 
 	private InitializeRepairISSMission _phase;
 	private InitializeRepairISSMission phase {
@@ -151,7 +151,7 @@ public class CutsceneMissionOutro : BaseMissionInterfaceScreen {
 
 	public void DoFade()
 	{
-        if (cutscenePart == Cutscen7Part.Part2 && skippedFade == false)
+        if (cutscenePart == Cutscene7Part.Part2 && skippedFade == false)
         {
             skippedFade = true;
             return;

@@ -101,7 +101,7 @@ public enum CloudServerRegion
 #endregion
 
 //Cutscenes
-public enum Cutscen7Part
+public enum Cutscene7Part
 {
     Part1,
     Part2

@@ -259,7 +259,7 @@ namespace Player
 			outro.cutsceneCameraAnimation = Animate(camera, Clip("outro_camera", 4f, WrapMode.ClampForever));
 			outro.cameraScript = camera.AddComponent<CameraParentedPosition>();
 			outro.airlockUnanimatedRenderers = new Renderer[] { Model(outro.transform, "AirlockStatic", new Vector3(0f, 0f, -11f)) };
-			outro.cutscenePart = CutsceneMissionOutro.Cutscen7Part.Part1;
+			outro.cutscenePart = CutsceneMissionOutro.Cutscene7Part.Part1;
 			return outro;
 		}
 

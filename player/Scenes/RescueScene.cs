@@ -329,7 +329,7 @@ namespace Player
 			outro.cutsceneCameraAnimation = Animate(camera, Clip("outro7_camera", 4f, WrapMode.ClampForever));
 			outro.cameraScript = camera.AddComponent<CameraParentedPosition>();
 			outro.airlockUnanimatedRenderers = new Renderer[] { Model(outro.transform, "AirlockClosed", airlockSpot + Vector3.forward) };
-			outro.cutscenePart = Cutscen7Part.Part1;
+			outro.cutscenePart = Cutscene7Part.Part1;
 			return outro;
 		}
 

@@ -35,10 +35,10 @@ public class FpsCounter : MonoBehaviour
 	{
 		Application.targetFrameRate = 10000; 
 		fps = new float[smoothingSteps];
-		StartCoroutine(CaluclateFps());
+		StartCoroutine(CalculateFps());
 	}
 
-	IEnumerator CaluclateFps()
+	IEnumerator CalculateFps()
 	{
 		while(true)
 		{
@@ -128,11 +128,11 @@ public class FpsCounter : MonoBehaviour
 		}
 	}
 
-	private string ConvertToString(float num, int decimalPlace)
+	private string ConvertToString(float value, int decimalPlace)
 	{
-		bool isNeg = num < 0;
-		num = Mathf.Abs(num);
-		int longValue = Mathf.FloorToInt(num * Mathf.Pow(10, decimalPlace));
+		bool isNeg = value < 0;
+		value = Mathf.Abs(value);
+		int longValue = Mathf.FloorToInt(value * Mathf.Pow(10, decimalPlace));
 		string longString = longValue.ToString();
 		
 		if(longString.Length <= decimalPlace)
@@ -142,7 +142,7 @@ public class FpsCounter : MonoBehaviour
 		
 		string outputVal = longString.Insert(longString.Length - decimalPlace, ".");
 		
-		if(Mathf.FloorToInt(num) == 0)
+		if(Mathf.FloorToInt(value) == 0)
 		{
 			outputVal = "0" + outputVal;
 		}

@@ -33,7 +33,7 @@ public class InputCommandDisplay : MonoBehaviour
 		int inputId = RefreshInputs();
 		
 		string inputDescription = inputId >= 0 ? GetInputDescription(inputController.axis[inputId],inputs[inputId] == InputType.Positive) : string.Empty;
-		TextUtils.Label((Rect)GUIMaster.Get(GUILink_options.options_buttons), inputDescription, textStyle, 1.0f);
+		TextUtils.Label(GUIMaster.Get(GUILink_options.options_buttons), inputDescription, textStyle, 1.0f);
 	}
 	
 	private int RefreshInputs()

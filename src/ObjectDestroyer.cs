@@ -14,9 +14,9 @@ public class ObjectDestroyer : MonoBehaviour
             DontDestroyOnLoad(go);
         }
     }
-    public static void DestroyObj(Object texture)
+    public static void DestroyObj(Object target)
     {
-        toDestroy.Push(texture);
+        toDestroy.Push(target);
     }
 
     void Update()

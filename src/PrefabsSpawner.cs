@@ -24,7 +24,7 @@ public class PrefabsSpawner : MonoBehaviour
 			{
 				var inst = (GameObject)Instantiate(p.Instance);
 				inst.name = i > 0 ? p.Instance.name + "-" + (i + 1) : p.Instance.name;
-				inst.transform.parent = base.transform;
+				inst.transform.parent = transform;
 			}
 		}
 	}
